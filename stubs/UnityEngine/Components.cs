@@ -1,0 +1,412 @@
+// Stand-in for the Unity engine's built-in components and assets: cameras (with real projection
+// math), renderers, materials, meshes, colliders, audio and particles. Rendering, physics solving,
+// audio output and particle simulation are not rebuilt: these classes keep the values they are
+// given, and do the math that the scripts read back.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60f;
+        public float nearClipPlane = 0.3f;
+        public float farClipPlane = 1000f;
+        public bool orthographic;
+        public float orthographicSize = 5f;
+        public float depth;
+        public int cullingMask = -1;
+        public bool useOcclusionCulling = true;
+        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
+        public Rect rect = new Rect(0, 0, 1, 1);
+        public RenderTexture targetTexture;
+        float aspectValue = -1f;
+
+        /// <summary>The enabled camera tagged MainCamera.</summary>
+        public static Camera main
+        {
+            get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); }
+        }
+
+        public float aspect
+        {
+            get { return aspectValue > 0f ? aspectValue : pixelRect.width / pixelRect.height; }
+            set { aspectValue = value; }
+        }
+
+        public Rect pixelRect
+        {
+            get
+            {
+                float w = targetTexture != null ? targetTexture.width : Screen.width;
+                float h = targetTexture != null ? targetTexture.height : Screen.height;
+                return new Rect(rect.x * w, rect.y * h, rect.width * w, rect.height * h);
+            }
+        }
+
+        public int pixelWidth { get { return (int)pixelRect.width; } }
+        public int pixelHeight { get { return (int)pixelRect.height; } }
+
+        /// <summary>Renders nothing: the renderer is not here.</summary>
+        public void Render() { }
+
+        /// <summary>Half the view's height and width at distance z in front of the camera.</summary>
+        void HalfSize(float z, out float halfW, out float halfH)
+        {
+            halfH = orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            halfW = halfH * aspect;
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 p)
+        {
+            Vector3 c = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+            float hw, hh;
+            HalfSize(c.z, out hw, out hh);
+            return new Vector3((c.x / hw + 1f) * 0.5f, (c.y / hh + 1f) * 0.5f, c.z);
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 v)
+        {
+            float hw, hh;
+            HalfSize(v.z, out hw, out hh);
+            Vector3 c = new Vector3((v.x * 2f - 1f) * hw, (v.y * 2f - 1f) * hh, v.z);
+            return transform.position + transform.rotation * c;
+        }
+
+        public Vector3 ViewportToScreenPoint(Vector3 v)
+        {
+            Rect r = pixelRect;
+            return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z);
+        }
+
+        public Vector3 ScreenToViewportPoint(Vector3 s)
+        {
+            Rect r = pixelRect;
+            return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 p) { return ViewportToScreenPoint(WorldToViewportPoint(p)); }
+
+        public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
+
+        public Ray ScreenPointToRay(Vector3 s)
+        {
+            Vector3 near = ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane));
+            Vector3 far = ScreenToWorldPoint(new Vector3(s.x, s.y, farClipPlane));
+            return new Ray(near, far - near);
+        }
+    }
+
+    public static class GeometryUtility
+    {
+        /// <summary>The six planes of the camera's view (left, right, bottom, top, near, far), normals inward.</summary>
+        public static Plane[] CalculateFrustumPlanes(Camera camera)
+        {
+            Vector3 eye = camera.transform.position;
+            float n = camera.nearClipPlane, f = camera.farClipPlane;
+            Vector3 bl = camera.ViewportToWorldPoint(new Vector3(0, 0, f)), br = camera.ViewportToWorldPoint(new Vector3(1, 0, f));
+            Vector3 tl = camera.ViewportToWorldPoint(new Vector3(0, 1, f)), tr = camera.ViewportToWorldPoint(new Vector3(1, 1, f));
+            Vector3 nbl = camera.ViewportToWorldPoint(new Vector3(0, 0, n)), ntr = camera.ViewportToWorldPoint(new Vector3(1, 1, n));
+            Vector3 nbr = camera.ViewportToWorldPoint(new Vector3(1, 0, n)), ntl = camera.ViewportToWorldPoint(new Vector3(0, 1, n));
+            Vector3 fwd = camera.transform.forward;
+            return new[]
+            {
+                Through(nbl, ntl, tl, eye + fwd * f),
+                Through(nbr, br, tr, eye + fwd * f),
+                Through(nbl, bl, br, eye + fwd * f),
+                Through(ntl, tr, tl, eye + fwd * f),
+                new Plane(fwd, eye + fwd * n),
+                new Plane(-fwd, eye + fwd * f),
+            };
+        }
+
+        /// <summary>The plane through a, b and c, turned so that the inside point is on its normal side.</summary>
+        static Plane Through(Vector3 a, Vector3 b, Vector3 c, Vector3 inside)
+        {
+            Plane p = new Plane(Vector3.Cross(b - a, c - a), a);
+            if (p.GetDistanceToPoint(inside) < 0f) p = new Plane(-p.normal, a);
+            return p;
+        }
+
+        /// <summary>False when the box lies wholly outside one of the planes.</summary>
+        public static bool TestPlanesAABB(Plane[] planes, Bounds bounds)
+        {
+            foreach (Plane p in planes)
+            {
+                Vector3 e = bounds.extents;
+                float r = e.x * Mathf.Abs(p.normal.x) + e.y * Mathf.Abs(p.normal.y) + e.z * Mathf.Abs(p.normal.z);
+                if (p.GetDistanceToPoint(bounds.center) + r < 0f) return false;
+            }
+            return true;
+        }
+    }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+
+        public Material() { }
+
+        public Material(Material source)
+        {
+            name = source.name;
+            properties = new Dictionary<string, object>(source.properties);
+        }
+
+        public Color color
+        {
+            get { return GetColor("_Color"); }
+            set { SetColor("_Color", value); }
+        }
+
+        public Texture mainTexture
+        {
+            get { return GetTexture("_MainTex"); }
+            set { SetTexture("_MainTex", value); }
+        }
+
+        T Get<T>(string key)
+        {
+            object v;
+            return properties.TryGetValue(key, out v) ? (T)v : default(T);
+        }
+
+        public void SetTextureOffset(string n, Vector2 offset) { properties[n + "_ST.offset"] = offset; }
+        public Vector2 GetTextureOffset(string n) { return Get<Vector2>(n + "_ST.offset"); }
+        public void SetTexture(string n, Texture t) { properties[n] = t; }
+        public Texture GetTexture(string n) { return Get<Texture>(n); }
+        public void SetFloat(string n, float v) { properties[n] = v; }
+        public float GetFloat(string n) { return Get<float>(n); }
+        public void SetColor(string n, Color v) { properties[n] = v; }
+        public Color GetColor(string n) { return Get<Color>(n); }
+        public void SetVector(string n, Vector4 v) { properties[n] = v; }
+        public Vector4 GetVector(string n) { return Get<Vector4>(n); }
+        public void SetVector(int id, Vector4 v) { SetVector(Shader.NameOf(id), v); }
+        public Vector4 GetVector(int id) { return GetVector(Shader.NameOf(id)); }
+    }
+
+    public class Mesh : Object
+    {
+        /// <summary>The mesh's local box; a unit cube unless set.</summary>
+        public Bounds bounds = new Bounds(Vector3.zero, Vector3.one);
+    }
+
+    public class MeshFilter : Component
+    {
+        public Mesh mesh = new Mesh();
+
+        public Mesh sharedMesh
+        {
+            get { return mesh; }
+            set { mesh = value; }
+        }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public int sortingOrder;
+        public string sortingLayerName = "Default";
+        public Material[] sharedMaterials = { new Material() };
+        [NonSerialized] Material[] instanced;
+
+        public Material sharedMaterial
+        {
+            get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
+            set { sharedMaterials = new[] { value }; instanced = null; }
+        }
+
+        /// <summary>The renderer's own copies of its materials, made on first use.</summary>
+        public Material[] materials
+        {
+            get
+            {
+                if (instanced == null) instanced = sharedMaterials.Select(m => m == null ? null : new Material(m)).ToArray();
+                return instanced;
+            }
+            set { sharedMaterials = value; instanced = value; }
+        }
+
+        public Material material
+        {
+            get { return materials.Length > 0 ? materials[0] : null; }
+            set { materials = new[] { value }; }
+        }
+
+        /// <summary>The world box around the mesh (a unit cube where there is no MeshFilter).</summary>
+        public Bounds bounds
+        {
+            get
+            {
+                MeshFilter mf = GetComponent<MeshFilter>();
+                Bounds local = mf != null && mf.mesh != null ? mf.mesh.bounds : new Bounds(Vector3.zero, Vector3.one);
+                Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), max = -min;
+                for (int i = 0; i < 8; i++)
+                {
+                    Vector3 corner = local.center + Vector3.Scale(local.extents, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
+                    Vector3 w = transform.TransformPoint(corner);
+                    min = new Vector3(Mathf.Min(min.x, w.x), Mathf.Min(min.y, w.y), Mathf.Min(min.z, w.z));
+                    max = new Vector3(Mathf.Max(max.x, w.x), Mathf.Max(max.y, w.y), Mathf.Max(max.z, w.z));
+                }
+                return new Bounds((min + max) * 0.5f, max - min);
+            }
+        }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class LineRenderer : Renderer { }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 offset;
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point;
+        public Vector3 normal;
+    }
+
+    public class Collision
+    {
+        public ContactPoint[] contacts = new ContactPoint[0];
+        public Collider collider;
+        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
+    }
+
+    public class AudioClip : Object
+    {
+        public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
+        public int samples;
+        public int channels = 1;
+        public int frequency = 44100;
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool loop;
+        public bool mute;
+        public bool playOnAwake = true;
+        public Audio.AudioMixerGroup outputAudioMixerGroup;
+        [NonSerialized] bool playing;
+
+        /// <summary>True from Play or PlayOneShot until Stop or Pause: sound output is not here.</summary>
+        public bool isPlaying { get { return playing; } }
+
+        public void Play() { playing = clip != null; }
+        public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
+        public void PlayOneShot(AudioClip c, float volumeScale) { playing = c != null; }
+        public void Stop() { playing = false; }
+        public void Pause() { playing = false; }
+        public void UnPause() { playing = clip != null; }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public float startSize = 1f;
+        public float startLifetime = 5f;
+        [NonSerialized] bool playing;
+        [NonSerialized] int count;
+
+        public bool isPlaying { get { return playing; } }
+
+        /// <summary>The particles emitted since the last Clear (simulation is not here).</summary>
+        public int particleCount { get { return count; } }
+
+        public void Emit(int n) { count += n; }
+        public void Play() { playing = true; }
+        public void Stop() { playing = false; }
+        public void Clear() { count = 0; }
+    }
+}
+
+namespace UnityEngine.Audio
+{
+    public class AudioMixerGroup : Object
+    {
+        public AudioMixer audioMixer { get; internal set; }
+    }
+
+    public class AudioMixerSnapshot : Object
+    {
+        public AudioMixer audioMixer { get; internal set; }
+
+        /// <summary>Makes this the mixer's snapshot (mixing is not here, so at once).</summary>
+        public void TransitionTo(float timeToReach) { audioMixer.currentSnapshot = this; }
+    }
+
+    /// <summary>A mixer with its groups (by path, "Master/Music"), snapshots and exposed parameters.</summary>
+    public class AudioMixer : Object
+    {
+        readonly List<KeyValuePair<string, AudioMixerGroup>> groups = new List<KeyValuePair<string, AudioMixerGroup>>();
+        readonly List<AudioMixerSnapshot> snapshots = new List<AudioMixerSnapshot>();
+        readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
+
+        public AudioMixerSnapshot currentSnapshot { get; internal set; }
+
+        public AudioMixer(string name, string[] groupPaths, string[] snapshotNames, string[] exposedParameters)
+        {
+            this.name = name;
+            foreach (string g in groupPaths)
+                groups.Add(new KeyValuePair<string, AudioMixerGroup>(g, new AudioMixerGroup { name = g.Split('/').Last(), audioMixer = this }));
+            foreach (string s in snapshotNames) snapshots.Add(new AudioMixerSnapshot { name = s, audioMixer = this });
+            foreach (string p in exposedParameters) parameters[p] = 0f;
+            currentSnapshot = snapshots.FirstOrDefault();
+        }
+
+        public AudioMixerGroup[] FindMatchingGroups(string subPath)
+        {
+            return groups.Where(g => g.Key.Contains(subPath)).Select(g => g.Value).ToArray();
+        }
+
+        public AudioMixerSnapshot FindSnapshot(string n) { return snapshots.FirstOrDefault(s => s.name == n); }
+
+        /// <summary>Sets an exposed parameter; false where the mixer exposes none of that name.</summary>
+        public bool SetFloat(string n, float value)
+        {
+            if (!parameters.ContainsKey(n)) return false;
+            parameters[n] = value;
+            return true;
+        }
+
+        public bool GetFloat(string n, out float value) { return parameters.TryGetValue(n, out value); }
+    }
+}
