@@ -356,6 +356,14 @@ namespace UnityEngine
         public void Stop() { playing = false; }
         public void Clear() { count = 0; }
     }
+
+    /// <summary>Gizmos are not drawn: the color is kept and the drawing calls do nothing.</summary>
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+    }
 }
 
 namespace UnityEngine.Audio
