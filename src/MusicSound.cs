@@ -5,10 +5,12 @@ public class MusicSound : MonoBehaviour {
 
     public void MusicVolumeUp()
     {
+        StartCoroutine(DoMusicVolumeUp());
     }
 
     public void MusicVolumeDown()
     {
+        StartCoroutine(DoMusicVolumeDown());
     }
 
     /// <summary>
