@@ -79,6 +79,7 @@ namespace UnityEngine
             assetBuilders.Clear();
             assetCache.Clear();
             SceneManagement.SceneManager.Reset();
+            AssetBundle.Reset();
             Time.Reset();
             Input.Reset();
         }

@@ -29,7 +29,13 @@ namespace UnityEngine
 
     public static class Resources
     {
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+        /// <summary>A component type gets that component of the loaded prefab, as in Unity.</summary>
+        public static T Load<T>(string path) where T : Object
+        {
+            Object o = Load(path);
+            if (typeof(Component).IsAssignableFrom(typeof(T)) && o is GameObject) return ((GameObject)o).GetComponent<T>();
+            return o as T;
+        }
 
         public static Object Load(string path, Type type)
         {
@@ -56,7 +62,7 @@ namespace UnityEngine
             if (EngineHost.assetBuilders.TryGetValue(path, out build))
                 o = EngineHost.BuildAsset(build);
             else if ((o = LoadText(path)) == null && Listed(path))
-                o = EngineHost.BuildAsset(() => new GameObject(Path.GetFileName(path)));
+                o = EngineHost.BuildAsset(() => Placeholder(path));
             if (o != null)
             {
                 if (string.IsNullOrEmpty(o.name)) o.name = Path.GetFileName(path);
@@ -65,9 +71,19 @@ namespace UnityEngine
             return o;
         }
 
+        /// <summary>Missing art: a blank clip, texture or GameObject named after the asset.</summary>
+        static Object Placeholder(string path)
+        {
+            string ext = Path.GetExtension(path).ToLowerInvariant();
+            if (ext == ".mp3" || ext == ".ogg" || ext == ".wav") return new AudioClip { name = Path.GetFileNameWithoutExtension(path) };
+            if (ext == ".png" || ext == ".jpg") return new Texture2D(4, 4) { name = Path.GetFileNameWithoutExtension(path) };
+            return new GameObject(Path.GetFileName(path));
+        }
+
         static Object LoadText(string path)
         {
             string file = Path.Combine(EngineHost.DataFolder, path);
+            if (textExtensions.Contains(Path.GetExtension(file)) && File.Exists(file)) return new TextAsset(File.ReadAllBytes(file));
             foreach (string ext in textExtensions)
                 if (File.Exists(file + ext)) return new TextAsset(File.ReadAllBytes(file + ext));
             return null;
@@ -79,6 +95,67 @@ namespace UnityEngine
             string list = Path.Combine(EngineHost.DataFolder, "assets.txt");
             return File.Exists(list) && File.ReadAllLines(list).Any(l => l.Trim() == path);
         }
+
+        /// <summary>Whether any listed or built asset lies in the folder (a bundle).</summary>
+        internal static bool HasFolder(string folder)
+        {
+            string list = Path.Combine(EngineHost.DataFolder, "assets.txt");
+            return EngineHost.assetBuilders.Keys.Any(k => k.StartsWith(folder + "/"))
+                || File.Exists(list) && File.ReadAllLines(list).Any(l => l.Trim().StartsWith(folder + "/"));
+        }
+    }
+
+    /// <summary>A bundle of assets: a folder of the asset store (its assets are listed in Data/assets.txt or built by the host).</summary>
+    public class AssetBundle : Object
+    {
+        static readonly List<AssetBundle> loaded = new List<AssetBundle>();
+        string folder;
+
+        /// <summary>The bundle at the path (relative to the data folder), or null where it holds nothing.</summary>
+        public static AssetBundle LoadFromFile(string path)
+        {
+            string folder = path.Replace('\\', '/').Trim('/');
+            if (loaded.Any(b => b.folder == folder))
+            {
+                Debug.LogError("The AssetBundle '" + path + "' can't be loaded because another AssetBundle with the same files is already loaded.");
+                return null;
+            }
+            if (!AssetStore.HasFolder(folder))
+            {
+                Debug.LogError("Unable to open archive file: " + path);
+                return null;
+            }
+            var bundle = new AssetBundle { folder = folder, name = Path.GetFileName(folder) };
+            loaded.Add(bundle);
+            return bundle;
+        }
+
+        public Object LoadAsset(string assetName) { return AssetStore.Load(folder + "/" + assetName); }
+
+        public T LoadAsset<T>(string assetName) where T : Object { return LoadAsset(assetName) as T; }
+
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            loaded.Remove(this);
+            destroyed = true;
+        }
+
+        internal static void Reset() { loaded.Clear(); }
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)System.Activator.CreateInstance(typeof(T), true); }
+    }
+
+    public static class QualitySettings
+    {
+        public static int vSyncCount = 1;
+        static int level;
+
+        public static void SetQualityLevel(int index) { level = index; }
+
+        public static int GetQualityLevel() { return level; }
     }
 
     public class Shader : Object

@@ -1,0 +1,129 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Loads the game's asset bundles and scenes. A bundle is "Common/name" for the shared assets and
+/// "GameName/name" for the game's own; the bundles the game needs before play are listed in
+/// Configer/NeedAssets.txt and loaded one a frame by LoadNeedAssetAsync.
+/// </summary>
+public class BYResourceManager : MonoBehaviour
+{
+    private static BYResourceManager instance;
+    private static Dictionary<string, AssetBundle> bundles = new Dictionary<string, AssetBundle>();
+    private static int needCount;
+    private static int loadedCount;
+
+    public static BYResourceManager Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                GameObject go = new GameObject("BYResourceManager");
+                DontDestroyOnLoad(go);
+                instance = go.AddComponent<BYResourceManager>();
+            }
+            return instance;
+        }
+    }
+
+    /// <summary>Unloads every bundle and forgets the loading progress.</summary>
+    public static void ClearResources()
+    {
+        foreach (AssetBundle bundle in bundles.Values)
+        {
+            if (bundle != null)
+            {
+                bundle.Unload(false);
+            }
+        }
+        bundles.Clear();
+        needCount = 0;
+        loadedCount = 0;
+    }
+
+    /// <summary>The share of the needed bundles loaded so far, from 0 to 1.</summary>
+    public static float getProgress()
+    {
+        if (needCount == 0)
+        {
+            return 0f;
+        }
+        return (float)loadedCount / needCount;
+    }
+
+    public void LoadNeedAssetAsync()
+    {
+        StartCoroutine(LoadNeedAsset());
+    }
+
+    private IEnumerator LoadNeedAsset()
+    {
+        string[] need = File.ReadAllLines(Path.Combine(Application.dataPath, "Configer/NeedAssets.txt"));
+        needCount = need.Length;
+        loadedCount = 0;
+        foreach (string line in need)
+        {
+            yield return null;
+            string[] parts = line.Trim().Split('/');
+            GetBundle(parts[1], parts[0] == "Common");
+            loadedCount++;
+        }
+    }
+
+    private static AssetBundle GetBundle(string bundleName, bool isCommon)
+    {
+        string folder = (isCommon ? "Common" : PlatformGameDefine.game.GameName) + "/" + bundleName;
+        AssetBundle bundle;
+        if (!bundles.TryGetValue(folder, out bundle) || bundle == null)
+        {
+            bundle = AssetBundle.LoadFromFile(folder);
+            bundles[folder] = bundle;
+        }
+        return bundle;
+    }
+
+    /// <summary>An asset of a common (isCommon) or the game's bundle; null when it is not there.</summary>
+    public static Object LoadAsset(string bundleName, string assetName, bool isCommon)
+    {
+        AssetBundle bundle = GetBundle(bundleName, isCommon);
+        if (bundle == null)
+        {
+            return null;
+        }
+        return bundle.LoadAsset(assetName);
+    }
+
+    public static GameObject LoadGameAsset(string bundleName, string assetName)
+    {
+        return LoadAsset(bundleName, assetName, false) as GameObject;
+    }
+
+    public static void UnLoadAssetBundle(string bundleName, bool isCommon, bool unloadAllLoadedObjects)
+    {
+        string folder = (isCommon ? "Common" : PlatformGameDefine.game.GameName) + "/" + bundleName;
+        AssetBundle bundle;
+        if (bundles.TryGetValue(folder, out bundle))
+        {
+            if (bundle != null)
+            {
+                bundle.Unload(unloadAllLoadedObjects);
+            }
+            bundles.Remove(folder);
+        }
+    }
+
+    public static void LoadLevel(string sceneName)
+    {
+        SceneManager.LoadScene(sceneName);
+    }
+
+    /// <summary>Goes to the game's table scene.</summary>
+    public static void StartGame()
+    {
+        LoadLevel(PlatformGameDefine.game.GameName + "_GameMaster");
+    }
+}
