@@ -160,7 +160,7 @@ public class Startup : MonoBehaviour
                 else if (displayProgress >= 100 && !isLoadConfig)
                 {
                     isLoadConfig = true;
-                    loadingStage = LoadingStage.LoadingLevel;
+                    LoadConfiger();
                 }
                 break;
             case LoadingStage.LoadingLevel:

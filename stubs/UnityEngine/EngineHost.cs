@@ -156,7 +156,8 @@ namespace UnityEngine
             if (m == null) return;
             try
             {
-                m.Invoke(c, m.GetParameters().Length == 0 ? null : args.Length == 0 ? new object[] { null } : args);
+                object result = m.Invoke(c, m.GetParameters().Length == 0 ? null : args.Length == 0 ? new object[] { null } : args);
+                if (result is IEnumerator && c is MonoBehaviour) ((MonoBehaviour)c).StartCoroutine((IEnumerator)result);
             }
             catch (TargetInvocationException e)
             {

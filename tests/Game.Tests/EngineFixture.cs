@@ -1,16 +1,42 @@
 using System;
+using System.IO;
 using UnityEngine;
 
 namespace Game.Tests
 {
-    /// <summary>Each test starts from an empty world with the clock at zero.</summary>
+    /// <summary>Each test starts from an empty world with the clock at zero and the shipped data.</summary>
     public abstract class EngineTest : IDisposable
     {
+        static readonly string shippedData = EngineHost.DataFolder;
+        string dataCopy;
+
         protected EngineTest() { EngineHost.Reset(); }
 
-        public void Dispose() { EngineHost.Reset(); }
+        public virtual void Dispose()
+        {
+            EngineHost.Reset();
+            EngineHost.DataFolder = shippedData;
+            if (dataCopy != null) Directory.Delete(dataCopy, true);
+        }
 
         /// <summary>Runs frames of the given length until the given time has passed.</summary>
         protected static void Run(float seconds, float frame = 0.02f) { EngineHost.RunFor(seconds, frame); }
+
+        /// <summary>Points the engine at a copy of the shipped data and writes the given file into it.</summary>
+        protected void WriteData(string path, string text)
+        {
+            if (dataCopy == null)
+            {
+                dataCopy = Path.Combine(Path.GetTempPath(), "data-" + Guid.NewGuid());
+                foreach (string file in Directory.GetFiles(shippedData, "*", SearchOption.AllDirectories))
+                {
+                    string to = Path.Combine(dataCopy, file.Substring(shippedData.Length + 1));
+                    Directory.CreateDirectory(Path.GetDirectoryName(to));
+                    File.Copy(file, to);
+                }
+                EngineHost.DataFolder = dataCopy;
+            }
+            File.WriteAllText(Path.Combine(dataCopy, path), text);
+        }
     }
 }

@@ -1,0 +1,50 @@
+using SimpleFramework.Manager;
+using UnityEngine;
+
+namespace Example
+{
+    /// <summary>
+    /// The scenes and assets that the jobs load by name: just the objects and components that the
+    /// code finds, gets or was given in the inspector.
+    /// </summary>
+    public static class Scenes
+    {
+        public const string Boot = "Startup";
+
+        public static void Register()
+        {
+            EngineHost.RegisterScene(Boot, BuildBoot);
+            EngineHost.RegisterScene("FKBY_Login", () => Panel("LoginPanel"));
+            EngineHost.RegisterScene(PlatformGameDefine.game.GameName + "_GameMaster", () => Panel("GamePanel"));
+            EngineHost.RegisterAsset("Resources/ResHolder", () =>
+            {
+                var holder = ScriptableObject.CreateInstance<ResHolder>();
+                holder._App_Logo = new Texture2D(256, 128);
+                return holder;
+            });
+        }
+
+        static GameObject Panel(string name)
+        {
+            var go = new GameObject(name);
+            go.AddComponent<UIPanel>();
+            return go;
+        }
+
+        /// <summary>The first scene: the framework's GameManager, the loading panel with its label and slider, the pool, the water, and Startup.</summary>
+        static void BuildBoot()
+        {
+            new GameObject("GameManager").AddComponent<GameManager>();
+            GameObject panel = Panel("LoadingPanel");
+            var label = new GameObject("loading").AddComponent<UILabel>();
+            label.transform.parent = panel.transform;
+            var slider = new GameObject("slider").AddComponent<UISlider>();
+            slider.transform.parent = panel.transform;
+            new GameObject("keepObj");
+            var startup = new GameObject("Startup").AddComponent<Startup>();
+            startup.loading = label;
+            startup.slider = slider;
+            startup.objectPool = new GameObject("ObjectPool");
+        }
+    }
+}
