@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using SimpleFramework.Manager;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The boot: from Startup in the first scene to the scene the platform leads to.</summary>
+    public class StartupTests : EngineTest
+    {
+        UILabel label;
+        UISlider slider;
+
+        void Boot(Global.PlatformType platform)
+        {
+            Global.platform = platform;
+            EngineHost.RegisterScene("Startup", () =>
+            {
+                new GameObject("GameManager").AddComponent<GameManager>();
+                label = new GameObject("loading").AddComponent<UILabel>();
+                slider = new GameObject("slider").AddComponent<UISlider>();
+                var startup = new GameObject("Startup").AddComponent<Startup>();
+                startup.loading = label;
+                startup.slider = slider;
+                startup.objectPool = new GameObject("ObjectPool");
+            });
+            EngineHost.RegisterScene("FKBY_Login", () => new GameObject("login"));
+            EngineHost.RegisterScene("FKBY_Game_GameMaster", () => new GameObject("table"));
+            SceneManager.LoadScene("Startup");
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            Global.platform = Global.PlatformType.PlatformOffline;
+        }
+
+        [Fact]
+        public void Boot_ShowsTheProgressClimbingThenLoadsTheTablesAndTheTable()
+        {
+            Boot(Global.PlatformType.PlatformPC);
+            var shown = new List<string>();
+            for (int i = 0; i < 200 && SceneManager.GetActiveScene().name == "Startup"; i++)
+            {
+                EngineHost.RunFrame(1f / 30f);
+                if (shown.Count == 0 || shown[shown.Count - 1] != label.text) shown.Add(label.text);
+                // the shown value never passes the real progress
+                Assert.True(slider.value <= BYResourceManager.getProgress() + 1e-4f);
+            }
+            Assert.Equal("1%", shown[1]);
+            Assert.Equal("100%", shown[shown.Count - 1]);
+            Assert.Equal(101, shown.Count);
+            Assert.Equal("FKBY_Game_GameMaster", SceneManager.GetActiveScene().name);
+            Assert.NotNull(GameObject.Find("table"));
+            Assert.Equal(0.25f, WeaponDefine.getWeaponInfo(2).interval);
+            Assert.Equal("shayu", FishDefine.getFishInfo(3).name);
+            Assert.Equal(6, FishDefine.getCoinInfo(3).coinNumber);
+            Assert.NotNull(PoolDefine.getPrefab("coin"));
+            // kept across the load
+            Assert.NotNull(GameObject.Find("ObjectPool"));
+            Assert.True(Global.instance.GetComponent<AudioSource>().isPlaying);
+        }
+
+        [Fact]
+        public void Boot_LeadsToTheLoginSceneOffThePcAndMobile()
+        {
+            Boot(Global.PlatformType.PlatformOffline);
+            EngineHost.RunFor(5f, 1f / 30f);
+            Assert.Equal("FKBY_Login", SceneManager.GetActiveScene().name);
+            Assert.NotNull(Global.waterObj);
+        }
+    }
+}
