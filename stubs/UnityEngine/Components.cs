@@ -46,6 +46,12 @@ namespace UnityEngine
                 float h = targetTexture != null ? targetTexture.height : Screen.height;
                 return new Rect(rect.x * w, rect.y * h, rect.width * w, rect.height * h);
             }
+            set
+            {
+                float w = targetTexture != null ? targetTexture.width : Screen.width;
+                float h = targetTexture != null ? targetTexture.height : Screen.height;
+                rect = new Rect(value.x / w, value.y / h, value.width / w, value.height / h);
+            }
         }
 
         public int pixelWidth { get { return (int)pixelRect.width; } }
@@ -145,17 +151,24 @@ namespace UnityEngine
         }
     }
 
+    public enum TextureWrapMode { Repeat, Clamp }
+
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
+        public TextureWrapMode wrapMode;
     }
 
     public class Material : Object
     {
         readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 
+        public Shader shader;
+
         public Material() { }
+
+        public Material(Shader shader) { this.shader = shader; }
 
         public Material(Material source)
         {
@@ -356,6 +369,20 @@ namespace UnityEngine
         public void Stop() { playing = false; }
         public void Clear() { count = 0; }
     }
+
+    /// <summary>Draws nothing: the renderer is not here.</summary>
+    public static class GL
+    {
+        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
+    }
+
+    /// <summary>Draws nothing: the renderer is not here.</summary>
+    public static class Graphics
+    {
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+    }
+
+    public class Animator : Behaviour { }
 }
 
 namespace UnityEngine.Audio

@@ -103,6 +103,10 @@ namespace UnityEngine
             ResumeCoroutines(false);
             foreach (Behaviour b in LiveBehaviours())
                 if (b.started && b.isActiveAndEnabled && !b.destroyed) Call(b, "LateUpdate");
+            // each enabled camera renders (nothing), first telling the scripts on its object
+            foreach (Camera cam in LiveBehaviours().OfType<Camera>().Where(c => c.isActiveAndEnabled).ToArray())
+                foreach (MonoBehaviour b in cam.GetComponents<MonoBehaviour>())
+                    if (b.isActiveAndEnabled && !b.destroyed) Call(b, "OnPreRender");
             ResumeCoroutines(true);
             foreach (var d in destroyQueue.ToArray())
             {

@@ -85,6 +85,8 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
 
+        public static Shader Find(string name) { return new Shader { name = name }; }
+
         public static int PropertyToID(string name)
         {
             int id;

@@ -9,15 +9,20 @@ namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
+    public enum RenderTextureFormat { ARGB32 = 0 }
+
     public class RenderTexture : Texture
     {
         public static RenderTexture active;
+        public int antiAliasing = 1;
 
         public RenderTexture(int width, int height, int depth)
         {
             this.width = width;
             this.height = height;
         }
+
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
     }
 
     public class Texture2D : Texture
