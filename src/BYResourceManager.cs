@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Loads the game's asset bundles and scenes. A bundle is "Common/name" for the shared assets and
-/// "GameName/name" for the game's own; the bundles the game needs before play are listed in
+/// Loads the game's asset bundles and scenes. A bundle is "GameName/name" for the game's own
+/// assets and "Common/name" for the shared ones; the bundles the game needs before play are listed in
 /// Configer/NeedAssets.txt and loaded one a frame by LoadNeedAssetAsync.
 /// </summary>
 public class BYResourceManager : MonoBehaviour
@@ -69,14 +69,14 @@ public class BYResourceManager : MonoBehaviour
         {
             yield return null;
             string[] parts = line.Trim().Split('/');
-            GetBundle(parts[1], parts[0] == "Common");
+            GetBundle(parts[1], parts[0] != "Common");
             loadedCount++;
         }
     }
 
-    private static AssetBundle GetBundle(string bundleName, bool isCommon)
+    private static AssetBundle GetBundle(string bundleName, bool isGame)
     {
-        string folder = (isCommon ? "Common" : PlatformGameDefine.game.GameName) + "/" + bundleName;
+        string folder = (isGame ? PlatformGameDefine.game.GameName : "Common") + "/" + bundleName;
         AssetBundle bundle;
         if (!bundles.TryGetValue(folder, out bundle) || bundle == null)
         {
@@ -86,10 +86,10 @@ public class BYResourceManager : MonoBehaviour
         return bundle;
     }
 
-    /// <summary>An asset of a common (isCommon) or the game's bundle; null when it is not there.</summary>
-    public static Object LoadAsset(string bundleName, string assetName, bool isCommon)
+    /// <summary>An asset of the game's (isGame) or a common bundle; null when it is not there.</summary>
+    public static Object LoadAsset(string bundleName, string assetName, bool isGame)
     {
-        AssetBundle bundle = GetBundle(bundleName, isCommon);
+        AssetBundle bundle = GetBundle(bundleName, isGame);
         if (bundle == null)
         {
             return null;
@@ -99,12 +99,12 @@ public class BYResourceManager : MonoBehaviour
 
     public static GameObject LoadGameAsset(string bundleName, string assetName)
     {
-        return LoadAsset(bundleName, assetName, false) as GameObject;
+        return LoadAsset(bundleName, assetName, true) as GameObject;
     }
 
-    public static void UnLoadAssetBundle(string bundleName, bool isCommon, bool unloadAllLoadedObjects)
+    public static void UnLoadAssetBundle(string bundleName, bool isGame, bool unloadAllLoadedObjects)
     {
-        string folder = (isCommon ? "Common" : PlatformGameDefine.game.GameName) + "/" + bundleName;
+        string folder = (isGame ? PlatformGameDefine.game.GameName : "Common") + "/" + bundleName;
         AssetBundle bundle;
         if (bundles.TryGetValue(folder, out bundle))
         {

@@ -7,7 +7,7 @@ using UnityEngine;
 /// <summary>
 /// Reads a settings spreadsheet saved as CSV: the first line names the columns and is skipped,
 /// each further line is a row. Cells may be quoted to hold commas; typed reads of an empty cell or
-/// one past the row's end give 0 (or an empty string).
+/// one past the row's end give 0 (or an empty string). Each read is logged with its row count.
 /// </summary>
 public class CSVReader
 {
@@ -25,6 +25,7 @@ public class CSVReader
                 rows.Add(SplitLine(lines[i]));
             }
         }
+        Debug.Log("CSVReader: " + fileName + ", " + rows.Count + " rows");
     }
 
     private static string[] SplitLine(string line)

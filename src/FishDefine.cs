@@ -201,7 +201,7 @@ public class FishDefine
         {
             return null;
         }
-        return BYResourceManager.LoadAsset("Fish", info.prefab, false) as GameObject;
+        return BYResourceManager.LoadAsset("Fish", info.prefab, true) as GameObject;
     }
 
     /// <summary>The coins of the fish, or null where the fish drops none.</summary>

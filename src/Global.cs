@@ -71,7 +71,7 @@ public class Global : MonoBehaviour
     }
 
     /// <summary>
-    /// Plays the named track from the Music bundle, looping at the given volume; the source, or
+    /// Plays the named track from the game's Music bundle, looping at the given volume; the source, or
     /// null when the track is missing.
     /// </summary>
     public AudioSource StartMuisc(string musicName, float volume)

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The pooled prefabs by name (Configer/PoolSetting.csv: name, bundle, asset, common), loaded from
+/// The pooled prefabs by name (Configer/PoolSetting.csv: name, bundle, asset, game), loaded from
 /// their bundles on first use.
 /// </summary>
 public class PoolDefine

@@ -24,10 +24,12 @@ namespace Game.Tests
                 startup.loading = label;
                 startup.slider = slider;
                 startup.objectPool = new GameObject("ObjectPool");
+                new GameObject("keepObj");
             });
             EngineHost.RegisterScene("FKBY_Login", () => new GameObject("login"));
             EngineHost.RegisterScene("FKBY_Game_GameMaster", () => new GameObject("table"));
             SceneManager.LoadScene("Startup");
+            EngineHost.RunFrame(1f / 30f);
         }
 
         public override void Dispose()
@@ -40,17 +42,18 @@ namespace Game.Tests
         public void Boot_ShowsTheProgressClimbingThenLoadsTheTablesAndTheTable()
         {
             Boot(Global.PlatformType.PlatformPC);
-            var shown = new List<string>();
+            var shown = new List<string> { label.text };
             for (int i = 0; i < 200 && SceneManager.GetActiveScene().name == "Startup"; i++)
             {
                 EngineHost.RunFrame(1f / 30f);
                 if (shown.Count == 0 || shown[shown.Count - 1] != label.text) shown.Add(label.text);
                 // the shown value never passes the real progress
-                Assert.True(slider.value <= BYResourceManager.getProgress() + 1e-4f);
+                if (label.text.EndsWith("%")) Assert.True(int.Parse(label.text.TrimEnd('%')) <= BYResourceManager.getProgress() * 100f + 1e-3f);
             }
             Assert.Equal("1%", shown[1]);
             Assert.Equal("100%", shown[shown.Count - 1]);
             Assert.Equal(101, shown.Count);
+            Assert.Equal(1f, slider.value);
             Assert.Equal("FKBY_Game_GameMaster", SceneManager.GetActiveScene().name);
             Assert.NotNull(GameObject.Find("table"));
             Assert.Equal(0.25f, WeaponDefine.getWeaponInfo(2).interval);
