@@ -45,6 +45,7 @@ namespace Example
             startup.loading = label;
             startup.slider = slider;
             startup.objectPool = new GameObject("ObjectPool");
+            startup.objectPool.AddComponent<ObjectPool>();
         }
     }
 }
