@@ -6,6 +6,8 @@ public class SocketManager : MonoBehaviour
     private static SocketManager instance;
     private static SocketManager lobbyInstance;
 
+    public SocketListener socketListener;
+
     public static SocketManager Instance
     {
         get
