@@ -55,6 +55,15 @@ public class CoinInfo
     public string coinOverlay;
 }
 
+/// <summary>One item of the item settings: its type, kind and icon.</summary>
+public class ItemInfo
+{
+    public int id;
+    public Msg.ItemType type;
+    public Msg.KindType kind;
+    public string SpriteName;
+}
+
 /// <summary>The tuning of the simulated players' guns.</summary>
 public class NpcInfo
 {
@@ -78,6 +87,7 @@ public class FishDefine
     private static Dictionary<string, string> soundMap;
     private static Dictionary<int, CoinInfo> coinMap;
     private static NpcInfo npcInfo;
+    private static Dictionary<int, ItemInfo> itemMap;
 
     public static void load()
     {
@@ -210,5 +220,71 @@ public class FishDefine
         CoinInfo info;
         coinMap.TryGetValue(fishId, out info);
         return info;
+    }
+
+    /// <summary>The items (Configer/ItemSetting.csv: id, type, kind, sprite), read on first use.</summary>
+    private static Dictionary<int, ItemInfo> Items
+    {
+        get
+        {
+            if (itemMap == null)
+            {
+                itemMap = new Dictionary<int, ItemInfo>();
+                CSVReader csv = new CSVReader("Configer/ItemSetting.csv", false);
+                for (int row = 0; row < csv.getRowCount(); row++)
+                {
+                    ItemInfo info = new ItemInfo();
+                    info.id = csv.getInt(row, 0);
+                    info.type = (Msg.ItemType)System.Enum.Parse(typeof(Msg.ItemType), csv.getString(row, 1));
+                    info.kind = (Msg.KindType)System.Enum.Parse(typeof(Msg.KindType), csv.getString(row, 2));
+                    info.SpriteName = csv.getString(row, 3);
+                    itemMap[info.id] = info;
+                }
+            }
+            return itemMap;
+        }
+    }
+
+    /// <summary>The item's type and kind; an unknown item is Other.</summary>
+    public static Msg.ItemType GetItemTypeById(int itemId, out Msg.KindType kind)
+    {
+        ItemInfo info;
+        if (!Items.TryGetValue(itemId, out info))
+        {
+            kind = Msg.KindType.Other;
+            return Msg.ItemType.Other;
+        }
+        kind = info.kind;
+        return info.type;
+    }
+
+    public static ItemInfo GetStoneDataByItemId(int itemId)
+    {
+        ItemInfo info;
+        Items.TryGetValue(itemId, out info);
+        return info;
+    }
+
+    public static Dictionary<int, ItemInfo> GetOtherItem
+    {
+        get { return ItemsOf(Msg.ItemType.Other); }
+    }
+
+    public static Dictionary<int, ItemInfo> GetExCardItem
+    {
+        get { return ItemsOf(Msg.ItemType.ExchangeCard); }
+    }
+
+    private static Dictionary<int, ItemInfo> ItemsOf(Msg.ItemType type)
+    {
+        Dictionary<int, ItemInfo> items = new Dictionary<int, ItemInfo>();
+        foreach (ItemInfo info in Items.Values)
+        {
+            if (info.type == type)
+            {
+                items[info.id] = info;
+            }
+        }
+        return items;
     }
 }

@@ -33,6 +33,24 @@ public class Global : MonoBehaviour
     public static GameObject uiFollow;
     public static GameObject waterObj;
 
+    /// <summary>The table runs as a client of a test harness (no idle warning, no shooting of its own).</summary>
+    public static bool IsClient = false;
+    public static bool NewGuide = false;
+    public static bool Effect = true;
+    public static bool Vibrate = true;
+    /// <summary>The guns of the room, as gun ids separated by ':'.</summary>
+    public static string gunArray = "1:2:3:1:1";
+    public static int sceneIndex = 0;
+    public static int themeIndex = 1;
+    public static int mScene = 0;
+
+    /// <summary>Whether the player has finished the guide (kept in the preferences).</summary>
+    public static bool CompleteGuide
+    {
+        get { return PlayerPrefs.GetInt("CompleteGuide", 0) == 1; }
+        set { PlayerPrefs.SetInt("CompleteGuide", value ? 1 : 0); }
+    }
+
     private static List<GameObject> dontDestroyObjs = new List<GameObject>();
 
     private AudioSource music;
@@ -41,6 +59,16 @@ public class Global : MonoBehaviour
     {
         instance = this;
         music = GetComponent<AudioSource>();
+    }
+
+    /// <summary>Takes the guns of the room type from the game settings (gunArray{roomType}), where it has its own.</summary>
+    public static void SetSpecialGunId(int roomType)
+    {
+        string guns;
+        if (GameConfig.settings.TryGetValue("gunArray" + roomType, out guns))
+        {
+            gunArray = guns;
+        }
     }
 
     /// <summary>Keeps the object across scene loads until DestroyDontDesObj.</summary>

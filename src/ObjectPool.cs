@@ -129,6 +129,11 @@ public static class ObjectPoolExtensions
         return ObjectPool.Spawn(prefab, position);
     }
 
+    public static T Spawn<T>(this T prefab, Transform parent) where T : Component
+    {
+        return ObjectPool.Spawn(prefab.gameObject, parent).GetComponent<T>();
+    }
+
     public static void Recycle(this GameObject obj)
     {
         ObjectPool.Recycle(obj);

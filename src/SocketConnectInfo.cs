@@ -16,5 +16,6 @@ public class SocketConnectInfo
     }
 
     public string roomId = "1";
+    public string roomType = "0";
     public bool roomFixseat = false;
 }

@@ -32,6 +32,26 @@ public class SocketManager : MonoBehaviour
         }
     }
 
+    /// <summary>Connects to the server of the connection info; the listener hears SocketReady when it is up.</summary>
+    public void Connect(SocketConnectInfo info, Game game, bool reconnect)
+    {
+        Debug.LogWarning("SocketManager: no game server to connect to");
+    }
+
+    public void SendPackage(string message)
+    {
+        Debug.LogWarning("SocketManager: not connected, dropped " + message);
+    }
+
+    /// <summary>Closes the connection and tells the listener why.</summary>
+    public void Disconnect(string reason)
+    {
+        if (socketListener != null)
+        {
+            socketListener.SocketDisconnect(reason);
+        }
+    }
+
     protected static T Create<T>(string name) where T : SocketManager
     {
         GameObject go = new GameObject(name);

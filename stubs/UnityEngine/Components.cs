@@ -204,6 +204,9 @@ namespace UnityEngine
         public Color GetColor(string n) { return Get<Color>(n); }
         public void SetVector(string n, Vector4 v) { properties[n] = v; }
         public Vector4 GetVector(string n) { return Get<Vector4>(n); }
+        /// <summary>Whether the material has the property: one set on it, or the standard colour and texture.</summary>
+        public bool HasProperty(string n) { return properties.ContainsKey(n) || n == "_Color" || n == "_MainTex"; }
+
         public void SetVector(int id, Vector4 v) { SetVector(Shader.NameOf(id), v); }
         public Vector4 GetVector(int id) { return GetVector(Shader.NameOf(id)); }
     }
@@ -309,6 +312,95 @@ namespace UnityEngine
         public float radius = 0.5f;
     }
 
+    public class PolygonCollider2D : Collider2D
+    {
+        public Vector2[] points = new Vector2[0];
+
+        public void SetPath(int index, Vector2[] path) { points = path; }
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider;
+        public Vector3 point;
+        public float distance;
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+    }
+
+    public static class LayerMask
+    {
+        /// <summary>The project's layers: Unity's built-in ones, then the game's own from 8 on.</summary>
+        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Fish", "Fish2D", "Packet" };
+
+        public static int NameToLayer(string layerName) { return System.Array.IndexOf(names, layerName); }
+    }
+
+    /// <summary>Ray casts against the sphere and box colliders of active objects; no physics is solved.</summary>
+    public static class Physics
+    {
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return Cast(ray, maxDistance, -1); }
+
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
+        {
+            RaycastHit[] hits = Cast(ray, maxDistance, layerMask);
+            hit = hits.Length > 0 ? hits[0] : default(RaycastHit);
+            return hits.Length > 0;
+        }
+
+        static RaycastHit[] Cast(Ray ray, float maxDistance, int layerMask)
+        {
+            var hits = new List<RaycastHit>();
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+            {
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                float d;
+                if (Hit(c, ray, out d) && d <= maxDistance)
+                    hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) });
+            }
+            return hits.OrderBy(h => h.distance).ToArray();
+        }
+
+        static bool Hit(Collider c, Ray ray, out float distance)
+        {
+            distance = 0f;
+            SphereCollider sphere = c as SphereCollider;
+            if (sphere != null)
+            {
+                Vector3 center = c.transform.TransformPoint(sphere.center);
+                Vector3 s = c.transform.lossyScale;
+                float r = sphere.radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+                Vector3 oc = ray.origin - center;
+                float b = Vector3.Dot(oc, ray.direction), q = oc.sqrMagnitude - r * r, disc = b * b - q;
+                if (disc < 0f) return false;
+                distance = Mathf.Max(0f, -b - Mathf.Sqrt(disc));
+                return -b + Mathf.Sqrt(disc) >= 0f;
+            }
+            BoxCollider box = c as BoxCollider;
+            if (box == null) return false;
+            Vector3 o = c.transform.InverseTransformPoint(ray.origin) - box.center;
+            Vector3 dir = c.transform.InverseTransformDirection(ray.direction);
+            Vector3 ls = c.transform.lossyScale;
+            dir = new Vector3(dir.x / ls.x, dir.y / ls.y, dir.z / ls.z);
+            float tMin = float.MinValue, tMax = float.MaxValue;
+            for (int i = 0; i < 3; i++)
+            {
+                float half = box.size[i] * 0.5f;
+                if (Mathf.Abs(dir[i]) < 1e-8f)
+                {
+                    if (o[i] < -half || o[i] > half) return false;
+                    continue;
+                }
+                float t1 = (-half - o[i]) / dir[i], t2 = (half - o[i]) / dir[i];
+                tMin = Mathf.Max(tMin, Mathf.Min(t1, t2));
+                tMax = Mathf.Min(tMax, Mathf.Max(t1, t2));
+            }
+            if (tMax < Mathf.Max(tMin, 0f)) return false;
+            Vector3 local = o + dir * Mathf.Max(tMin, 0f) + box.center;
+            distance = Vector3.Distance(ray.origin, c.transform.TransformPoint(local));
+            return true;
+        }
+    }
+
     public struct ContactPoint
     {
         public Vector3 point;
@@ -390,7 +482,14 @@ namespace UnityEngine
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
     }
 
-    public class Animator : Behaviour { }
+    /// <summary>A state machine animation: it keeps its controller and the triggers set; animating is not here.</summary>
+    public class Animator : Behaviour
+    {
+        public RuntimeAnimatorController runtimeAnimatorController;
+        [System.NonSerialized] public readonly List<string> triggers = new List<string>();
+
+        public void SetTrigger(string name) { triggers.Add(name); }
+    }
 }
 
 namespace UnityEngine.Audio
@@ -443,5 +542,55 @@ namespace UnityEngine.Audio
         }
 
         public bool GetFloat(string n, out float value) { return parameters.TryGetValue(n, out value); }
+    }
+}
+
+namespace UnityEngine
+{
+    /// <summary>A legacy animation: it keeps which clip plays; animating is the renderer's, not here.</summary>
+    public class AnimationState
+    {
+        public string name;
+        public float length = 1f;
+        public float speed = 1f;
+        public float normalizedTime;
+    }
+
+    public class Animation : Behaviour
+    {
+        public string clip;
+        [System.NonSerialized] string playing;
+        [System.NonSerialized] Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+
+        public AnimationState this[string name]
+        {
+            get
+            {
+                AnimationState state;
+                if (!states.TryGetValue(name, out state)) states[name] = state = new AnimationState { name = name };
+                return state;
+            }
+        }
+
+        public bool isPlaying { get { return playing != null; } }
+
+        public bool IsPlaying(string name) { return playing == name; }
+
+        public bool Play() { playing = clip; return clip != null; }
+
+        public bool Play(string name) { playing = name; return true; }
+
+        public void Stop() { playing = null; }
+    }
+
+    public class RuntimeAnimatorController : Object { }
+}
+
+namespace UnityEngine.UI
+{
+    /// <summary>A uGUI text; the game's screens are NGUI, this only holds its text.</summary>
+    public class Text : Behaviour
+    {
+        public string text;
     }
 }

@@ -365,8 +365,9 @@ namespace UnityEngine
             this.x = x; this.y = y; this.width = width; this.height = height;
         }
 
-        public float xMin { get { return x; } }
-        public float yMin { get { return y; } }
+        /// <summary>Moving the left or bottom edge keeps the right or top edge where it is.</summary>
+        public float xMin { get { return x; } set { width += x - value; x = value; } }
+        public float yMin { get { return y; } set { height += y - value; y = value; } }
         public float xMax { get { return x + width; } }
         public float yMax { get { return y + height; } }
 

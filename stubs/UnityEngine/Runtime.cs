@@ -324,3 +324,14 @@ namespace UnityEngine
         }
     }
 }
+
+namespace UnityEngine
+{
+    /// <summary>The phone: vibrating is a device's, here it only counts.</summary>
+    public static class Handheld
+    {
+        public static int vibrations;
+
+        public static void Vibrate() { vibrations++; }
+    }
+}

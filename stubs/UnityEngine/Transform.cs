@@ -123,6 +123,11 @@ namespace UnityEngine
 
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
 
+        public void Rotate(Vector3 axis, float angle)
+        {
+            localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
+        }
+
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
             Quaternion q = Quaternion.Euler(eulers);
