@@ -1,0 +1,17 @@
+// Stand-in for the game's server: the offline room's desk settings, which BYServer sends on enter.
+using UnityEngine;
+
+public class BYRoomServer
+{
+    public static int minMultiple = 10;
+    public static int maxMultiple = 1000;
+    /// <summary>Score per coin.</summary>
+    public static float unitMoney = 100;
+    public static int levelType;
+
+    /// <summary>Draws the room's level for the next table.</summary>
+    public static void randomRoom()
+    {
+        levelType = Random.Range(0, 3);
+    }
+}
