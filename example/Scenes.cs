@@ -15,13 +15,29 @@ namespace Example
         {
             EngineHost.RegisterScene(Boot, BuildBoot);
             EngineHost.RegisterScene("FKBY_Login", () => Panel("LoginPanel"));
-            EngineHost.RegisterScene(PlatformGameDefine.game.GameName + "_GameMaster", () => Panel("GamePanel"));
+            TableScene.Register();
             EngineHost.RegisterAsset("Resources/ResHolder", () =>
             {
                 var holder = ScriptableObject.CreateInstance<ResHolder>();
                 holder._App_Logo = new Texture2D(256, 128);
                 return holder;
             });
+        }
+
+        /// <summary>
+        /// What the boot leaves for the scenes after it (the tables and the global object), for a
+        /// start from another scene.
+        /// </summary>
+        public static void PrepareTables()
+        {
+            EngineHost.Build(() => new GameObject("Boot").AddComponent<GlobalGenerator>());
+            FishDefine.load();
+            FishDefine.loadCoin();
+            FishPathManager.loadScenePath("Solo0");
+            FishPathManager.loadScenePath("Array");
+            GameConfig.load();
+            PoolDefine.load();
+            WeaponDefine.load();
         }
 
         static GameObject Panel(string name)

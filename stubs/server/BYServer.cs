@@ -179,7 +179,8 @@ public class BYServer : MonoBehaviour
             path.nextSpawn = now + path.nextFishTime;
             FishesInfo fish = new FishesInfo { nFishID = ++lastFishId, nFishType = fishTypes[Random.Range(0, fishTypes.Count)], fLeaveTime = now + path.duration };
             mapFishInfo[fish.nFishID] = fish;
-            Send("newfish", "[[[" + fish.nFishID + "," + fish.nFishType + "]],0," + path.id + "]");
+            // a fish record: id, type, offset x and y, path type and id, delay, server time
+            Send("newfish", "[[[" + fish.nFishID + "," + fish.nFishType + ",0,0,0," + path.id + ",0," + (int)now + "]],0," + path.id + "]");
         }
     }
 

@@ -1,0 +1,241 @@
+using UnityEngine;
+
+namespace Example
+{
+    /// <summary>
+    /// The table's scene and the prefabs the table instantiates: just the objects and components
+    /// that the code was given in the inspector, finds by name or gets from them.
+    /// </summary>
+    public static class TableScene
+    {
+        const int Seats = 4;
+
+        public static void Register()
+        {
+            EngineHost.RegisterScene(PlatformGameDefine.game.GameName + "_GameMaster", Build);
+            for (int i = 1; i <= 3; i++) RegisterGun(i);
+            for (int i = 1; i <= 4; i++) RegisterFish(i);
+            EngineHost.RegisterAsset("Common/Pool/CircleBulletCollider", () => Circle("CircleBulletCollider", "Bullet"));
+            EngineHost.RegisterAsset("Common/Pool/tip", Tip);
+            foreach (string font in new[] { "Number_fishScore", "Number_fishScore2", "Number_fishScore3" })
+            {
+                string name = font;
+                EngineHost.RegisterAsset("FKBY_Game/Atlas_Module_Font/" + name, () => new GameObject(name, typeof(UIFont)));
+            }
+            EngineHost.RegisterAsset("Common/Atlas_GunTexture/GunTexture.prefab", () => new GameObject("GunTexture", typeof(UIAtlas)));
+            foreach (string pooled in new[] { "coin", "addScore", "dieEffect", "1hit", "2hit", "3hit", "1blast", "2blast", "3blast" })
+            {
+                string name = pooled;
+                EngineHost.RegisterAsset("Common/Pool/" + name, () => Pooled(name));
+            }
+            for (int i = 1; i <= 3; i++)
+            {
+                int index = i;
+                EngineHost.RegisterAsset("Common/Pool/" + i + "bullet", () => Bullet(index));
+            }
+        }
+
+        /// <summary>A child made along the path of names under the parent.</summary>
+        public static GameObject Child(GameObject parent, string path)
+        {
+            Transform t = parent.transform;
+            foreach (string name in path.Split('/'))
+            {
+                Transform next = t.Find(name);
+                if (next == null)
+                {
+                    next = new GameObject(name).transform;
+                    next.SetParent(t, false);
+                }
+                t = next;
+            }
+            return t.gameObject;
+        }
+
+        static T Add<T>(GameObject parent, string path) where T : Component
+        {
+            return Child(parent, path).AddComponent<T>();
+        }
+
+        static void Build()
+        {
+            var cam = new GameObject("Main Camera").AddComponent<Camera>();
+            cam.tag = "MainCamera";
+            cam.transform.position = new Vector3(0, 0, -10);
+
+            GameObject root = new GameObject("UI Root");
+            root.AddComponent<UIRoot>();
+            Camera uiCam = Add<Camera>(root, "Camera");
+            uiCam.orthographic = true;
+            uiCam.orthographicSize = 1f;
+            uiCam.gameObject.AddComponent<UICamera>();
+
+            GameObject panel = Child(root, "Panel_Game");
+            panel.AddComponent<UIPanel>();
+            UI_Match match = Add<UI_Match>(panel, "UI_Match");
+            match.label_holdCoin = Add<UILabel>(match.gameObject, "coin");
+            match.label_nickname = Add<UILabel>(match.gameObject, "nickname");
+            match.button_back = Child(match.gameObject, "button_back");
+            match.frontSight = Child(match.gameObject, "frontSight");
+            match.mouseSight = Child(match.gameObject, "mouseSight");
+            match.mouseSight.AddComponent<UISprite>();
+            match.indicator = Child(match.gameObject, "indicator");
+            match.function.button_bag = Child(match.gameObject, "button_bag");
+
+            var master = new GameObject("FKBYMaster").AddComponent<BYMaster>();
+            master.vCoin = Child(panel, "vCoin").transform;
+            master.vCup = Child(panel, "vCup").transform;
+            master.kAlertEnter = Child(panel, "kAlertEnter");
+            master.kAlertTime = Child(panel, "kAlertTime");
+            Add<UILabel>(master.kAlertTime, "Time/Label");
+            master.kAlertMoney = Child(panel, "kAlertMoney");
+            master.effect_crazyBg = Child(panel, "effect_crazyBg");
+            Child(master.effect_crazyBg, "raoluan");
+            master.effectIce = Child(panel, "effectIce");
+            master.coinPos = Child(panel, "coinPos");
+            master.panel_error = Child(panel, "panel_error");
+            Child(master.panel_error, "Button_OK");
+            master.labelError = Add<UILabel>(master.panel_error, "Label");
+            master.panel_UpScoreTip = Child(panel, "panel_UpScoreTip");
+            master.bossGrid = Add<UIGrid>(panel, "bossGrid");
+            master.dropParent = Child(panel, "dropParent");
+            master.notice = Child(panel, "notice");
+            master.noticeLabel = Add<UILabel>(master.notice, "Label");
+            master.noticeTweenP = master.noticeLabel.gameObject.AddComponent<TweenPosition>();
+            master.noticeTweenP.enabled = false;
+            foreach (GameObject go in new[] { master.kAlertEnter, master.kAlertTime, master.kAlertMoney, master.effect_crazyBg, master.effectIce, master.panel_error, master.panel_UpScoreTip })
+                go.SetActive(false);
+
+            master.self = BuildSelf(panel, master);
+            master.mPlayers = new GameObject[Seats];
+            for (int i = 0; i < Seats; i++)
+            {
+                Child(panel, "vCup/" + i);
+                master.mPlayers[i] = BuildSeat(panel, master, i);
+            }
+        }
+
+        static Self BuildSelf(GameObject panel, BYMaster master)
+        {
+            GameObject go = Child(panel, "Self");
+            go.SetActive(false);
+            Self self = go.AddComponent<Self>();
+            self.mFishing = master;
+            self.widget = go.AddComponent<UIWidget>();
+            self.slider = Child(go, "slider");
+            self.slider_bar = Add<UISlider>(go, "slider/bar");
+            self.tweenS = go.AddComponent<TweenScale>();
+            self.tweenS.enabled = false;
+            self.button_add = Child(go, "button_add");
+            self.button_sub = Child(go, "button_sub");
+            self.score_tip = Child(go, "score_tip");
+            Add<UILabel>(self.score_tip, "Label");
+            self.score_tip.AddComponent<TweenAlpha>().enabled = false;
+            self.score_tip.SetActive(false);
+            self.lab_score = Add<UILabel>(go, "lab_score");
+            self.panel_weapon = Child(go, "panel_weapon");
+            Add<UISprite>(self.panel_weapon, "Sprite_bg");
+            Add<UISprite>(self.panel_weapon, "Sprite_bg/prefab/icon");
+            Child(self.panel_weapon, "Sprite_bg/gun").AddComponent<UIGrid>();
+            self.panel_weapon.SetActive(false);
+            self.assistSkills = new AssistSkill[0];
+            self.skillStateEffect = Child(go, "skillStateEffect");
+            return self;
+        }
+
+        static GameObject BuildSeat(GameObject panel, BYMaster master, int index)
+        {
+            GameObject seat = Child(panel, "Players/player" + index);
+            seat.name = "player";
+            seat.transform.localPosition = new Vector3(-0.6f + 0.4f * index, -0.9f, 0);
+            Add<UILabel>(panel, "Multiple/player" + index + "/Label");
+            Child(panel, "Multiple/player" + index + "/crystals");
+            Player player = seat.AddComponent<Player>();
+            player.self = master.self;
+            player.playerIndex = index;
+            player.kScore = Add<UILabel>(seat, "score");
+            player.kInfo = Child(seat, "info").AddComponent<TweenScale>();
+            player.kInfo.enabled = false;
+            foreach (string label in new[] { "id", "lv", "vip", "coin", "name" }) Add<UILabel>(player.kInfo.gameObject, label);
+            Add<UISprite>(player.kInfo.gameObject, "icon");
+            player.vWinMoneys = Child(seat, "winMoneys").transform;
+            player.kSkillEffect = Child(seat, "skillEffect");
+            player.kSkillTips = Child(seat, "skillTips");
+            Child(seat, "kuanghuan/content");
+            Child(seat, "kuanghuan").SetActive(false);
+
+            Game_Gun gun = Child(seat, "cannon").AddComponent<Game_Gun>();
+            gun.mFishing = master;
+            gun.player = player;
+            gun.crazyAni = Add<UISprite>(gun.gameObject, "crazyAni");
+            gun.kCrazyEffect = Child(gun.gameObject, "crazyEffect");
+            foreach (string part in new[] { "gun", "missile1", "missile2" }) Add<Animation>(gun.gameObject, "kuan bao pao/" + part);
+            foreach (string point in new[] { "FirePoint", "FireEffectPoint", "missilePoint1", "missilePoint2" }) Child(gun.gameObject, "kuan bao pao/" + point);
+            player.kCannon = gun;
+            return seat;
+        }
+
+        static void RegisterGun(int index)
+        {
+            EngineHost.RegisterAsset("Common/Gun/gun_" + index, () =>
+            {
+                var gun = new GameObject("gun_" + index);
+                gun.AddComponent<Animation>();
+                Child(gun, "FirePoint").transform.localPosition = new Vector3(0, 0.1f, 0);
+                Child(gun, "FireEffectPoint").transform.localPosition = new Vector3(0, 0.1f, 0);
+                return gun;
+            });
+        }
+
+        static void RegisterFish(int fishId)
+        {
+            EngineHost.RegisterAsset("FKBY_Game/Fish/Fish" + fishId, () =>
+            {
+                var fish = new GameObject("Fish" + fishId);
+                Game_Fish game = fish.AddComponent<Game_Fish>();
+                fish.layer = LayerMask.NameToLayer("Fish");
+                fish.AddComponent<SphereCollider>().radius = 30f + 10f * fishId;
+                var colliders = fish.AddComponent<FishCollidersTo2D>();
+                colliders.criclePrefab = Circle("FishCircle", "Fish");
+                colliders.criclePrefab.AddComponent<Game_FishCollider>();
+                return fish;
+            });
+        }
+
+        static GameObject Circle(string name, string tag)
+        {
+            var circle = new GameObject(name);
+            circle.tag = tag;
+            circle.AddComponent<CircleCollider2D>().isTrigger = true;
+            circle.AddComponent<Game_TriggerCollider>();
+            return circle;
+        }
+
+        static GameObject Bullet(int index)
+        {
+            var bullet = new GameObject(index + "bullet");
+            var b = bullet.AddComponent<bullet_normal>();
+            b.mSpeed = 5f;
+            bullet.AddComponent<SphereCollider>().radius = 0.2f;
+            return bullet;
+        }
+
+        static GameObject Pooled(string name)
+        {
+            var go = new GameObject(name);
+            go.AddComponent<Game_FireEffect>().mTime = 0.5f;
+            return go;
+        }
+
+        static GameObject Tip()
+        {
+            var go = new GameObject("tip");
+            go.SetActive(false);
+            var tip = go.AddComponent<UItip>();
+            tip.label = go.AddComponent<UILabel>();
+            tip.tweenP = go.AddComponent<TweenPosition>();
+            tip.tweenA = go.AddComponent<TweenAlpha>();
+            return go;
+        }
+    }
+}
