@@ -31,6 +31,7 @@ namespace Example
         public static void PrepareTables()
         {
             EngineHost.Build(() => new GameObject("Boot").AddComponent<GlobalGenerator>());
+            Altelix.Debuger.Debuger.enableLog = false;
             FishDefine.load();
             FishDefine.loadCoin();
             FishPathManager.loadScenePath("Solo0");

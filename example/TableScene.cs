@@ -13,7 +13,7 @@ namespace Example
         public static void Register()
         {
             EngineHost.RegisterScene(PlatformGameDefine.game.GameName + "_GameMaster", Build);
-            for (int i = 1; i <= 3; i++) RegisterGun(i);
+            foreach (int i in new[] { 1, 2, 3, 15 }) RegisterGun(i);
             for (int i = 1; i <= 4; i++) RegisterFish(i);
             EngineHost.RegisterAsset("Common/Pool/CircleBulletCollider", () => Circle("CircleBulletCollider", "Bullet"));
             EngineHost.RegisterAsset("Common/Pool/tip", Tip);
@@ -23,12 +23,23 @@ namespace Example
                 EngineHost.RegisterAsset("FKBY_Game/Atlas_Module_Font/" + name, () => new GameObject(name, typeof(UIFont)));
             }
             EngineHost.RegisterAsset("Common/Atlas_GunTexture/GunTexture.prefab", () => new GameObject("GunTexture", typeof(UIAtlas)));
-            foreach (string pooled in new[] { "coin", "addScore", "dieEffect", "1hit", "2hit", "3hit", "1blast", "2blast", "3blast" })
+            EngineHost.RegisterAsset("FKBY_Game/Atlas_FishTexture/FishTexture.prefab", () =>
+            {
+                var atlas = new GameObject("FishTexture").AddComponent<UIAtlas>();
+                foreach (FishInfo fish in FishDefine.loadFishTextrue().Values) atlas.spriteList.Add(new UISpriteData { name = fish.name, width = 128, height = 64 });
+                return atlas.gameObject;
+            });
+            EngineHost.RegisterAsset("Common/Pool/coin", Coin);
+            EngineHost.RegisterAsset("Common/Atlas_CoinPile/pile_1", Pile);
+            EngineHost.RegisterAsset("Common/Pool/addScore", AddScore);
+            EngineHost.RegisterAsset("Common/Pool/cupPrefab", () => Cup("cupPrefab"));
+            EngineHost.RegisterAsset("Common/Pool/cupPrefab1", () => Cup("cupPrefab1"));
+            foreach (string pooled in new[] { "dieEffect", "1hit", "2hit", "3hit", "15hit", "1blast", "2blast", "3blast", "15blast" })
             {
                 string name = pooled;
                 EngineHost.RegisterAsset("Common/Pool/" + name, () => Pooled(name));
             }
-            for (int i = 1; i <= 3; i++)
+            foreach (int i in new[] { 1, 2, 3, 15 })
             {
                 int index = i;
                 EngineHost.RegisterAsset("Common/Pool/" + i + "bullet", () => Bullet(index));
@@ -83,6 +94,10 @@ namespace Example
             match.function.button_bag = Child(match.gameObject, "button_bag");
 
             var master = new GameObject("FKBYMaster").AddComponent<BYMaster>();
+            master.gameObject.AddComponent<Animator>();
+            Game_Piles piles = Add<Game_Piles>(panel, "piles");
+            piles.tweenP = piles.gameObject.AddComponent<TweenPosition>();
+            piles.tweenP.enabled = false;
             master.vCoin = Child(panel, "vCoin").transform;
             master.vCup = Child(panel, "vCup").transform;
             master.kAlertEnter = Child(panel, "kAlertEnter");
@@ -159,6 +174,9 @@ namespace Example
             foreach (string label in new[] { "id", "lv", "vip", "coin", "name" }) Add<UILabel>(player.kInfo.gameObject, label);
             Add<UISprite>(player.kInfo.gameObject, "icon");
             player.vWinMoneys = Child(seat, "winMoneys").transform;
+            seat.AddComponent<TweenScale>().enabled = false;
+            Add<ParticleSystem>(seat, "jinbibao");
+            Add<ParticleSystem>(seat, "jinbibao2");
             player.kSkillEffect = Child(seat, "skillEffect");
             player.kSkillTips = Child(seat, "skillTips");
             Child(seat, "kuanghuan/content");
@@ -214,7 +232,7 @@ namespace Example
         static GameObject Bullet(int index)
         {
             var bullet = new GameObject(index + "bullet");
-            var b = bullet.AddComponent<bullet_normal>();
+            bullet_normal b = index == 15 ? bullet.AddComponent<bullet_normal_06>() : bullet.AddComponent<bullet_normal>();
             b.mSpeed = 5f;
             bullet.AddComponent<SphereCollider>().radius = 0.2f;
             return bullet;
@@ -224,6 +242,54 @@ namespace Example
         {
             var go = new GameObject(name);
             go.AddComponent<Game_FireEffect>().mTime = 0.5f;
+            Add<ParticleSystem>(go, "particles");
+            return go;
+        }
+
+        static GameObject Coin()
+        {
+            var go = new GameObject("coin");
+            go.AddComponent<Game_Coin>().mSpeed = 2f;
+            go.AddComponent<TweenScale>().enabled = false;
+            go.AddComponent<TweenPosition>().enabled = false;
+            UISprite sprite = Add<UISprite>(go, "sprite");
+            sprite.atlas = new GameObject("CoinAtlas").AddComponent<UIAtlas>();
+            for (int i = 0; i < 6; i++) sprite.atlas.spriteList.Add(new UISpriteData { name = "coin_" + i });
+            sprite.gameObject.AddComponent<UISpriteAnimation>().namePrefix = "coin_";
+            return go;
+        }
+
+        static GameObject Pile()
+        {
+            var go = new GameObject("pile_1");
+            go.AddComponent<CoinPile>();
+            go.AddComponent<UISprite>().gameObject.AddComponent<TweenHeight>().enabled = false;
+            go.AddComponent<TweenPosition>().enabled = false;
+            go.AddComponent<TweenAlpha>().enabled = false;
+            Add<UISprite>(go, "color");
+            Add<UILabel>(go, "Label");
+            return go;
+        }
+
+        static GameObject AddScore()
+        {
+            var go = new GameObject("addScore");
+            go.AddComponent<Game_FishNet>().enabled = false;
+            GameObject label = Child(go, "Label");
+            label.AddComponent<UILabel>();
+            foreach (UITweener t in new UITweener[] { label.AddComponent<TweenPosition>(), label.AddComponent<TweenScale>(), label.AddComponent<TweenAlpha>() })
+                t.enabled = false;
+            return go;
+        }
+
+        static GameObject Cup(string name)
+        {
+            var go = new GameObject(name);
+            var cup = go.AddComponent<UI_Cup>();
+            cup.winning_fish = Add<UISprite>(go, "fish");
+            cup.win_number = Add<UILabel>(go, "number");
+            Child(go, "pingpong").AddComponent<TweenRotation>().enabled = false;
+            for (int i = 0; i < 10; i++) Add<UISprite>(go, "pingpong/deng/" + i);
             return go;
         }
 

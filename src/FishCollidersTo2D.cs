@@ -21,6 +21,24 @@ public class FishCollidersTo2D : MonoBehaviour
             // CircleCollider2D, the slot stays null and is skipped.
             GameObject circle = (GameObject)Instantiate(criclePrefab);
             circleColliders.SetValue(circle.GetComponent<CircleCollider2D>(), i);
+            // The circle tells the bullets that touch it which fish it stands for.
+            Game_FishCollider link = circle.GetComponent<Game_FishCollider>();
+            if (link != null)
+            {
+                link.gFish = GetComponent<Game_Fish>();
+            }
+        }
+    }
+
+    // The circles are not children of the fish, so they go with it here.
+    void OnDestroy()
+    {
+        for (int i = 0; i < circleColliders.Length; i++)
+        {
+            if (circleColliders[i] != null)
+            {
+                Destroy(circleColliders[i].gameObject);
+            }
         }
     }
     //求得一个平面的宽度

@@ -17,6 +17,7 @@ public class Game_Fish : MonoBehaviour
     }
 
     private const float DeadDuration = 1f;
+    private const float HitPause = 0.2f;
 
     public int ID;
     public int fishId;
@@ -51,13 +52,29 @@ public class Game_Fish : MonoBehaviour
         return view.z > 0 && Mathf.Abs(view.x - 0.5f) <= width * 0.5f && Mathf.Abs(view.y - 0.5f) <= height * 0.5f;
     }
 
-    /// <summary>Turns the fish's swimming animation on or off.</summary>
+    /// <summary>
+    /// Turns the fish's swimming animation on or off. A hit turns it off for a moment: it comes
+    /// back on after HitPause seconds unless the fish is caught by then.
+    /// </summary>
     public void AniControl(bool active)
     {
         aniActive = active;
         foreach (Animator animator in GetComponentsInChildren<Animator>())
         {
             animator.enabled = active;
+        }
+        CancelInvoke("AniResume");
+        if (!active && !killed)
+        {
+            Invoke("AniResume", HitPause);
+        }
+    }
+
+    private void AniResume()
+    {
+        if (!killed)
+        {
+            AniControl(true);
         }
     }
 

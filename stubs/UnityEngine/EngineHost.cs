@@ -54,6 +54,7 @@ namespace UnityEngine
             int first = objects.Count;
             try { build(); }
             finally { building--; }
+            foreach (GameObject go in objects.Skip(first).ToArray()) Deserialized(go);
             if (building == 0)
                 foreach (GameObject go in objects.Skip(first).Where(g => g.transform.parent == null).ToArray())
                     if (go.activeInHierarchy) Activate(go);
@@ -63,8 +64,40 @@ namespace UnityEngine
         internal static Object BuildAsset(Func<Object> build)
         {
             buildingAsset++;
-            try { return build(); }
+            try
+            {
+                Object asset = build();
+                GameObject go = asset as GameObject;
+                if (go != null)
+                    foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) Deserialized(t.gameObject);
+                return asset;
+            }
             finally { buildingAsset--; }
+        }
+
+        /// <summary>
+        /// As Unity's loading of a scene or asset does: the scripts' serialized lists, arrays,
+        /// strings and serializable class fields that were left null hold empty values.
+        /// </summary>
+        static void Deserialized(GameObject go)
+        {
+            foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>())
+            {
+                for (Type t = b.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                {
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (f.IsNotSerialized || f.IsInitOnly || f.GetValue(b) != null) continue;
+                        if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
+                        Type ft = f.FieldType;
+                        if (ft == typeof(string)) f.SetValue(b, "");
+                        else if (ft.IsArray) f.SetValue(b, Array.CreateInstance(ft.GetElementType(), 0));
+                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(b, Activator.CreateInstance(ft));
+                        else if (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                            f.SetValue(b, Activator.CreateInstance(ft));
+                    }
+                }
+            }
         }
 
         /// <summary>Destroys every object, stops every timer and sets the clock to zero.</summary>
@@ -75,6 +108,7 @@ namespace UnityEngine
             invokes.Clear();
             coroutines.Clear();
             destroyQueue.Clear();
+            touching.Clear();
             scenes.Clear();
             assetBuilders.Clear();
             assetCache.Clear();
@@ -98,6 +132,7 @@ namespace UnityEngine
                     Call(b, "Start");
                 }
             }
+            Triggers2D();
             foreach (Behaviour b in live)
                 if (b.started && b.isActiveAndEnabled && !b.destroyed) Call(b, "Update");
             RunInvokes();
@@ -124,6 +159,46 @@ namespace UnityEngine
         public static void RunFor(float seconds, float deltaTime)
         {
             for (float t = 0; t < seconds - 1e-5f; t += deltaTime) RunFrame(deltaTime);
+        }
+
+        static readonly HashSet<KeyValuePair<CircleCollider2D, CircleCollider2D>> touching = new HashSet<KeyValuePair<CircleCollider2D, CircleCollider2D>>();
+
+        /// <summary>
+        /// The 2D physics step, as far as triggers: two enabled circles that start to overlap in
+        /// x and y, one of them a trigger, send OnTriggerEnter2D to the scripts of both objects.
+        /// </summary>
+        static void Triggers2D()
+        {
+            CircleCollider2D[] circles = Object.FindObjectsOfType<CircleCollider2D>();
+            var now = new HashSet<KeyValuePair<CircleCollider2D, CircleCollider2D>>();
+            for (int i = 0; i < circles.Length; i++)
+                for (int j = i + 1; j < circles.Length; j++)
+                {
+                    CircleCollider2D a = circles[i], b = circles[j];
+                    if (!a.isTrigger && !b.isTrigger) continue;
+                    Vector2 d = (Vector2)(a.transform.position - b.transform.position) + a.offset - b.offset;
+                    float r = a.radius * Scale(a) + b.radius * Scale(b);
+                    if (d.sqrMagnitude > r * r) continue;
+                    var pair = new KeyValuePair<CircleCollider2D, CircleCollider2D>(a, b);
+                    now.Add(pair);
+                    if (touching.Contains(pair)) continue;
+                    Send(a.gameObject, "OnTriggerEnter2D", b);
+                    if (!b.destroyed && b.gameObject.activeInHierarchy) Send(b.gameObject, "OnTriggerEnter2D", a);
+                }
+            touching.Clear();
+            touching.UnionWith(now);
+        }
+
+        static float Scale(Component c)
+        {
+            Vector3 s = c.transform.lossyScale;
+            return Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y));
+        }
+
+        static void Send(GameObject go, string message, object arg)
+        {
+            foreach (MonoBehaviour m in go.components.OfType<MonoBehaviour>().ToArray())
+                if (m.isActiveAndEnabled) Call(m, message, arg);
         }
 
         static Behaviour[] LiveBehaviours()

@@ -8,6 +8,8 @@ public class BYRoomServer
     /// <summary>Score per coin.</summary>
     public static float unitMoney = 100;
     public static int levelType;
+    /// <summary>The gun the simulated players fire: the tracking gun, whose bullets settle their own catches.</summary>
+    public static int npcCannonType = 15;
 
     /// <summary>Draws the room's level for the next table.</summary>
     public static void randomRoom()

@@ -186,6 +186,7 @@ public class BYServer : MonoBehaviour
 
     private void Receive(JSONObject message)
     {
+        if (System.Environment.GetEnvironmentVariable("TRACE_SERVER") != null) System.Console.WriteLine("CLIENT> " + message);
         JSONObject body = message["body"];
         PlayerInfo me;
         playersInfo.TryGetValue(localUid, out me);
@@ -262,7 +263,7 @@ public class BYServer : MonoBehaviour
         {
             for (int i = 0; i < playerCount; i++)
             {
-                PlayerInfo player = new PlayerInfo { nUID = localUid + i, nPosition = i, nCannonLevel = BYRoomServer.minMultiple };
+                PlayerInfo player = new PlayerInfo { nUID = localUid + i, nPosition = i, nCannonLevel = BYRoomServer.minMultiple, nCannonType = i == 0 ? 0 : BYRoomServer.npcCannonType };
                 playersInfo[player.nUID] = player;
             }
         }
@@ -405,6 +406,7 @@ public class BYServer : MonoBehaviour
 
     private void Send(string tag, string body, string type = "fish")
     {
+        if (System.Environment.GetEnvironmentVariable("TRACE_SERVER") != null) System.Console.WriteLine("SERVER> " + tag + " " + body);
         if (socketListener != null)
             socketListener.SocketReceiveMessage("{\"type\":\"" + type + "\", \"tag\":\"" + tag + "\", \"body\":" + body + "}");
     }
