@@ -186,7 +186,6 @@ public class BYServer : MonoBehaviour
 
     private void Receive(JSONObject message)
     {
-        if (System.Environment.GetEnvironmentVariable("TRACE_SERVER") != null) System.Console.WriteLine("CLIENT> " + message);
         JSONObject body = message["body"];
         PlayerInfo me;
         playersInfo.TryGetValue(localUid, out me);
@@ -406,7 +405,6 @@ public class BYServer : MonoBehaviour
 
     private void Send(string tag, string body, string type = "fish")
     {
-        if (System.Environment.GetEnvironmentVariable("TRACE_SERVER") != null) System.Console.WriteLine("SERVER> " + tag + " " + body);
         if (socketListener != null)
             socketListener.SocketReceiveMessage("{\"type\":\"" + type + "\", \"tag\":\"" + tag + "\", \"body\":" + body + "}");
     }
