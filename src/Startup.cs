@@ -50,6 +50,7 @@ public class Startup : MonoBehaviour
         SetQuality();
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Global.useLua = isLua;
+        if (Global.useLua) new LuaScriptMgr().Start();
         Global.Test = isTest;
         Global.gameTest = isGameTest;
         CreatGlobalGenerator();

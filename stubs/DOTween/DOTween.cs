@@ -78,6 +78,11 @@ namespace DG.Tweening
                 (s, c, t) => new Color(s.r + c.r * t, s.g + c.g * t, s.b + c.b * t, s.a + c.a * t), null);
         }
 
+        public static TweenerCore<float, float, NoOptions> DOFade(this AudioSource target, float endValue, float duration)
+        {
+            return Float(target, () => target.volume, v => target.volume = v, endValue, duration);
+        }
+
         /// <summary>Kills the tweens of this target; with complete, each first jumps to its end and completes.</summary>
         public static void DOKill(this Component target, bool complete)
         {

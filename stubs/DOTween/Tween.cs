@@ -61,6 +61,16 @@ namespace DG.Tweening
 
         public static T From<T>(this T t) where T : Tweener { t.SetFrom(); return t; }
     }
+
+    public static class TweenExtensions
+    {
+        /// <summary>Stops the tween; with complete, it first jumps to its end and completes.</summary>
+        public static void Kill(this Tween t, bool complete = false)
+        {
+            if (complete) t.Step(float.PositiveInfinity);
+            t.active = false;
+        }
+    }
 }
 
 namespace DG.Tweening.Core

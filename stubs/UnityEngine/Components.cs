@@ -414,12 +414,71 @@ namespace UnityEngine
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
     }
 
+    public class Collision2D
+    {
+        public Collider2D collider;
+        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
+    }
+
+    /// <summary>Holds its velocity; no physics is solved.</summary>
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+    }
+
     public class AudioClip : Object
     {
         public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
         public int samples;
         public int channels = 1;
         public int frequency = 44100;
+        [NonSerialized] float[] data;
+
+        float[] Data { get { return data ?? (data = new float[samples * channels]); } }
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+        }
+
+        /// <summary>Reads the samples from the offset on, wrapping around the clip's end.</summary>
+        public bool GetData(float[] buffer, int offsetSamples)
+        {
+            for (int i = 0, n = Data.Length; i < Math.Min(buffer.Length, n); i++) buffer[i] = data[((offsetSamples * channels + i) % n + n) % n];
+            return true;
+        }
+
+        public bool SetData(float[] buffer, int offsetSamples)
+        {
+            for (int i = 0, n = Data.Length; i < Math.Min(buffer.Length, n); i++) data[((offsetSamples * channels + i) % n + n) % n] = buffer[i];
+            return true;
+        }
+    }
+
+    /// <summary>The default microphone: there is no sound input here, so a recording is silence
+    /// whose position runs with the clock until it is ended or, not looping, full.</summary>
+    public static class Microphone
+    {
+        static AudioClip clip;
+        static float startTime;
+        static bool looping, recording;
+
+        static int Elapsed { get { return (int)((Time.time - startTime) * clip.frequency); } }
+
+        public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
+        {
+            clip = AudioClip.Create("Microphone", lengthSec * frequency, 1, frequency, false);
+            startTime = Time.time;
+            looping = loop;
+            recording = true;
+            return clip;
+        }
+
+        public static void End(string deviceName) { recording = false; }
+
+        public static bool IsRecording(string deviceName) { return recording && (looping || Elapsed < clip.samples); }
+
+        public static int GetPosition(string deviceName) { return !IsRecording(deviceName) ? 0 : looping ? Elapsed % clip.samples : Elapsed; }
     }
 
     public class AudioSource : Behaviour
