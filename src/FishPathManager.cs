@@ -151,7 +151,7 @@ public class FishPathManager
             points[i] = path.points[i] + offset;
         }
         Cutscene cutscene = holder.AddComponent<Cutscene>();
-        cutscene.curves.Add(new CurveClip { target = go.transform, startTime = delay, duration = path.duration, points = points });
+        cutscene.curves = new[] { new CurveClip { target = go, startTime = delay, length = path.duration, points = points } };
         if (byMaster != null)
         {
             byMaster.AddFish(fish);
