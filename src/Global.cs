@@ -36,6 +36,8 @@ public class Global : MonoBehaviour
     /// <summary>The table runs as a client of a test harness (no idle warning, no shooting of its own).</summary>
     public static bool IsClient = false;
     public static bool NewGuide = false;
+    /// <summary>Whether a guest is still to be prompted to register (cleared on a guest's later visit).</summary>
+    public static bool RegisterPrompt = true;
     public static bool Effect = true;
     public static bool Vibrate = true;
     /// <summary>The guns of the room, as gun ids separated by ':'.</summary>

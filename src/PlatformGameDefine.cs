@@ -10,6 +10,8 @@ using UnityEngine;
 /// </summary>
 public class PlatformGameDefine
 {
+    public const string CLIENT_VERSION = "1.0.0";
+
     public static GameEntity game = new GameEntity(ReadSettings("Configer/Game.txt"));
     public static PlatformEntity playform = new PlatformEntity();
 
@@ -31,9 +33,24 @@ public class PlatformGameDefine
 
 public class GameEntity
 {
+    public enum GameType { Poker, Mahjong }
+
+    /// <summary>The seats of a desk; DeskType_100 is a table for many players.</summary>
+    public enum DeskType { DeskType_2, DeskType_4, DeskType_5, DeskType_6, DeskType_100 }
+
+    protected string bundleId = string.Empty;
+    protected int versionCode;
+    protected string versionName = string.Empty;
+    protected int versionProject;
     protected string gameName = string.Empty;
+    protected string gamePassword = string.Empty;
+    protected string gameID = string.Empty;
     protected string gameScene = string.Empty;
     protected string gameTypeIDs = string.Empty;
+    protected GameType gameIconType;
+    protected DeskType gameDeskType;
+    protected string gameGuideScene = string.Empty;
+    protected string gameGuideContent = string.Empty;
 
     public GameEntity()
     {
@@ -49,6 +66,13 @@ public class GameEntity
     public string GameName { get { return gameName; } }
     public string GameScene { get { return gameScene; } }
     public string GameTypeIDs { get { return gameTypeIDs; } }
+    public string VersionName { get { return versionName; } set { versionName = value; } }
+
+    /// <summary>Opens the game's guide scene.</summary>
+    public void ShowGameGuide()
+    {
+        BYResourceManager.LoadLevel(gameGuideScene);
+    }
 
     /// <summary>Enters the game's table.</summary>
     public void StartGame()
@@ -90,6 +114,14 @@ public class PlatformEntity
         {
             done();
         }
+    }
+
+    /// <summary>The lobby's web address of the game's notice list.</summary>
+    public string GameNoticeURL()
+    {
+        string url;
+        PlatformGameDefine.ReadSettings("Configer/Platform.txt").TryGetValue("GameNoticeURL", out url);
+        return url;
     }
 
     public void UpdateGFnameURL(string url)

@@ -31,6 +31,10 @@ public class ZentezaUser
     public string bagMoney = "0";
     public string bankMoney = "0";
     public int level;
+    public int levelExp;
+    /// <summary>The experience the next level needs; 0 at the top level.</summary>
+    public int nextLevelExp;
+    public int vipLevel;
     public bool isGuest;
 
     /// <summary>Signs the player out: the next use of Instance is a new sign-in.</summary>
@@ -60,6 +64,12 @@ public class ZentezaUserUpdate
     public void UpdateInfoNow()
     {
         Debug.Log("ZentezaUserUpdate: refresh " + ZentezaUser.Instance.uid);
+    }
+
+    /// <summary>Starts the refreshes of a screen that shows the player's info.</summary>
+    public void UpdateInfoStart()
+    {
+        UpdateInfoNow();
     }
 }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's script attributes and the WWW helpers that the game calls.
+// Stand-in for the Unity engine's script attributes and WWW (web requests and their helpers) that the game calls.
 using System;
 
 namespace UnityEngine
@@ -39,8 +39,33 @@ namespace UnityEngine
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
     }
 
-    public class WWW
+    /// <summary>A web request: an HTTP GET of the URL, done in the background; a coroutine that yields it waits until done.</summary>
+    public class WWW : CustomYieldInstruction
     {
+        volatile bool done;
+
+        public WWW(string url)
+        {
+            System.Threading.ThreadPool.QueueUserWorkItem(_ =>
+            {
+                try
+                {
+                    using (var client = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 })
+                        text = client.DownloadString(url);
+                }
+                catch (Exception e)
+                {
+                    error = e.Message;
+                }
+                done = true;
+            });
+        }
+
+        public bool isDone { get { return done; } }
+        public string text { get; private set; }
+        public string error { get; private set; }
+        public override bool keepWaiting { get { return !done; } }
+
         public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s.Replace('+', ' ')); }
 
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }

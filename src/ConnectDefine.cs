@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+/// <summary>The lobby's web addresses, from the platform settings (Configer/Platform.txt).</summary>
+public class ConnectDefine
+{
+    public static readonly string HOME_URL = Setting("HomeURL");
+
+    private static string Setting(string key)
+    {
+        string value;
+        PlatformGameDefine.ReadSettings("Configer/Platform.txt").TryGetValue(key, out value);
+        return value;
+    }
+}
