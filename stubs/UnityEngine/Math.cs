@@ -304,29 +304,30 @@ namespace UnityEngine
             {
                 // inverse of Euler (z, then x, then y)
                 Vector3 f = this * Vector3.forward, u = this * Vector3.up, r = this * Vector3.right;
-                float ex = Mathf.Asin(-f.y);
-                float ey, ez;
+                double ex = Math.Asin(-f.y);
+                double ey, ez;
                 if (Mathf.Abs(f.y) < 0.9999f)
                 {
-                    ey = Mathf.Atan2(f.x, f.z);
-                    ez = Mathf.Atan2(r.y, u.y);
+                    ey = Math.Atan2(f.x, f.z);
+                    ez = Math.Atan2(r.y, u.y);
                 }
                 else
                 {
-                    ey = Mathf.Atan2(-r.z, r.x);
-                    ez = 0f;
+                    ey = Math.Atan2(-r.z, r.x);
+                    ez = 0;
                 }
-                return new Vector3(Norm(ex * Mathf.Rad2Deg), Norm(ey * Mathf.Rad2Deg), Norm(ez * Mathf.Rad2Deg));
+                // in double, so that whole angles come out whole
+                return new Vector3(Norm(ex * 180 / Math.PI), Norm(ey * 180 / Math.PI), Norm(ez * 180 / Math.PI));
             }
             set { this = Euler(value); }
         }
 
-        static float Norm(float a)
+        static float Norm(double a)
         {
-            a %= 360f;
-            if (a < 0f) a += 360f;
-            if (a > 359.999f) a = 0f;
-            return a;
+            a %= 360;
+            if (a < 0) a += 360;
+            if (a > 359.999) a = 0;
+            return (float)a;
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)
