@@ -22,6 +22,7 @@ namespace Example
                 holder._App_Logo = new Texture2D(256, 128);
                 return holder;
             });
+            ScreenScenes.Register();
         }
 
         static GameObject Panel(string name)

@@ -39,32 +39,26 @@ namespace UnityEngine
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
     }
 
-    /// <summary>A web request: an HTTP GET of the URL, done in the background; a coroutine that yields it waits until done.</summary>
+    /// <summary>A web request: an HTTP GET of the URL, done at once (not in the background), so it is done when yielded.</summary>
     public class WWW : CustomYieldInstruction
     {
-        volatile bool done;
-
         public WWW(string url)
         {
-            System.Threading.ThreadPool.QueueUserWorkItem(_ =>
+            try
             {
-                try
-                {
-                    using (var client = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 })
-                        text = client.DownloadString(url);
-                }
-                catch (Exception e)
-                {
-                    error = e.Message;
-                }
-                done = true;
-            });
+                using (var client = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 })
+                    text = client.DownloadString(url);
+            }
+            catch (Exception e)
+            {
+                error = e.Message;
+            }
         }
 
-        public bool isDone { get { return done; } }
+        public bool isDone { get { return true; } }
         public string text { get; private set; }
         public string error { get; private set; }
-        public override bool keepWaiting { get { return !done; } }
+        public override bool keepWaiting { get { return false; } }
 
         public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s.Replace('+', ' ')); }
 

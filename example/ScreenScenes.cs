@@ -1,0 +1,263 @@
+using System;
+using System.Collections.Generic;
+using SimpleFramework.Manager;
+using UnityEngine;
+
+namespace Example
+{
+    /// <summary>
+    /// The screens' scenes: room select (FKBY_Select), the explanation (FKBY_Explain), the cup
+    /// (FKBY_Cup), the game records (FKBY_GameRecord) and the hall (Hall), with the scenes their
+    /// buttons load. The host plays the pointer: "--click NAME:FRAME" (repeatable) clicks the named
+    /// object at that frame; "--notices N" has the lobby's web server serve N notices (2 by default).
+    /// </summary>
+    public static class ScreenScenes
+    {
+        public static void Register()
+        {
+            EngineHost.RegisterScene("FKBY_Select", BuildSelect);
+            EngineHost.RegisterScene("FKBY_GameFarm", () => Panel("FarmPanel"));
+            EngineHost.RegisterScene("FKBY_Explain", BuildExplain);
+            EngineHost.RegisterScene("FKBY_Cup", BuildCup);
+            EngineHost.RegisterScene("FKBY_GameRecord", BuildGameRecord);
+            EngineHost.RegisterScene("Hall", BuildHall);
+            foreach (string scene in new[] { "Login", "Register", "Module_Rooms", "Module_Bank", "Module_Mail", "Module_Setting" })
+            {
+                string name = scene;
+                EngineHost.RegisterScene(name, () => Panel(name + "Panel"));
+            }
+
+            string[] args = Environment.GetCommandLineArgs();
+            var clicks = new GameObject("HostPointer").AddComponent<HostPointer>();
+            UnityEngine.Object.DontDestroyOnLoad(clicks.gameObject);
+            for (int i = 0; i + 1 < args.Length; i++)
+            {
+                if (args[i] == "--click")
+                {
+                    string[] click = args[i + 1].Split(':');
+                    clicks.clicks.Add(new KeyValuePair<int, string>(int.Parse(click[1]), click[0]));
+                }
+            }
+            int notices = Array.IndexOf(args, "--notices") >= 0 ? int.Parse(args[Array.IndexOf(args, "--notices") + 1]) : 2;
+            var lobby = new NoticeServer(ConnectDefine.HOME_URL);
+            for (int i = 1; i <= notices; i++)
+                lobby.notices.Add(new NoticeServer.Notice { title = "Notice " + i, time = "", url = ConnectDefine.HOME_URL + "notice/" + i });
+        }
+
+        /// <summary>Clicks the named objects at their frames, as a touch would.</summary>
+        class HostPointer : MonoBehaviour
+        {
+            public List<KeyValuePair<int, string>> clicks = new List<KeyValuePair<int, string>>();
+
+            void Update()
+            {
+                foreach (KeyValuePair<int, string> click in clicks)
+                {
+                    if (click.Key != Time.frameCount) continue;
+                    GameObject go = GameObject.Find(click.Value);
+                    Debug.Log("host: click " + click.Value + (go == null ? " (not shown)" : ""));
+                    if (go != null) UICamera.Click(go);
+                }
+            }
+        }
+
+        static GameObject Panel(string name)
+        {
+            var go = new GameObject(name);
+            go.AddComponent<UIPanel>();
+            return go;
+        }
+
+        /// <summary>A prefab (an asset, out of the scene) made by fill.</summary>
+        static GameObject Prefab(string name, Action<GameObject> fill)
+        {
+            EngineHost.RegisterAsset("Resources/Screens/" + name, () =>
+            {
+                var go = new GameObject(name);
+                fill(go);
+                return go;
+            });
+            return Resources.Load<GameObject>("Screens/" + name);
+        }
+
+        static T Part<T>(GameObject parent, string name) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.parent = parent.transform;
+            return go.AddComponent<T>();
+        }
+
+        static UILabel Label(GameObject parent, string name, string text)
+        {
+            UILabel label = Part<UILabel>(parent, name);
+            label.text = text;
+            return label;
+        }
+
+        /// <summary>The room select: its sixteen buttons (quick start is 6, logout 7, the farm 12), the guide and the two popups.</summary>
+        static void BuildSelect()
+        {
+            GameObject panel = Panel("SelectPanel");
+            var select = panel.AddComponent<UI_Select>();
+            if (GameObject.Find("GlobalGenerator") == null)
+                panel.AddComponent<GlobalGenerator>();
+            string[] names = { "Room1", "Room2", "Room3", "Room4", "Room5", "Room6", "Button_Quick", "Button_Logout", "Room7", "Room8", "Room9", "Room10", "Button_Farm", "Room11", "Room12", "Room13" };
+            select.button = new GameObject[names.Length];
+            for (int i = 0; i < names.Length; i++)
+            {
+                select.button[i] = Label(panel, names[i], names[i]).gameObject;
+                Part<Transform>(select.button[i], "UIUI").gameObject.SetActive(false);
+            }
+            select.panel_guide = Panel("Panel_guide");
+            select.panel_guide.transform.parent = panel.transform;
+            var guide = select.panel_guide.AddComponent<UI_Guide>();
+            guide.tween = select.panel_guide.AddComponent<TweenScale>();
+            guide.tween.enabled = false;
+            guide.button_close = Label(select.panel_guide, "Button_CloseGuide", "Close guide").gameObject;
+            Label(select.panel_guide, "GuideText", "Tap a room to play, or Quick to start at once.");
+
+            var popup = Part<UI_Select_Popup>(panel, "Button_Popup");
+            popup.btn_popup = popup.gameObject.AddComponent<TweenRotation>();
+            popup.btn_popup.to = new Vector3(0, 0, 180);
+            popup.btn_popup.duration = 0.3f;
+            popup.btn_popup.enabled = false;
+            popup.popupBox = Part<UISprite>(panel, "PopupBox").gameObject;
+            popup.btns = new[] { Label(popup.popupBox, "Button_Setting", "Setting").gameObject, Label(popup.popupBox, "Button_Help", "Help").gameObject };
+            popup.popupBox.transform.localScale = Vector3.zero;
+
+            var farm = Part<UI_SelectFarm_Popup>(panel, "Button_FarmPopup");
+            farm.gameObject.AddComponent<TweenRotation>().enabled = false;
+            farm.btn_popup = farm.gameObject.AddComponent<TweenScale>();
+            farm.btn_popup.duration = 0.3f;
+            farm.btn_popup.enabled = false;
+            farm.popupBox = Part<UISprite>(panel, "FarmBox");
+            farm.popupBox.width = 50;
+            farm.btns = new[] { Label(farm.popupBox.gameObject, "Button_Seed", "Seed").gameObject };
+        }
+
+        /// <summary>The explanation: the item templates, the fish and gun grids, the next button and the weapons tab.</summary>
+        static void BuildExplain()
+        {
+            GameObject panel = Panel("ExplainPanel");
+            var explain = panel.AddComponent<UI_Explain>();
+            foreach (string template in new[] { "Item_fish", "Item_weapon" })
+            {
+                GameObject item = Part<Transform>(panel, template).gameObject;
+                var exp = item.AddComponent<Expitem>();
+                exp.board = item.AddComponent<UISprite>();
+                exp.fishimg = Part<UISprite>(item, "img");
+                exp.name = Part<UILabel>(item, "name");
+                exp.price = Part<UILabel>(Part<Transform>(item, "price").gameObject, "label");
+                exp.desc = Part<UILabel>(item, "desc");
+                Part<Transform>(item, "star1").gameObject.SetActive(false);
+                Part<Transform>(item, "star2").gameObject.SetActive(false);
+                item.SetActive(false);
+            }
+            explain.tweenP = Part<TweenPosition>(panel, "pages");
+            explain.tweenP.to = new Vector3(-1000, 0, 0);
+            explain.tweenP.duration = 0.5f;
+            explain.tweenP.enabled = false;
+            GameObject pages = explain.tweenP.gameObject;
+            explain.vFish_normal = Part<UIGrid>(pages, "normal");
+            explain.vFish_special = Part<UIGrid>(pages, "special");
+            explain.vFish_king = Part<UIGrid>(pages, "king");
+            explain.vGun = Part<UIGrid>(pages, "guns");
+            explain.button_next = Label(panel, "button_next", ">").gameObject;
+            var weapons = Label(panel, "button_weapon", "Weapons").gameObject.AddComponent<UIButtonMessage>();
+            weapons.target = panel;
+            weapons.functionName = "OnButtonClick";
+        }
+
+        /// <summary>The cup prefab with its lights; the scene shows the player's own big win, as the table does on a catch.</summary>
+        static void BuildCup()
+        {
+            GameObject panel = Panel("CupPanel");
+            var atlas = Part<UIAtlas>(panel, "FishAtlas");
+            foreach (FishInfo fish in FishDefine.loadFishTextrue().Values)
+                atlas.spriteList.Add(new UISpriteData { name = fish.name, width = int.Parse(fish.width), height = int.Parse(fish.height) });
+            GameObject prefab = Prefab("cup", go =>
+            {
+                var cup = go.AddComponent<UI_Cup>();
+                cup.winning_fish = Part<UISprite>(go, "fish");
+                cup.winning_fish.atlas = atlas;
+                cup.win_number = Part<UILabel>(go, "number");
+                GameObject lights = Part<Transform>(Part<TweenRotation>(go, "pingpong").gameObject, "deng").gameObject;
+                lights.transform.parent.GetComponent<TweenRotation>().enabled = false;
+                for (int i = 0; i < 8; i++)
+                    Part<UISprite>(lights, "light" + i).gameObject.SetActive(false);
+            });
+            GameObject shown = ObjectPool.Spawn(prefab, panel.transform);
+            shown.GetComponent<UI_Cup>().ShowWinning(EginUser.Instance.uid, 3, FishDefine.loadFishTextrue()[4], 9000, Vector3.zero);
+        }
+
+        /// <summary>The record panel of the offline table: its server, the show button, the tabs and the room toggles.</summary>
+        static void BuildGameRecord()
+        {
+            GameObject panel = Panel("GameRecordPanel");
+            new GameObject("BYServer").AddComponent<BYServer>();
+            var record = panel.AddComponent<BYGameRecord>();
+            record.btnShowRecord = Label(panel, "btnShowRecord", "Records").gameObject.AddComponent<UIButton>();
+            record.content = Part<Transform>(panel, "content").gameObject;
+            record.revenueRecord = Part<UILabel>(record.content, "revenue").gameObject.AddComponent<RevenueRecord>();
+            record.revenueRecord.label = record.revenueRecord.GetComponent<UILabel>();
+            record.fishRecord = Part<UILabel>(record.content, "fish").gameObject.AddComponent<FishRecord>();
+            record.fishRecord.label = record.fishRecord.GetComponent<UILabel>();
+            record.deskRecord = Part<UILabel>(record.content, "desk").gameObject.AddComponent<DeskRecord>();
+            record.deskRecord.label = record.deskRecord.GetComponent<UILabel>();
+            record.fishRecord.gameObject.SetActive(false);
+            record.deskRecord.gameObject.SetActive(false);
+            record.playerBreakeven = Part<UILabel>(panel, "breakeven").gameObject.AddComponent<PlayerBreakeven>();
+            record.playerBreakeven.label = record.playerBreakeven.GetComponent<UILabel>();
+            foreach (string room in new[] { "_1", "100000", "10000", "1000", "100", "10", "1", "0" })
+            {
+                UIToggle toggle = Part<UIToggle>(record.content, "togRoom" + room);
+                toggle.group = 1;
+                typeof(BYGameRecord).GetField("togRoom" + room).SetValue(record, toggle);
+            }
+            record.togRoom_1.value = true;
+        }
+
+        /// <summary>The hall: the profile's widgets, the notice list and its prefab, the menu and the game icons.</summary>
+        static void BuildHall()
+        {
+            if (UnityEngine.Object.FindObjectOfType<GameManager>() == null)
+                new GameObject("GameManager").AddComponent<GameManager>();
+            GameObject panel = Panel("HallPanel");
+            var hall = panel.AddComponent<GameControllerHall>();
+            hall.nickname = Part<UILabel>(panel, "nickname");
+            hall.bagMoney = Part<UILabel>(panel, "bagMoney");
+            hall.bankMoney = Part<UILabel>(panel, "bankMoney");
+            hall.uid = Part<UILabel>(panel, "uid");
+            hall.avatar = Part<UISprite>(panel, "avatar");
+            hall.kLevel = Part<UILabel>(panel, "level");
+            hall.kLevelExp = Part<UILabel>(panel, "levelExp");
+            hall.kLevelSlider = Part<UISlider>(panel, "levelSlider");
+            hall.kVipLevel = Part<UILabel>(panel, "vipLevel");
+            hall.kVipIconContent = Part<Transform>(panel, "vipIcons");
+            hall.kVipIconPrefab = Prefab("vipIcon", go => go.AddComponent<UISprite>().spriteName = "vip");
+            hall.vNotices = Part<Transform>(panel, "notices");
+            hall.kNoticePrefab = Prefab("notice", go =>
+            {
+                go.AddComponent<UIButtonMessage>();
+                foreach (string label in new[] { "Label_Title", "Label_Time", "Label_URL" })
+                    Part<UILabel>(go, label);
+            });
+            hall.menuObjs = Part<Transform>(panel, "menu").gameObject;
+            foreach (string menu in new[] { "Bank", "Mail" })
+            {
+                var button = Label(hall.menuObjs, "Button_" + menu, menu).gameObject.AddComponent<UIButtonMessage>();
+                button.target = panel;
+                button.functionName = "OnClickMenu" + menu;
+            }
+            hall.menuObjs.SetActive(false);
+            hall.vGames = Part<UIScrollView>(panel, "games").transform;
+            foreach (string game in new[] { "NNTB", "NNJQ", "30M", "BRLZ", "XJ" })
+            {
+                var icon = Label(hall.vGames.gameObject, "Icon_" + game.ToLower(), game).gameObject.AddComponent<UIButtonMessage>();
+                icon.target = panel;
+                icon.functionName = "OnClick" + game;
+                Part<Transform>(icon.gameObject, "progress");
+            }
+        }
+    }
+}
