@@ -298,6 +298,7 @@ public class BYServer : MonoBehaviour
         if (!playersInfo.TryGetValue((int)body[0].n, out player) || player.nScore < multiple)
             return null;
         player.nScore -= multiple;
+        BYServerRecord.Shot(this, player.nUID, multiple);
         CrazyInfo energy = player.getCrazyInfo((int)body[2].n);
         if (player.nCrazyID == 0 && energy.nowEnergy < energy.needEnergy)
             energy.nowEnergy++;
@@ -340,6 +341,7 @@ public class BYServer : MonoBehaviour
             if (Random.value * rate >= 1)
                 continue;
             player.nScore += rate * multiple;
+            BYServerRecord.Caught(this, player.nUID, fish.nFishType, rate * multiple);
             string entry = "[" + id + "," + rate * multiple + "]";
             if (bombTypes.Contains(fish.nFishType))
             {
@@ -376,6 +378,7 @@ public class BYServer : MonoBehaviour
                 continue;
             int money = fishRates[fish.nFishType] * bomb.multiple;
             bomb.player.nScore += money;
+            BYServerRecord.Caught(this, bomb.player.nUID, fish.nFishType, money);
             mapFishInfo.Remove(id);
             caught.Add("[" + id + "," + money + "]");
         }
