@@ -10,6 +10,8 @@ public class BYRoomServer
     public static int levelType;
     /// <summary>The gun the simulated players fire: the tracking gun, whose bullets settle their own catches.</summary>
     public static int npcCannonType = 15;
+    /// <summary>How long a simulated player stays at the table, and how long its seat stays empty.</summary>
+    public static float npcStayMin = 20f, npcStayMax = 40f, seatWait = 3f;
 
     /// <summary>Draws the room's level for the next table.</summary>
     public static void randomRoom()

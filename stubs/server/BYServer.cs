@@ -30,6 +30,8 @@ public class BYServer : MonoBehaviour
         public double fMoney = StartMoney;
         public int nCrazyID;
         public float fCrazyEnd;
+        /// <summary>When a simulated player leaves the table.</summary>
+        public float fLeaveTime = float.MaxValue;
         private Dictionary<int, CrazyInfo> crazyInfos = new Dictionary<int, CrazyInfo>();
 
         /// <summary>The rage energy gathered with one weapon.</summary>
@@ -90,6 +92,9 @@ public class BYServer : MonoBehaviour
     private bool running;
     private int lastBulletId;
     private int lastFishId;
+    /// <summary>Seats left by a simulated player, and when the next one takes them.</summary>
+    private Dictionary<int, float> emptySeats = new Dictionary<int, float>();
+    private int newcomers;
     private int lastCrazyId;
 
     void Start()
@@ -170,6 +175,8 @@ public class BYServer : MonoBehaviour
             if (player.nCrazyID > 0 && player.fCrazyEnd <= now)
                 player.nCrazyID = 0;
         }
+
+        Seats(now);
 
         for (int i = 0; i < paths.Count; i++)
         {
@@ -262,7 +269,7 @@ public class BYServer : MonoBehaviour
         {
             for (int i = 0; i < playerCount; i++)
             {
-                PlayerInfo player = new PlayerInfo { nUID = localUid + i, nPosition = i, nCannonLevel = BYRoomServer.minMultiple, nCannonType = i == 0 ? 0 : BYRoomServer.npcCannonType };
+                PlayerInfo player = i == 0 ? new PlayerInfo { nUID = localUid, nCannonLevel = BYRoomServer.minMultiple } : Simulated(localUid + i, i);
                 playersInfo[player.nUID] = player;
             }
         }
@@ -274,6 +281,38 @@ public class BYServer : MonoBehaviour
         {
             if (player.nUID != localUid)
                 Send("come", "{\"memberinfo\":" + Member(player) + "}", "game");
+        }
+    }
+
+    private PlayerInfo Simulated(int uid, int position)
+    {
+        return new PlayerInfo
+        {
+            nUID = uid, nPosition = position, nCannonLevel = BYRoomServer.minMultiple, nCannonType = BYRoomServer.npcCannonType,
+            fLeaveTime = Time.time + Random.Range(BYRoomServer.npcStayMin, BYRoomServer.npcStayMax)
+        };
+    }
+
+    /// <summary>A simulated player leaves when its time at the table is up; another takes the seat a little later.</summary>
+    private void Seats(float now)
+    {
+        foreach (PlayerInfo player in new List<PlayerInfo>(playersInfo.Values))
+        {
+            if (player.fLeaveTime > now)
+                continue;
+            playersInfo.Remove(player.nUID);
+            emptySeats[player.nPosition] = now + BYRoomServer.seatWait;
+            Send("leave", player.nUID.ToString(), "game");
+        }
+        foreach (KeyValuePair<int, float> seat in new List<KeyValuePair<int, float>>(emptySeats))
+        {
+            if (seat.Value > now)
+                continue;
+            emptySeats.Remove(seat.Key);
+            int uid = localUid + playerCount + ++newcomers;
+            PlayerInfo player = Simulated(uid, seat.Key);
+            playersInfo[uid] = player;
+            Send("come", "{\"memberinfo\":" + Member(player) + "}", "game");
         }
     }
 
