@@ -158,7 +158,7 @@ namespace Example
             return self;
         }
 
-        static GameObject BuildSeat(GameObject panel, BYMaster master, int index)
+        public static GameObject BuildSeat(GameObject panel, BYMaster master, int index)
         {
             GameObject seat = Child(panel, "Players/player" + index);
             seat.name = "player";

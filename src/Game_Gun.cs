@@ -192,8 +192,9 @@ public class Game_Gun : MonoBehaviour
         ScreenPos = uiCamera.WorldToScreenPoint(transform.position);
 
         // The frenzy cannon's child Animations are taken by position: the gun first, then missile
-        // 1, then missile 2. Changing the prefab's hierarchy order would break this.
-        Animation[] gRoot = transform.Find("kuan bao pao").GetComponentsInChildren<Animation>();
+        // 1, then missile 2. Changing the prefab's hierarchy order would break this. Inactive ones
+        // count too, as a re-enter initialises the seats it has just hidden.
+        Animation[] gRoot = transform.Find("kuan bao pao").GetComponentsInChildren<Animation>(true);
         crazyGunAni = gRoot[0];
         crazyMissileAni1 = gRoot[1];
         crazyMissileAni2 = gRoot[2];

@@ -276,12 +276,14 @@ public class BYServer : MonoBehaviour
         string desk = "{\"exchange_count\":1,\"unit_money\":" + Number(BYRoomServer.unitMoney)
             + ",\"max_bullet_multiple\":" + BYRoomServer.maxMultiple + ",\"min_bullet_multiple\":" + BYRoomServer.minMultiple
             + ",\"level_type\":" + BYRoomServer.levelType + "}";
-        Send("enter", "{\"deskinfo\":" + desk + ",\"memberinfos\":[" + Member(playersInfo[localUid]) + "]}", "game");
+        // The enter tells the whole table: the player first, then who is already seated.
+        StringBuilder members = new StringBuilder(Member(playersInfo[localUid]));
         foreach (PlayerInfo player in playersInfo.Values)
         {
             if (player.nUID != localUid)
-                Send("come", "{\"memberinfo\":" + Member(player) + "}", "game");
+                members.Append(",").Append(Member(player));
         }
+        Send("enter", "{\"deskinfo\":" + desk + ",\"memberinfos\":[" + members + "]}", "game");
     }
 
     private PlayerInfo Simulated(int uid, int position)

@@ -46,7 +46,7 @@ namespace Game.Tests
 
             BYServer server = client.GetComponent<BYServer>();
             Assert.Equal(40, server.playersInfo.Count);
-            Assert.Equal(39, relay.Bodies("come").Count);
+            Assert.Equal(40, relay.Bodies("enter")[0]["memberinfos"].Count);
             Assert.True(relay.Bodies("shoot").Count >= 40 * 9);
             Assert.Contains(relay.Bodies("explode"), b => !b["fish"][0].IsNull);
             foreach (BYServer.PlayerInfo player in server.playersInfo.Values)

@@ -51,7 +51,7 @@ namespace Game.Tests
             Table table = Connect(server.port);
             RunUntil(() => table.tags.Contains("newfish"));
 
-            Assert.Equal(new[] { "enter", "come", "come", "come" }, table.tags.GetRange(0, 4));
+            Assert.Equal("enter", table.tags[0]);
             Assert.Contains("newfish", table.tags);
             UnityEngine.Object.Destroy(server.gameObject);
             RunUntil(() => table.lost != null);

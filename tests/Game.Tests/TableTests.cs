@@ -105,5 +105,60 @@ namespace Game.Tests
             Assert.DoesNotContain(first, master.BulletList);
             Assert.False(first.gameObject.activeSelf);
         }
+        [Fact]
+        public void Table_ASimulatedPlayersCatchIsSettledByTheServerAndPaysCoins()
+        {
+            EnterTable();
+            Game_Fish fish = master.FishList[0];
+            long before = server.playersInfo[10001].nScore;
+            for (int shots = 0; shots < 30 && !fish.IsKilled; shots++)
+            {
+                var shot = new Server_Bullet { uid = "10001", Npc = true, Type = 15, Multiple = "10" };
+                shot.ShootedFishs.Add(fish.ID);
+                master.AddBullet(shot);
+                master.Hit();
+                Run(0.1f, 1f / 30f);
+            }
+            Assert.True(fish.IsKilled);
+            Assert.NotEqual(before, server.playersInfo[10001].nScore);
+            bool coins = false;
+            for (int i = 0; i < 60 && !coins; i++)
+            {
+                EngineHost.RunFrame(1f / 30f);
+                coins = Object.FindObjectsOfType<Game_Coin>().Length > 0;
+            }
+            Assert.True(coins);
+        }
+
+        [Fact]
+        public void Table_DropsUnreportedBulletsAfterTenSeconds()
+        {
+            EnterTable();
+            var old = new Server_Bullet { uid = "10002", Npc = true };
+            master.AddBullet(old);
+            Run(10.5f, 0.1f);
+            var fresh = new Server_Bullet { uid = "10002", Npc = true };
+            master.AddBullet(fresh);
+            master.Hit();
+            Assert.DoesNotContain(old, master.bulletList);
+            Assert.Contains(fresh, master.bulletList);
+        }
+
+        [Fact]
+        public void Table_ASelfSeatPastTheFourthShowsAtOneOfTheFirstFourUntilReEnter()
+        {
+            EnterTable();
+            GameObject fifth = TableScene.BuildSeat(GameObject.Find("UI Root/Panel_Game"), master, 4);
+            master.mPlayers = master.mPlayers.Concat(new[] { fifth }).ToArray();
+            string desk = "{\"exchange_count\":1,\"unit_money\":100,\"max_bullet_multiple\":1000,\"min_bullet_multiple\":10,\"level_type\":0}";
+            System.Func<int, string> enter = seat => "{\"type\":\"game\",\"tag\":\"enter\",\"body\":{\"deskinfo\":" + desk + ",\"memberinfos\":[{\"uid\":10000,\"position\":" + seat
+                + ",\"nickname\":\"me\",\"level\":1,\"vip_level\":0,\"avatar_no\":1,\"money\":100,\"score\":500,\"cannon_level\":10,\"cannon_type\":0,\"is_dummy\":false}]}}";
+            master.SocketReceiveMessage(enter(4));
+            Assert.NotSame(fifth, master.mPlayers[4]);
+            Assert.Equal("10000", master.mPlayers[4].name);
+            Assert.Contains(fifth, master.mPlayers.Take(4));
+            master.SocketReceiveMessage(enter(0));
+            Assert.Same(fifth, master.mPlayers[4]);
+        }
     }
 }
