@@ -122,6 +122,7 @@ namespace Example
                 go.SetActive(false);
 
             master.self = BuildSelf(panel, master);
+            match.button_back.AddComponent<UIButton>().onClick.Add(new EventDelegate(master.OnClickBack));
             master.mPlayers = new GameObject[Seats];
             for (int i = 0; i < Seats; i++)
             {
