@@ -60,6 +60,7 @@ print('colour tween now to', tween.endValue.r, tween.endValue.g, tween.endValue.
             ani.SetAniBool("swim", true);
             bullet.SendMessage("OnTriggerEnter2D", fish2D);
             net.SendMessage("OnTriggerEnter2D", fish);
+            VoiceWebDemo.Run(lua);
             lua.Destroy();
         }
     }

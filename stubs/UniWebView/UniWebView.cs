@@ -1,6 +1,7 @@
 // Stand-in for the UniWebView plugin's web view (UniWebView, UniWebViewOrientation,
-// UniWebViewTransitionEdge) as far as the Lua wraps and ULuaWebView call it: a host with no page
-// rendering, so it holds what it is given (url, insets, flags, history) and reports loads.
+// UniWebViewTransitionEdge) as far as the Lua wraps, ULuaWebView and TestWebView call it: no page
+// is rendered and no JavaScript run; it holds what it is given (url, insets, flags, history), really
+// reads the page it loads (a file or a page on this machine) and reports the outcome.
 // Compiled into the Game assembly beside the plugin's own UniWebViewEdgeInsets and UniWebViewMessage.
 using System;
 using System.Collections.Generic;
@@ -38,7 +39,7 @@ public class UniWebView : MonoBehaviour
     [NonSerialized] public Color backgroundColor = Color.white;
     [NonSerialized] public string spinnerLabelText;
     [NonSerialized] public bool showSpinnerWhenLoading = true, useWideViewPort, verticalScrollBarShow = true, horizontalScrollBarShow = true;
-    [NonSerialized] public readonly List<string> javaScripts = new List<string>(), urlSchemes = new List<string>(), trustSites = new List<string>();
+    [NonSerialized] public readonly List<string> javaScripts = new List<string>(), urlSchemes = new List<string> { "uniwebview" }, trustSites = new List<string>();
     [NonSerialized] public readonly Dictionary<string, string> headerFields = new Dictionary<string, string>();
     [NonSerialized] readonly List<string> history = new List<string>();
     [NonSerialized] int current = -1;
@@ -53,8 +54,8 @@ public class UniWebView : MonoBehaviour
 
     public void Load() { Load(url); }
 
-    /// <summary>Goes to the url (dropping any forward history) and reports the load; a url of an
-    /// added scheme is a message from the page instead.</summary>
+    /// <summary>Goes to the url (dropping any forward history), reads it and reports the load; a
+    /// url of an added scheme (uniwebview:// at first) is a message from the page instead.</summary>
     public void Load(string aUrl)
     {
         if (urlSchemes.Exists(s => aUrl.StartsWith(s + "://")))
@@ -62,20 +63,29 @@ public class UniWebView : MonoBehaviour
             if (OnReceivedMessage != null) OnReceivedMessage(this, new UniWebViewMessage(aUrl));
             return;
         }
+        Go(aUrl);
+        Reload();
+    }
+
+    public void LoadHTMLString(string htmlString, string baseUrl)
+    {
+        Go(baseUrl);
+        Loaded(null);
+    }
+
+    void Go(string aUrl)
+    {
         history.RemoveRange(current + 1, history.Count - current - 1);
         history.Add(aUrl);
         current++;
-        Loaded();
     }
 
-    public void LoadHTMLString(string htmlString, string baseUrl) { Load(baseUrl); }
+    public void Reload() { Loaded(new WWW(currentUrl).error); }
 
-    public void Reload() { Loaded(); }
-
-    void Loaded()
+    void Loaded(string error)
     {
-        if (autoShowWhenLoadComplete) shown = true;
-        if (OnLoadComplete != null) OnLoadComplete(this, true, null);
+        if (autoShowWhenLoadComplete && error == null) shown = true;
+        if (OnLoadComplete != null) OnLoadComplete(this, error == null, error);
     }
 
     public void Stop() { }
@@ -93,7 +103,11 @@ public class UniWebView : MonoBehaviour
         if (finishAction != null) finishAction();
     }
 
-    public void EvaluatingJavaScript(string javaScript) { javaScripts.Add(javaScript); }
+    public void EvaluatingJavaScript(string javaScript)
+    {
+        javaScripts.Add(javaScript);
+        if (OnEvalJavaScriptFinished != null) OnEvalJavaScriptFinished(this, "");
+    }
     public void AddJavaScript(string javaScript) { javaScripts.Add(javaScript); }
     public void CleanCache() { }
     public void CleanCookie(string key) { }
@@ -110,14 +124,14 @@ public class UniWebView : MonoBehaviour
     {
         if (!CanGoBack()) return;
         current--;
-        Loaded();
+        Reload();
     }
 
     public void GoForward()
     {
         if (!CanGoForward()) return;
         current++;
-        Loaded();
+        Reload();
     }
 
     public void AddPermissionRequestTrustSite(string site) { trustSites.Add(site); }

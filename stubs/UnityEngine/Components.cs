@@ -455,20 +455,22 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>The default microphone: there is no sound input here, so a recording is silence
-    /// whose position runs with the clock until it is ended or, not looping, full.</summary>
+    /// <summary>The default microphone: as frames pass it writes into its clip, at the asked rate,
+    /// the sound the host gives it (silence where none), and stops when the clip is full unless looping.</summary>
     public static class Microphone
     {
+        /// <summary>Host side: the sound at the microphone, a sample for each time in seconds since recording began.</summary>
+        public static Func<float, float> input;
         static AudioClip clip;
         static float startTime;
+        static int written;
         static bool looping, recording;
-
-        static int Elapsed { get { return (int)((Time.time - startTime) * clip.frequency); } }
 
         public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
         {
             clip = AudioClip.Create("Microphone", lengthSec * frequency, 1, frequency, false);
             startTime = Time.time;
+            written = 0;
             looping = loop;
             recording = true;
             return clip;
@@ -476,9 +478,24 @@ namespace UnityEngine
 
         public static void End(string deviceName) { recording = false; }
 
-        public static bool IsRecording(string deviceName) { return recording && (looping || Elapsed < clip.samples); }
+        public static bool IsRecording(string deviceName) { return recording; }
 
-        public static int GetPosition(string deviceName) { return !IsRecording(deviceName) ? 0 : looping ? Elapsed % clip.samples : Elapsed; }
+        public static int GetPosition(string deviceName) { return recording ? written % clip.samples : 0; }
+
+        /// <summary>Each frame: the samples of the time passed since the last one.</summary>
+        internal static void Record()
+        {
+            if (!recording) return;
+            int to = (int)((Time.time - startTime) * clip.frequency);
+            if (!looping) to = Math.Min(to, clip.samples);
+            float[] samples = new float[to - written];
+            for (int i = 0; i < samples.Length; i++) samples[i] = input == null ? 0f : input((float)(written + i) / clip.frequency);
+            clip.SetData(samples, written);
+            written = to;
+            recording = looping || written < clip.samples;
+        }
+
+        internal static void Reset() { recording = false; input = null; }
     }
 
     public class AudioSource : Behaviour

@@ -116,6 +116,7 @@ namespace UnityEngine
             AssetBundle.Reset();
             Time.Reset();
             Input.Reset();
+            Microphone.Reset();
         }
 
         /// <summary>Runs one frame: scene loads, Start, Update, invokes, coroutines, LateUpdate, end of frame, destroys.</summary>
@@ -123,6 +124,7 @@ namespace UnityEngine
         {
             SceneManagement.SceneManager.LoadPending();
             Time.Advance(deltaTime);
+            Microphone.Record();
             Behaviour[] live = LiveBehaviours();
             foreach (Behaviour b in live)
             {

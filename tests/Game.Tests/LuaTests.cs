@@ -118,7 +118,7 @@ namespace Game.Tests
         public void ULuaWebViewWrap_LoadCompleteReachesTheScript()
         {
             Global("w", new GameObject("web").AddComponent<ULuaWebView>());
-            Lua("Web = { OnLoadComplete = function(name, ok) Web.done = name .. tostring(ok) end } w:InitWebView('Web', 'http://a') w:Load()");
+            Lua("Web = { OnLoadComplete = function(name, ok) Web.done = name .. tostring(ok) end } w:InitWebView('Web', '" + new System.Uri(typeof(LuaTests).Assembly.Location).AbsoluteUri + "') w:Load()");
             Assert.Equal("webtrue", Lua("return Web.done")[0]);
         }
 
