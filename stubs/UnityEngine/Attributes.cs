@@ -42,10 +42,14 @@ namespace UnityEngine
     /// <summary>A web request: an HTTP GET of the URL, done at once (not in the background), so it is done when yielded.</summary>
     public class WWW : CustomYieldInstruction
     {
+        /// <summary>Reads the URL at once. Only files and this machine's servers are reachable here, as the network is this machine's.</summary>
         public WWW(string url)
         {
             try
             {
+                Uri uri = new Uri(url);
+                if (!uri.IsFile && !uri.IsLoopback)
+                    throw new System.Net.WebException("host unreachable: " + uri.Host);
                 using (var client = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 })
                     text = client.DownloadString(url);
             }
