@@ -204,7 +204,7 @@ namespace Example
         static void BuildGameRecord()
         {
             GameObject panel = Panel("GameRecordPanel");
-            new GameObject("BYServer").AddComponent<BYServer>();
+            new GameObject("BYClient").AddComponent<BYClient>();
             var record = panel.AddComponent<BYGameRecord>();
             record.btnShowRecord = Label(panel, "btnShowRecord", "Records").gameObject.AddComponent<UIButton>();
             record.content = Part<Transform>(panel, "content").gameObject;
