@@ -14,7 +14,22 @@ namespace Example
         {
             EngineHost.RegisterScene(PlatformGameDefine.game.GameName + "_GameMaster", Build);
             foreach (int i in new[] { 1, 2, 3, 15 }) RegisterGun(i);
-            for (int i = 1; i <= 4; i++) RegisterFish(i);
+            foreach (int i in new[] { 1, 2, 3, 4, 10, 11, 40, 43 }) RegisterFish(i);
+            EngineHost.RegisterAsset("Common/Pool/Boss_Time", () => { GameObject go = new GameObject("Boss_Time"); Add<UISprite>(go, "boss"); Add<UILabel>(go, "time"); return go; });
+            foreach (string reward in new[] { "Common/Pool/BossReward", "FKBY_Game/Pool/BossReward" })
+                EngineHost.RegisterAsset(reward, () => { GameObject go = new GameObject("BossReward"); Add<UISprite>(go, "name"); Add<UILabel>(go, "num"); return go; });
+            EngineHost.RegisterAsset("Common/Atlas_GameUI/GameUI.prefab", () => new GameObject("GameUI", typeof(UIAtlas)));
+            EngineHost.RegisterAsset("Common/Pool/boomEffect", () => new GameObject("boomEffect", typeof(Fish_Special)));
+            EngineHost.RegisterAsset("FKBY_Game/Atlas_GameCommon/panel_Ice.prefab", () => CountDown("panel_Ice"));
+            EngineHost.RegisterAsset("FKBY_Game/Atlas_GameCommon/Panel_rageCountDown.prefab", () => { GameObject go = CountDown("Panel_rageCountDown"); Child(go, "content/fkzzd"); return go; });
+            EngineHost.RegisterAsset("Common/Pool/dropStone", () =>
+            {
+                Game_Drop drop = new GameObject("dropStone").AddComponent<Game_Drop>();
+                drop.sp_bg = drop.gameObject.AddComponent<UISprite>();
+                drop.sp_stoneIcon = Add<UISprite>(drop.gameObject, "stone");
+                drop.sp_itemIcon = Add<UISprite>(drop.gameObject, "item");
+                return drop.gameObject;
+            });
             EngineHost.RegisterAsset("Common/Pool/CircleBulletCollider", () => Circle("CircleBulletCollider", "Bullet"));
             EngineHost.RegisterAsset("Common/Pool/tip", Tip);
             foreach (string font in new[] { "Number_fishScore", "Number_fishScore2", "Number_fishScore3" })
@@ -43,6 +58,12 @@ namespace Example
             {
                 int index = i;
                 EngineHost.RegisterAsset("Common/Pool/" + i + "bullet", () => Bullet(index));
+                EngineHost.RegisterAsset("Common/Pool/" + i + "bullet_crazy", () => Bullet(index));
+                foreach (string pooled in new[] { "hit_crazy", "blast_crazy" })
+                {
+                    string name = i + pooled;
+                    EngineHost.RegisterAsset("Common/Pool/" + name, () => Pooled(name));
+                }
             }
         }
 
@@ -89,9 +110,15 @@ namespace Example
             match.button_back = Child(match.gameObject, "button_back");
             match.frontSight = Child(match.gameObject, "frontSight");
             match.mouseSight = Child(match.gameObject, "mouseSight");
-            match.mouseSight.AddComponent<UISprite>();
+            match.mouseSight.AddComponent<UISprite>().spriteName = "mouseSight";
             match.indicator = Child(match.gameObject, "indicator");
             match.function.button_bag = Child(match.gameObject, "button_bag");
+            match.panel_task = Child(match.gameObject, "task");
+            match.label_task = Add<UILabel>(match.panel_task, "text");
+            match.label_taskTime = Add<UILabel>(match.panel_task, "time");
+            match.panel_task.SetActive(false);
+            match.label_myPool = Add<UILabel>(match.gameObject, "myPool");
+            match.label_totalPool = Add<UILabel>(match.gameObject, "totalPool");
 
             var master = new GameObject("FKBYMaster").AddComponent<BYMaster>();
             master.gameObject.AddComponent<Animator>();
@@ -115,9 +142,10 @@ namespace Example
             master.bossGrid = Add<UIGrid>(panel, "bossGrid");
             master.dropParent = Child(panel, "dropParent");
             master.notice = Child(panel, "notice");
-            master.noticeLabel = Add<UILabel>(master.notice, "Label");
+            master.noticeLabel = Add<UILabel>(master.notice, "text");
             master.noticeTweenP = master.noticeLabel.gameObject.AddComponent<TweenPosition>();
             master.noticeTweenP.enabled = false;
+            EventDelegate.Add(master.noticeTweenP.onFinished, master.tpOnFinished);
             foreach (GameObject go in new[] { master.kAlertEnter, master.kAlertTime, master.kAlertMoney, master.effect_crazyBg, master.effectIce, master.panel_error, master.panel_UpScoreTip })
                 go.SetActive(false);
 
@@ -175,6 +203,7 @@ namespace Example
             Add<UISprite>(player.kInfo.gameObject, "icon");
             player.vWinMoneys = Child(seat, "winMoneys").transform;
             seat.AddComponent<TweenScale>().enabled = false;
+            seat.AddComponent<BoxCollider>();
             Add<ParticleSystem>(seat, "jinbibao");
             Add<ParticleSystem>(seat, "jinbibao2");
             player.kSkillEffect = Child(seat, "skillEffect");
@@ -210,14 +239,24 @@ namespace Example
             EngineHost.RegisterAsset("FKBY_Game/Fish/Fish" + fishId, () =>
             {
                 var fish = new GameObject("Fish" + fishId);
-                Game_Fish game = fish.AddComponent<Game_Fish>();
+                Game_Fish game = fishId == 40 ? fish.AddComponent<Boss_zhangyu>() : fish.AddComponent<Game_Fish>();
                 fish.layer = LayerMask.NameToLayer("Fish");
-                fish.AddComponent<SphereCollider>().radius = 30f + 10f * fishId;
+                fish.AddComponent<SphereCollider>().radius = 30f + 10f * Mathf.Min(fishId, 6);
+                // The boss comes without a path, so it is at the paths' scale itself.
+                if (fishId == 40) fish.transform.localScale = Vector3.one * 0.01f;
                 var colliders = fish.AddComponent<FishCollidersTo2D>();
                 colliders.criclePrefab = Circle("FishCircle", "Fish");
                 colliders.criclePrefab.AddComponent<Game_FishCollider>();
                 return fish;
             });
+        }
+
+        /// <summary>A panel with a countdown bar (countDown/fill).</summary>
+        static GameObject CountDown(string name)
+        {
+            var go = new GameObject(name, typeof(UIPanel));
+            Add<UISprite>(go, "countDown/fill");
+            return go;
         }
 
         static GameObject Circle(string name, string tag)

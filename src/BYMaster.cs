@@ -318,6 +318,12 @@ public class BYMaster : Game {
 
         ProcesserMap.Add("fish_group", ProcessFishGroup);
         ProcesserMap.Add("lockon", ProcessLockon);
+        ProcesserMap.Add("boss_coming", ProcessBossComing);
+        ProcesserMap.Add("boss", ProcessBoss);
+        ProcesserMap.Add("boss_shoot", ProcessBossShoot);
+        ProcesserMap.Add("boss_reward", ProcessBossReward);
+        ProcesserMap.Add("boss_leave", ProcessBossLeave);
+        ProcesserMap.Add("bulletin", ProcessBulletin);
 
         ProcesserMap.Add("buy", ProcessBuyScore);
         ProcesserMap.Add("sell", ProcessSellScore);

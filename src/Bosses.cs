@@ -37,7 +37,10 @@ public class Boss_shuimu : Game_Fish
     }
 }
 
-/// <summary>The octopus boss of the boss round: it shows its reward, leaves, and puts its colliders back.</summary>
+/// <summary>
+/// The octopus boss of the boss round: it shows its reward, leaves (along its path faster, or at
+/// once when it came without one), and puts its colliders back.
+/// </summary>
 public class Boss_zhangyu : Game_Fish
 {
     public GameObject rewardEffect;
@@ -57,6 +60,10 @@ public class Boss_zhangyu : Game_Fish
         if (cutscene != null)
         {
             cutscene.SpeedUp(3f);
+        }
+        else
+        {
+            DestroyObject(gameObject);
         }
     }
 

@@ -114,14 +114,19 @@ public class FishDefine
         }
     }
 
-    /// <summary>The fish by id, for the explanation screen (ids run from 1).</summary>
+    /// <summary>The fish in the sheet's order, numbered from 1, for the explanation screen.</summary>
     public static Dictionary<int, FishInfo> loadFishTextrue()
     {
         if (fishMap == null)
         {
             load();
         }
-        return fishMap;
+        Dictionary<int, FishInfo> fishes = new Dictionary<int, FishInfo>();
+        foreach (FishInfo info in fishMap.Values)
+        {
+            fishes[fishes.Count + 1] = info;
+        }
+        return fishes;
     }
 
     public static Dictionary<int, GunInfo> loadWeaponTextrue()

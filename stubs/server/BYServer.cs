@@ -1,6 +1,9 @@
 // Stand-in for the game's server: the offline table. It queues what the client sends through
 // SendMessage and answers in Update through socketListener: it seats the players, sends fish along
 // the shipped paths, echoes shots, decides catches from the fish's rate and keeps every score.
+// Its special events follow rules of their own: a boss after a number of fish, a freeze when the
+// ice fish is caught, pools fed by the shots, a task on a fish type on the table, a bulletin for a
+// big catch, an item drop now and then.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
@@ -8,11 +11,15 @@ using UnityEngine;
 
 public class BYServer : MonoBehaviour
 {
-    public const int NeedEnergy = 100;
+    public const int NeedEnergy = 20;
     public const float CrazyTime = 10f;
     public const float BulletTimeOut = 10f;
     public const long StartScore = 10000;
     public const double StartMoney = 10000;
+    /// <summary>The ice fish, how long its freeze holds the table, and the catch (times the multiple) that makes a bulletin.</summary>
+    public const int IceFish = 43;
+    public const float IceTime = 8f;
+    public const int BulletinRate = 30;
 
     public class CrazyInfo
     {
@@ -96,6 +103,19 @@ public class BYServer : MonoBehaviour
     private Dictionary<int, float> emptySeats = new Dictionary<int, float>();
     private int newcomers;
     private int lastCrazyId;
+    private int fishSent;
+    private float bossComingEnd;
+    private FishesInfo boss;
+    private float freezeEnd;
+    /// <summary>The table's handsel pool, fed by every shot.</summary>
+    public long tablePool;
+    private float nextPoolTime;
+    private long myPool;
+    private int taskFish, taskCaught;
+    private float taskEnd, nextTaskTime = BYRoomServer.taskWait;
+    private long sentPool;
+    private int bossSkill;
+    private Dictionary<int, string> fishNames = new Dictionary<int, string>();
 
     void Start()
     {
@@ -108,6 +128,7 @@ public class BYServer : MonoBehaviour
             string kind = fish.getString(row, 5);
             fishTypes.Add(id);
             fishRates[id] = fish.getInt(row, 6);
+            fishNames[id] = fish.getString(row, 1);
             if (kind == "ZhaDan" || kind == "YuWang")
                 bombTypes.Add(id);
             if (kind != "YuWang")
@@ -125,6 +146,7 @@ public class BYServer : MonoBehaviour
         }
         _fish_king = kings.ToArray();
         _fish_king_pair = pairs.ToArray();
+        fishTypes.Remove(BYRoomServer.bossFish);
 
         CSVReader path = new CSVReader("Configer/FishPathSolo0.csv", false);
         for (int row = 0; row < path.getRowCount(); row++)
@@ -177,12 +199,14 @@ public class BYServer : MonoBehaviour
         }
 
         Seats(now);
+        Specials(now);
 
         for (int i = 0; i < paths.Count; i++)
         {
             FishPathInfo path = paths[i];
-            if (path.nextSpawn > now || fishTypes.Count == 0)
+            if (path.nextSpawn > now || fishTypes.Count == 0 || freezeEnd > now)
                 continue;
+            fishSent++;
             path.nextSpawn = now + path.nextFishTime;
             FishesInfo fish = new FishesInfo { nFishID = ++lastFishId, nFishType = fishTypes[Random.Range(0, fishTypes.Count)], fLeaveTime = now + path.duration };
             mapFishInfo[fish.nFishID] = fish;
@@ -240,10 +264,16 @@ public class BYServer : MonoBehaviour
             case "catchsweep":
                 Sweep(body);
                 break;
+            case "lockon":
+                // A simulated player's lock goes to the table, for the clients that do not drive the simulated players.
+                Send("lockon", body.ToString());
+                break;
             case "switch_cannon":
                 me.nCannonType = (int)body[0].n;
                 me.nCannonLevel = (int)body[1].n;
                 Send("switch_cannon", "[" + me.nUID + "," + me.nCannonLevel + "," + me.nCannonType + "]");
+                CrazyInfo weapon = me.getCrazyInfo(me.nCannonType);
+                Send("energy", "[" + me.nUID + "," + weapon.nowEnergy + "," + weapon.nowEnergy + "," + weapon.needEnergy + "]");
                 break;
             case "buy":
                 double cost = body.n / BYRoomServer.unitMoney;
@@ -282,6 +312,8 @@ public class BYServer : MonoBehaviour
             if (player.nUID != localUid)
                 Send("come", "{\"memberinfo\":" + Member(player) + "}", "game");
         }
+        // The only client at the table drives the simulated players.
+        Send("npc_control", "1");
     }
 
     private PlayerInfo Simulated(int uid, int position)
@@ -337,6 +369,10 @@ public class BYServer : MonoBehaviour
         if (!playersInfo.TryGetValue((int)body[0].n, out player) || player.nScore < multiple)
             return null;
         player.nScore -= multiple;
+        // A share of every shot feeds the table's pool and the shooter's own.
+        tablePool += multiple / BYRoomServer.poolShare;
+        if (player.nUID == localUid && multiple / BYRoomServer.poolShare > 0)
+            Send("mypool", (myPool += multiple / BYRoomServer.poolShare).ToString());
         BYServerRecord.Shot(this, player.nUID, multiple);
         CrazyInfo energy = player.getCrazyInfo((int)body[2].n);
         if (player.nCrazyID == 0 && energy.nowEnergy < energy.needEnergy)
@@ -378,11 +414,21 @@ public class BYServer : MonoBehaviour
                 continue;
             int rate = fishRates[fish.nFishType];
             if (Random.value * rate >= 1)
+            {
+                if (fish == boss)
+                    Send("boss_shoot", "[" + fish.nFishType + "," + (++bossSkill % 3) + "]");
                 continue;
+            }
             player.nScore += rate * multiple;
             BYServerRecord.Caught(this, player.nUID, fish.nFishType, rate * multiple);
             string entry = "[" + id + "," + rate * multiple + "]";
-            if (bombTypes.Contains(fish.nFishType))
+            Caught(player, fish, rate, multiple);
+            if (fish == boss)
+            {
+                mapFishInfo.Remove(id);
+                Send("boss_reward", "[" + player.nUID + ",0," + rate * multiple + "," + id + "]");
+            }
+            else if (bombTypes.Contains(fish.nFishType))
             {
                 sweeps[id] = new Shot { player = player, multiple = multiple };
                 bombs.Add(entry);
@@ -396,6 +442,103 @@ public class BYServer : MonoBehaviour
         Send("explode", "{\"uid\":" + player.nUID + ",\"score\":" + player.nScore + ",\"fish\":[" + (caught.Count > 0 ? string.Join(",", caught.ToArray()) : "null") + "]}");
         for (int i = 0; i < bombs.Count; i++)
             Send("catchsweep", "{\"uid\":" + player.nUID + ",\"fishid\":" + bombs[i] + ",\"score\":" + player.nScore + "}");
+    }
+
+    /// <summary>What a catch sets off: the ice fish's freeze, the local player's task and drop, a bulletin for a big catch.</summary>
+    private void Caught(PlayerInfo player, FishesInfo fish, int rate, int multiple)
+    {
+        float now = Time.time;
+        if (fish.nFishType == IceFish && freezeEnd <= now)
+        {
+            // The fish stop on the table for the freeze, so they leave that much later.
+            freezeEnd = now + IceTime;
+            foreach (FishesInfo other in mapFishInfo.Values)
+                other.fLeaveTime += IceTime;
+        }
+        if (rate >= BulletinRate)
+            Send("bulletin", "{\"content\":\"player" + player.nPosition + " caught the " + fishNames[fish.nFishType] + " for " + rate * multiple + "\"}");
+        if (player.nUID != localUid)
+            return;
+        // Each fish worth ten or more drops a fish stone.
+        if (rate >= 10)
+            Send("itemdrop", "[" + fish.nFishID + "," + BYRoomServer.dropItem + ",\"\",1]");
+        if (taskEnd <= now || fish.nFishType != taskFish)
+            return;
+        if (++taskCaught < BYRoomServer.taskCount)
+        {
+            Send("taskupdate", Task(now));
+            return;
+        }
+        player.nScore += TaskAward();
+        Send("taskfinish", Task(now));
+        taskEnd = 0;
+        nextTaskTime = now + BYRoomServer.taskWait;
+    }
+
+    /// <summary>
+    /// The timed events: a boss announced after bossWave fish, coming when its countdown ends and
+    /// leaving when caught or when its time is up; the end of a freeze; the table's pool when it
+    /// changed; and a task on a fish type swimming at the table, failed when its time is up.
+    /// </summary>
+    private void Specials(float now)
+    {
+        if (boss == null && bossComingEnd == 0 && fishSent >= BYRoomServer.bossWave)
+        {
+            bossComingEnd = now + BYRoomServer.bossComing;
+            Send("boss_coming", BYRoomServer.bossComing.ToString());
+        }
+        if (bossComingEnd > 0 && bossComingEnd <= now)
+        {
+            bossComingEnd = 0;
+            boss = new FishesInfo { nFishID = ++lastFishId, nFishType = BYRoomServer.bossFish, fLeaveTime = now + BYRoomServer.bossStay };
+            mapFishInfo[boss.nFishID] = boss;
+            Send("boss", "[" + boss.nFishType + "," + boss.nFishID + ",0,[]," + BYRoomServer.bossStay + ",0]");
+        }
+        if (boss != null && !mapFishInfo.ContainsKey(boss.nFishID))
+        {
+            boss = null;
+            fishSent = 0;
+            Send("boss_leave", "0");
+        }
+        if (freezeEnd > 0 && freezeEnd <= now)
+        {
+            freezeEnd = 0;
+            Send("locktimeout", "0");
+        }
+        if (tablePool != sentPool)
+        {
+            sentPool = tablePool;
+            Send("pool", "{\"money\":" + tablePool + ",\"msg\":\"\"}");
+        }
+        if (taskEnd > 0 && taskEnd <= now)
+        {
+            taskEnd = 0;
+            nextTaskTime = now + BYRoomServer.taskWait;
+            Send("taskfail", Task(now));
+        }
+        if (taskEnd > 0 || nextTaskTime > now)
+            return;
+        foreach (FishesInfo fish in mapFishInfo.Values)
+        {
+            if (fish == boss || fish.nFishType == IceFish || bombTypes.Contains(fish.nFishType))
+                continue;
+            taskFish = fish.nFishType;
+            taskCaught = 0;
+            taskEnd = now + BYRoomServer.taskTime;
+            Send("newtask", Task(now));
+            return;
+        }
+    }
+
+    private int TaskAward()
+    {
+        return fishRates[taskFish] * BYRoomServer.minMultiple * BYRoomServer.taskCount;
+    }
+
+    private string Task(float now)
+    {
+        return "{\"fishid\":" + taskFish + ",\"name\":\"" + fishNames[taskFish] + "\",\"count\":" + BYRoomServer.taskCount + ",\"caught\":" + taskCaught
+            + ",\"finishtime\":" + Number(Mathf.Max(0, taskEnd - now)) + ",\"award\":" + TaskAward() + "}";
     }
 
     /// <summary>[uid, bomb id, [fish]]: every listed fish still on the table is caught at the bomb's multiple.</summary>
