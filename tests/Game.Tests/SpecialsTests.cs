@@ -62,6 +62,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BossCountdown_ShowsMinutesAndSecondsFollowingTheClock()
+        {
+            EnterTable();
+            master.SpwanCountDown(125);
+            UILabel label = master.bossGrid.GetComponentInChildren<UILabel>();
+            Assert.Equal("02:05", label.text);
+            Run(65.1f, 0.1f);
+            Assert.Equal("00:59", label.text);
+        }
+
+        [Fact]
         public void Crazy_FullEnergyStartsTheRageAndItsCountdownPanelEndsWithIt()
         {
             EnterTable();
