@@ -9,7 +9,7 @@ using System.Globalization;
 using System.Text;
 using UnityEngine;
 
-public class BYServer : MonoBehaviour
+public partial class BYServer : MonoBehaviour
 {
     public const int NeedEnergy = 20;
     public const float CrazyTime = 10f;
