@@ -218,6 +218,7 @@ namespace Example
             gun.crazyAni = Add<UISprite>(gun.gameObject, "crazyAni");
             gun.kCrazyEffect = Child(gun.gameObject, "crazyEffect");
             foreach (string part in new[] { "gun", "missile1", "missile2" }) Add<Animation>(gun.gameObject, "kuan bao pao/" + part);
+            Child(gun.gameObject, "kuan bao pao/gun").SetActive(false);
             foreach (string point in new[] { "FirePoint", "FireEffectPoint", "missilePoint1", "missilePoint2" }) Child(gun.gameObject, "kuan bao pao/" + point);
             player.kCannon = gun;
             return seat;

@@ -208,8 +208,6 @@ public class Game_Gun : MonoBehaviour
         zhuanpan = PoolDefine.getPrefab("crazy_zhuanpan");
 
         crazyGunScale = crazyGunAni.transform.localScale;
-        // The frenzy cannon is found while shown and stays hidden until ShowCrazyGun.
-        crazyGunAni.gameObject.SetActive(false);
         piranha = PoolDefine.getPrefab("piranha_bullet");
     }
     public void Reset()
