@@ -14,7 +14,9 @@ namespace Example
         {
             EngineHost.RegisterScene(PlatformGameDefine.game.GameName + "_GameMaster", Build);
             foreach (int i in new[] { 1, 2, 3, 15 }) RegisterGun(i);
-            foreach (int i in new[] { 1, 2, 3, 4, 10, 11, 40, 43 }) RegisterFish(i);
+            foreach (int i in new[] { 1, 2, 3, 4, 10, 11, 40, 43, 50, 51 }) RegisterFish(i);
+            foreach (string reward in new[] { "dashengreward1", "dashengreward2", "niumowangreward1", "niumowangreward2" })
+                EngineHost.RegisterAsset("Common/Pool/" + reward, () => { GameObject go = new GameObject("KingReward"); go.AddComponent<TweenPosition>().enabled = false; Add<UILabel>(go, "UIchuc/jlui/group2/pPlane5/New Text"); return go; });
             EngineHost.RegisterAsset("Common/Pool/Boss_Time", () => { GameObject go = new GameObject("Boss_Time"); Add<UISprite>(go, "boss"); Add<UILabel>(go, "time"); return go; });
             foreach (string reward in new[] { "Common/Pool/BossReward", "FKBY_Game/Pool/BossReward" })
                 EngineHost.RegisterAsset(reward, () => { GameObject go = new GameObject("BossReward"); Add<UISprite>(go, "name"); Add<UILabel>(go, "num"); return go; });
@@ -121,6 +123,7 @@ namespace Example
             match.label_totalPool = Add<UILabel>(match.gameObject, "totalPool");
 
             var master = new GameObject("FKBYMaster").AddComponent<BYMaster>();
+            if (BYServer.dntg) master.gameObject.AddComponent<DNTGManager>();
             master.gameObject.AddComponent<Animator>();
             Game_Piles piles = Add<Game_Piles>(panel, "piles");
             piles.tweenP = piles.gameObject.AddComponent<TweenPosition>();
@@ -209,6 +212,8 @@ namespace Example
             Add<ParticleSystem>(seat, "jinbibao2");
             player.kSkillEffect = Child(seat, "skillEffect");
             player.kSkillTips = Child(seat, "skillTips");
+            Add<UISprite>(player.kSkillTips, "Sprite_time");
+            Add<UISprite>(player.kSkillTips, "Sprite_skill");
             Child(seat, "kuanghuan/content");
             Child(seat, "kuanghuan").SetActive(false);
 
@@ -240,7 +245,7 @@ namespace Example
             EngineHost.RegisterAsset("FKBY_Game/Fish/Fish" + fishId, () =>
             {
                 var fish = new GameObject("Fish" + fishId);
-                Game_Fish game = fishId == 40 ? fish.AddComponent<Boss_zhangyu>() : fish.AddComponent<Game_Fish>();
+                Game_Fish game = fishId == 40 ? fish.AddComponent<Boss_zhangyu>() : fishId >= 50 ? King(fish) : fish.AddComponent<Game_Fish>();
                 fish.layer = LayerMask.NameToLayer("Fish");
                 fish.AddComponent<SphereCollider>().radius = 30f + 10f * Mathf.Min(fishId, 6);
                 // The boss comes without a path, so it is at the paths' scale itself.
@@ -250,6 +255,17 @@ namespace Example
                 colliders.criclePrefab.AddComponent<Game_FishCollider>();
                 return fish;
             });
+        }
+
+        /// <summary>A king of the DNTG mode: its own form and the three of its changes, and its weak point above it.</summary>
+        static Boss_dasheng King(GameObject fish)
+        {
+            Boss_dasheng king = fish.AddComponent<Boss_dasheng>();
+            king.forms = new GameObject[4];
+            for (int i = 0; i < 4; i++) king.forms[i] = Child(fish, "form" + i);
+            king.breakPoint = Child(fish, "BreakPoint").transform;
+            king.breakPoint.localPosition = new Vector3(0, 120, 0);
+            return king;
         }
 
         /// <summary>A panel with a countdown bar (countDown/fill).</summary>

@@ -81,8 +81,10 @@ public class Boss_zhangyu : Game_Fish
 }
 
 /// <summary>
-/// The monkey king boss of the DNTG mode: its type, its weak point that opens and closes, and the
-/// skills the server starts.
+/// The monkey king (or the bull demon king) of the DNTG mode, walking the boss paths. The server
+/// starts its skills: its clones (fenshen), the 72 changes into another form, and the stop, reset
+/// and slow that strike the players' cannons until the skill is over. With a skill its weak point
+/// opens for a while; a hit on it while open breaks the skill.
 /// </summary>
 public class Boss_dasheng : Boss_zhangyu
 {
@@ -101,10 +103,15 @@ public class Boss_dasheng : Boss_zhangyu
 
     public BYMaster master;
     public BossType bossType = BossType.NONE;
+    /// <summary>The weak point, shown while it is open.</summary>
     public Transform breakPoint;
-    public int skillId;
+    /// <summary>Its forms: its own at 0, then those of the 72 changes.</summary>
+    public GameObject[] forms = new GameObject[0];
+    /// <summary>The skill in play (-1 for none) and the form taken.</summary>
+    public int skillId = -1;
     public int aniId;
     private SkillBreakState breakState = SkillBreakState.CLOSE;
+    private List<Player> struck = new List<Player>();
 
     public SkillBreakState BreakState
     {
@@ -118,57 +125,119 @@ public class Boss_dasheng : Boss_zhangyu
 
     public void initStart()
     {
-        breakState = SkillBreakState.CLOSE;
-        skillId = 0;
+        OpenBreak(false, 0);
+        ShowForm(0);
+        skillId = -1;
     }
 
     /// <summary>Opens (or closes) the weak point; an opening closes again after time seconds.</summary>
     public void OpenBreak(bool isOpen, float time)
     {
         breakState = isOpen ? SkillBreakState.OPEN : SkillBreakState.CLOSE;
-        CancelInvoke("SkillBreaked");
+        if (breakPoint != null)
+        {
+            breakPoint.gameObject.SetActive(isOpen);
+        }
+        CancelInvoke("CloseBreak");
         if (isOpen && time > 0)
         {
-            Invoke("SkillBreaked", time);
+            Invoke("CloseBreak", time);
         }
     }
 
+    private void CloseBreak()
+    {
+        OpenBreak(false, 0);
+    }
+
+    /// <summary>The weak point was hit: the skill in play ends at once.</summary>
     public void SkillBreaked()
     {
-        breakState = SkillBreakState.CLOSE;
+        Debug.Log(name + ": skill " + skillId + " broken");
+        SkillOver(skillId);
     }
 
+    /// <summary>Skill 1, the 72 changes: it takes the form id until the skill is over.</summary>
     public void Change72(int id, float time)
     {
-        aniId = id;
+        skillId = 1;
+        ShowForm(id);
     }
 
+    private void ShowForm(int id)
+    {
+        aniId = id;
+        for (int i = 0; i < forms.Length; i++)
+        {
+            forms[i].SetActive(i == id);
+        }
+    }
+
+    /// <summary>Skill 0: a clone of it stands beside it for each id, a fish of its own until its fenshen_over.</summary>
     public void skill_0(List<JSONObject> fenshenIds, float time)
     {
         skillId = 0;
+        for (int i = 0; i < fenshenIds.Count; i++)
+        {
+            GameObject go = (GameObject)Instantiate(gameObject, transform.parent, false);
+            go.transform.position = transform.position + new Vector3((i - (fenshenIds.Count - 1) * 0.5f) * 3f, -2f, 0);
+            Boss_dasheng clone = go.GetComponent<Boss_dasheng>();
+            clone.OnDead = null;
+            clone.ID = (int)fenshenIds[i].n;
+            clone.name = clone.ID.ToString();
+            master.AddFish(clone);
+        }
+        Debug.Log(name + ": " + fenshenIds.Count + " clones");
     }
 
     public void startSkill2(float time, List<JSONObject> fishIds)
     {
-        skillId = 2;
+        Strike(2, time, fishIds);
     }
 
     public void startSkill3(float time, List<JSONObject> fishIds)
     {
-        skillId = 3;
+        Strike(3, time, fishIds);
     }
 
     public void startSkill4(float time, List<JSONObject> fishIds)
     {
-        skillId = 4;
+        Strike(4, time, fishIds);
     }
 
+    /// <summary>The skill strikes the cannons of the players whose uids are listed.</summary>
+    private void Strike(int id, float time, List<JSONObject> uids)
+    {
+        skillId = id;
+        for (int i = 0; i < uids.Count; i++)
+        {
+            Player player = master.PlayerWithId(uids[i].ToString());
+            if (player != null)
+            {
+                player.SkillAffect(id, time);
+                struck.Add(player);
+            }
+        }
+        Debug.Log(name + ": skill " + id + " strikes " + struck.Count + " players");
+    }
+
+    /// <summary>Ends the skill id if it is the one in play: its own form comes back and the struck cannons recover.</summary>
     public void SkillOver(int id)
     {
-        if (skillId == id)
+        if (skillId != id || id < 0)
         {
-            skillId = -1;
+            return;
         }
+        skillId = -1;
+        ShowForm(0);
+        for (int i = 0; i < struck.Count; i++)
+        {
+            if (struck[i] != null)
+            {
+                struck[i].SkillRecover(id);
+            }
+        }
+        struck.Clear();
     }
 
     public void fenshenover()

@@ -57,6 +57,11 @@ public class FishPathManager
     {
         Dictionary<int, FishPath> paths;
         FishPath path;
+        // A set that the start did not load (as the bosses' own) is read when first asked for.
+        if (!scenePaths.ContainsKey(name))
+        {
+            loadScenePath(name);
+        }
         if (!scenePaths.TryGetValue(name, out paths) || !paths.TryGetValue(pathID, out path))
         {
             Debug.LogError("not found the path " + name + " " + pathID);

@@ -200,6 +200,7 @@ public partial class BYServer : MonoBehaviour
 
         Seats(now);
         Specials(now);
+        Dntg(now);
 
         for (int i = 0; i < paths.Count; i++)
         {
@@ -289,6 +290,7 @@ public partial class BYServer : MonoBehaviour
                 me.nScore = 0;
                 Send("sell", "[" + me.nUID + "," + Number(me.fMoney) + "]");
                 break;
+            default: Dntg(message["tag"].str, body); break;
         }
     }
 
@@ -415,6 +417,7 @@ public partial class BYServer : MonoBehaviour
             if (!mapFishInfo.TryGetValue(id, out fish) || sweeps.ContainsKey(id))
                 continue;
             int rate = fishRates[fish.nFishType];
+            if (DntgCatch(player, multiple, fish, rate)) continue;
             if (Random.value * rate >= 1)
             {
                 if (fish == boss)
