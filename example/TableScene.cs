@@ -21,6 +21,7 @@ namespace Example
             EngineHost.RegisterAsset("Common/Atlas_GameUI/GameUI.prefab", () => new GameObject("GameUI", typeof(UIAtlas)));
             EngineHost.RegisterAsset("Common/Pool/boomEffect", () => new GameObject("boomEffect", typeof(Fish_Special)));
             EngineHost.RegisterAsset("FKBY_Game/Atlas_GameCommon/panel_Ice.prefab", () => CountDown("panel_Ice"));
+            EngineHost.RegisterAsset("FKBY_Game/Atlas_GameCommon/Panel_shoalTip.prefab", () => new GameObject("Panel_shoalTip", typeof(UIPanel), typeof(TweenPosition)));
             EngineHost.RegisterAsset("FKBY_Game/Atlas_GameCommon/Panel_rageCountDown.prefab", () => { GameObject go = CountDown("Panel_rageCountDown"); Child(go, "content/fkzzd"); return go; });
             EngineHost.RegisterAsset("Common/Pool/dropStone", () =>
             {
@@ -148,6 +149,27 @@ namespace Example
             EventDelegate.Add(master.noticeTweenP.onFinished, master.tpOnFinished);
             foreach (GameObject go in new[] { master.kAlertEnter, master.kAlertTime, master.kAlertMoney, master.effect_crazyBg, master.effectIce, master.panel_error, master.panel_UpScoreTip })
                 go.SetActive(false);
+
+            master.match = Add<MatchManager>(panel, "match");
+            master.match.label_ranks = Add<UILabel>(master.match.gameObject, "ranks");
+            master.match.label_self = Add<UILabel>(master.match.gameObject, "self");
+            master.match.label_unitgrow = Add<UILabel>(master.match.gameObject, "unitgrow");
+            master.match.label_countDown = Add<UILabel>(master.match.gameObject, "countDown");
+            master.match.panel_award = Child(master.match.gameObject, "award");
+            master.match.label_award = Add<UILabel>(master.match.panel_award, "text");
+            master.match.panel_award.SetActive(false);
+            // The game-debug panel: the control info, the test's totals, and a row per fish made from the info row.
+            Add<UILabel>(panel, "test_gameDebug");
+            Add<UILabel>(panel, "PanelGameDebug/Panel/1");
+            Add<UIGrid>(panel, "PanelGameDebug/Panel/Grid");
+            for (int i = 1; i <= 5; i++) Add<UILabel>(panel, "PanelGameDebug/Panel/info/" + i);
+            Child(panel, "PanelGameDebug/Panel/btn_test").AddComponent<UIButton>().onClick.Add(new EventDelegate(master.SendTestFishRate));
+            Child(panel, "PanelGameDebug/Panel/btn_result").AddComponent<UIButton>().onClick.Add(new EventDelegate(master.SendGetDebugResult));
+            // A button message by the function's name, as the panel sends it.
+            Child(panel, "PanelGameDebug/Panel/btn_info").AddComponent<UIButton>().onClick.Add(new EventDelegate(() => master.gameObject.SendMessage("SendGameDebugRequest")));
+            Child(panel, "btn_testStart");
+            master.cutWave = new GameObject("CutWave").AddComponent<CutWave>();
+            master.cutWave.gameObject.SetActive(false);
 
             master.self = BuildSelf(panel, master);
             match.button_back.AddComponent<UIButton>().onClick.Add(new EventDelegate(master.OnClickBack));

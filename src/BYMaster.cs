@@ -312,6 +312,8 @@ public class BYMaster : Game {
         ProcesserMap.Add("newranks", ProcessNewRanks);
         ProcesserMap.Add("sendaward", ProcessSendAward);
         ProcesserMap.Add("waitingstep2", ProcessWaitingStep2);
+        ProcesserMap.Add("control_info", ProcessGameDebug);
+        ProcesserMap.Add("debugresult", ProcessDebugResult);
 
         ProcesserMap.Add("itemdrop", ProcessItemDorp);
         ProcesserMap.Add("npc_control", ProcessNpcControl);
@@ -2299,7 +2301,7 @@ public class BYMaster : Game {
             int uid = (int)rank[3].n;
             if (ZentezaUser.Instance.uid.Equals(uid.ToString()))
             {
-                int point = (int)rank[1].n;
+                int point = (int)rank[2].n;
                 int count = (int)body["cn"].n;
 
                 match.SetSelfRank(point, count);

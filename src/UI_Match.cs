@@ -44,12 +44,13 @@ public class UI_Match : MonoBehaviour
     public void NewTask(JSONObject body)
     {
         SetActive(panel_task, true);
-        SetText(label_task, body.ToString());
+        UpdateTask(body);
     }
 
+    /// <summary>Shows the task: the fish to catch, how many are caught of how many, and the award.</summary>
     public void UpdateTask(JSONObject body)
     {
-        SetText(label_task, body.ToString());
+        SetText(label_task, string.Format("捕获{0} {1}/{2} 奖励{3}", body["name"].str, body["caught"].n, body["count"].n, body["award"].n));
     }
 
     public void TaskComplete(JSONObject body, bool success)

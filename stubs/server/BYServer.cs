@@ -200,6 +200,7 @@ public partial class BYServer : MonoBehaviour
 
         Seats(now);
         Specials(now);
+        More(now);
 
         for (int i = 0; i < paths.Count; i++)
         {
@@ -220,6 +221,7 @@ public partial class BYServer : MonoBehaviour
         JSONObject body = message["body"];
         PlayerInfo me;
         playersInfo.TryGetValue(localUid, out me);
+        ReceiveMore(message["tag"].str, body);
         switch (message["tag"].str)
         {
             case "ready":

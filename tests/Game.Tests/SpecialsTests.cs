@@ -129,7 +129,7 @@ namespace Game.Tests
             EnterTable();
             UI_Match match = UI_Match.Instance;
             Until(() => match.panel_task.activeSelf);
-            Assert.Contains("\"finishtime\":40", match.label_task.text);
+            Assert.Matches(@"^捕获\w+ 0/3 奖励\d+$", match.label_task.text);
             Run(2.5f, 1f / 30f);
             Assert.Equal("37", match.label_taskTime.text);
             for (int i = 0; i < 3; i++) master.SendNpcShoot("10000", 1, "10", new List<int>());

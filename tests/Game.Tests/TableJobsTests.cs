@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Example;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The match, the game-debug panel, the assist effects, the fish groups and the coin piles at the offline table.</summary>
+    public class TableJobsTests : EngineTest
+    {
+        BYMaster master;
+        BYServer server;
+
+        void EnterTable()
+        {
+            UnityEngine.Random.InitState(7);
+            Global.platform = Global.PlatformType.PlatformOffline;
+            Scenes.Register();
+            Scenes.PrepareTables();
+            SceneManager.LoadScene("FKBY_Game_GameMaster");
+            Run(0.1f, 1f / 30f);
+            master = UnityEngine.Object.FindObjectOfType<BYMaster>();
+            server = master.GetComponent<BYServer>();
+        }
+
+        static void Until(Func<bool> done)
+        {
+            for (int i = 0; i < 1800 && !done(); i++) EngineHost.RunFrame(1f / 30f);
+            Assert.True(done());
+        }
+
+        static UILabel Label(string path) { GameObject go = GameObject.Find(path); return go != null ? go.GetComponent<UILabel>() : null; }
+
+        public override void Dispose()
+        {
+            Global.gameMode = Global.GameMode.NORMAL;
+            BYServer.matchStage1 = BYServer.matchStage2 = 30f;
+            BYServer.groupWave = 40;
+            base.Dispose();
+        }
+
+        [Fact]
+        public void Match_RanksGrowthSecondStageAtANewTableAndTheAward()
+        {
+            Global.gameMode = Global.GameMode.MATCH;
+            BYServer.matchStage1 = BYServer.matchStage2 = 6f;
+            EnterTable();
+            MatchManager match = master.match;
+            Run(0.2f, 1f / 30f);
+            Assert.Equal("1. player0 Lv1 10\n2. player1 Lv1 10\n3. player2 Lv1 10\n4. player3 Lv1 10", match.label_ranks.text.Replace("\r", ""));
+            Assert.Equal("积分10 人数4", match.label_self.text);
+            Assert.StartsWith("基础积分10 加注", match.label_unitgrow.text);
+            MatchManager second = null;
+            Until(() => (second = UnityEngine.Object.FindObjectOfType<MatchManager>()) != match && second != null && second.countDown > 0);
+            Assert.Equal(6, Match_Global.leftTime);
+            Until(() => second.panel_award.activeSelf);
+            Assert.Matches(@"^第[1-4]名 奖励\d+$", second.label_award.text);
+        }
+
+        [Fact]
+        public void GameDebug_TheTestsResultAndTheControlInfoFromTheServersRecords()
+        {
+            EnterTable();
+            UICamera.Click(GameObject.Find("UI Root/Panel_Game/PanelGameDebug/Panel/btn_test"));
+            Game_Fish fish = null;
+            Until(() => (fish = master.FishList.FirstOrDefault(f => f != null && !f.IsKilled)) != null);
+            master.SendNpcShoot("10000", 1, "10", new List<int> { fish.ID });
+            Run(0.2f, 1f / 30f);
+            UICamera.Click(GameObject.Find("UI Root/Panel_Game/PanelGameDebug/Panel/btn_result"));
+            UICamera.Click(GameObject.Find("UI Root/Panel_Game/PanelGameDebug/Panel/btn_info"));
+            Run(0.1f, 1f / 30f);
+            Assert.StartsWith("测试期间消耗的分:10,", Label("UI Root/Panel_Game/PanelGameDebug/Panel/1").text);
+            Transform row = GameObject.Find("UI Root/Panel_Game/PanelGameDebug/Panel/Grid").transform.GetChild(0);
+            Assert.Equal(fish.fishId + FishDefine.getFishInfo(fish.fishId).name, row.Find("1").GetComponent<UILabel>().text);
+            Assert.Equal("10", row.Find("4").GetComponent<UILabel>().text);
+            Assert.StartsWith("总玩手数:1,", Label("UI Root/Panel_Game/test_gameDebug").text);
+        }
+
+        [Fact]
+        public void AssistEffects_ASimulatedPlayersLockLightsItsSkillEffect()
+        {
+            EnterTable();
+            Assert.True(master.NpcControl);
+            Player npc = master.mPlayers.Select(p => p.GetComponent<Player>()).First(p => p.uid == "10001");
+            master.SendNpcLockFish("10001", "1", 1);
+            Run(0.1f, 1f / 30f);
+            Assert.True(npc.kSkillEffect.activeSelf);
+            master.SendNpcLockFish("10001", "0", 0);
+            Run(0.1f, 1f / 30f);
+            Assert.False(npc.kSkillEffect.activeSelf);
+        }
+
+        [Fact]
+        public void FishGroup_TheWaveCrossesThenTheServersGroupSwimsTheArrayPath()
+        {
+            BYServer.groupWave = 5;
+            EnterTable();
+            Until(() => UnityEngine.Object.FindObjectOfType<CutWave>() != null);
+            Assert.True(master.self.player.kCannon.IsCutWave);
+            Until(() => GameObject.Find("Array_1") != null);
+            Game_Fish[] group = GameObject.Find("Array_1").GetComponentsInChildren<Game_Fish>();
+            Assert.Equal(BYServer.groupSize, group.Length);
+            Assert.All(group, f => Assert.Contains(f, master.FishList));
+            Assert.False(master.self.player.kCannon.IsCutWave);
+        }
+
+        [Fact]
+        public void CoinPiles_ACatchOfThePlayerStacksAPileWithItsMoney()
+        {
+            EnterTable();
+            long start = server.playersInfo[10000].nScore;
+            Until(() =>
+            {
+                Game_Fish f = master.FishList.FirstOrDefault(x => x != null && !x.IsKilled && x.isViewInCam());
+                if (f != null) master.SendNpcShoot("10000", 1, "10", new List<int> { f.ID });
+                return UnityEngine.Object.FindObjectsOfType<CoinPile>().Any();
+            });
+            CoinPile pile = UnityEngine.Object.FindObjectOfType<CoinPile>();
+            Assert.Matches(@"^\[b\]\d+$", pile.GetComponentInChildren<UILabel>().text);
+            Assert.Same(Singleton<Game_Piles>.Instance.transform, pile.transform.parent);
+        }
+    }
+}
