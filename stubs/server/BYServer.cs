@@ -201,6 +201,7 @@ public partial class BYServer : MonoBehaviour
         Seats(now);
         Specials(now);
         Dntg(now);
+        More(now);
 
         for (int i = 0; i < paths.Count; i++)
         {
@@ -221,6 +222,7 @@ public partial class BYServer : MonoBehaviour
         JSONObject body = message["body"];
         PlayerInfo me;
         playersInfo.TryGetValue(localUid, out me);
+        ReceiveMore(message["tag"].str, body);
         switch (message["tag"].str)
         {
             case "ready":
