@@ -172,6 +172,8 @@ namespace Example
             Child(panel, "PanelGameDebug/Panel/btn_info").AddComponent<UIButton>().onClick.Add(new EventDelegate(() => master.gameObject.SendMessage("SendGameDebugRequest")));
             Child(panel, "btn_testStart");
             master.cutWave = new GameObject("CutWave").AddComponent<CutWave>();
+            Circle("trigger", "Wave").transform.SetParent(master.cutWave.transform, false);
+            master.cutWave.GetComponentInChildren<CircleCollider2D>().radius = 0.2f;
             master.cutWave.gameObject.SetActive(false);
 
             master.self = BuildSelf(panel, master);

@@ -42,6 +42,8 @@ public class CutWave : MonoBehaviour
         // After a 1 s delay the wave moves to world x 4 over mTime seconds. Only when it ends does
         // the next formation spawn.
         transform.DOMoveX(4f, mTime).SetDelay(1f).SetEase(Ease.Linear).OnComplete(itweenEnd);
+        // The wave's trigger erases the fish it passes.
+        GetComponentInChildren<Game_TriggerCollider>().TriggerEnter += OnTriggerEnterListener;
     }
 
     /// <summary>
@@ -58,6 +60,8 @@ public class CutWave : MonoBehaviour
 
     void Update()
     {
+        // The trigger follows the wave on the main camera's near plane, where the fish's circles are.
+        GetComponentInChildren<Game_TriggerCollider>().transform.position = WorldToPlane(transform.position);
     }
 
     public void SetArrayInfo(int _pathid, List<JSONObject> _soles)

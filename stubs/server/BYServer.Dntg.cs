@@ -41,7 +41,7 @@ public partial class BYServer
         }
         if (!dntg)
             return;
-        if (king == null && kingComingEnd == 0 && lastFishId - kingMark >= DntgWave)
+        if (king == null && kingComingEnd == 0 && lastFishId - kingMark >= DntgWave && groupEnd <= now)
         {
             niumo = kingVisits % 2 == 1;
             kingRoute = kingPaths.FindAll(p => kingPathFish[p.id] == (niumo ? NiumoFish : DashengFish));

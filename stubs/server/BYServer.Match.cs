@@ -38,6 +38,8 @@ public partial class BYServer
 
     private MatchState matchState;
     private int groupFrom, recordsFrom;
+    /// <summary>When the fish group now swimming is through: no boss comes before.</summary>
+    private float groupEnd;
     private bool testing;
     private int testSeen;
     private long testCost, testWin, crazyCost, crazyWin;
@@ -167,6 +169,7 @@ public partial class BYServer
             fishes.Add("[" + fish.nFishID + "," + fish.nFishType + "]");
         }
         groupFrom = lastFishId;
+        groupEnd = now + CutWaveTime + duration;
         for (int i = 0; i < paths.Count; i++)
             paths[i].nextSpawn = now + CutWaveTime + duration;
         Send("fish_group", "[1," + Number(CutWaveTime) + "]");

@@ -489,7 +489,7 @@ public partial class BYServer : MonoBehaviour
     /// </summary>
     private void Specials(float now)
     {
-        if (boss == null && bossComingEnd == 0 && fishSent >= BYRoomServer.bossWave)
+        if (boss == null && bossComingEnd == 0 && fishSent >= BYRoomServer.bossWave && groupEnd <= now)
         {
             bossComingEnd = now + BYRoomServer.bossComing;
             Send("boss_coming", BYRoomServer.bossComing.ToString());

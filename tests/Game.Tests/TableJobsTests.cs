@@ -100,7 +100,10 @@ namespace Game.Tests
             EnterTable();
             Until(() => UnityEngine.Object.FindObjectOfType<CutWave>() != null);
             Assert.True(master.self.player.kCannon.IsCutWave);
+            List<Game_Fish> before = master.FishList.ToList();
             Until(() => GameObject.Find("Array_1") != null);
+            // the wave erased the fish it passed on its way
+            Assert.Contains(before, f => f == null);
             Game_Fish[] group = GameObject.Find("Array_1").GetComponentsInChildren<Game_Fish>();
             Assert.Equal(BYServer.groupSize, group.Length);
             Assert.All(group, f => Assert.Contains(f, master.FishList));
