@@ -9,23 +9,9 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The DNTG boss mode: the table's DNTGManager fed by the server stand-in's king rules.</summary>
-    public class DNTGManagerTests : EngineTest
+    public class DNTGManagerTests : TableTest
     {
-        BYMaster master;
-        BYServer server;
-
-        void EnterTable()
-        {
-            UnityEngine.Random.InitState(7);
-            BYServer.dntg = true;
-            Global.platform = Global.PlatformType.PlatformOffline;
-            Scenes.Register();
-            Scenes.PrepareTables();
-            SceneManager.LoadScene("FKBY_Game_GameMaster");
-            Run(0.1f, 1f / 30f);
-            master = UnityEngine.Object.FindObjectOfType<BYMaster>();
-            server = master.GetComponent<BYServer>();
-        }
+        public DNTGManagerTests() { BYServer.dntg = true; }
 
         public override void Dispose()
         {
@@ -33,11 +19,6 @@ namespace Game.Tests
             base.Dispose();
         }
 
-        static void Until(Func<bool> done)
-        {
-            for (int i = 0; i < 1800 && !done(); i++) EngineHost.RunFrame(1f / 30f);
-            Assert.True(done());
-        }
 
         /// <summary>The king on the table (its clones come after it in the fish list).</summary>
         Boss_dasheng King() { return master.FishList.OfType<Boss_dasheng>().FirstOrDefault(b => !b.IsKilled); }

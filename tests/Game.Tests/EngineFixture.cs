@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using Example;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -37,6 +40,32 @@ namespace Game.Tests
                 EngineHost.DataFolder = dataCopy;
             }
             File.WriteAllText(Path.Combine(dataCopy, path), text);
+        }
+    }
+
+    /// <summary>A test at the offline table as the example hosts it: BYMaster with the server stand-in.</summary>
+    public abstract class TableTest : EngineTest
+    {
+        protected BYMaster master;
+        protected BYServer server;
+
+        protected void EnterTable()
+        {
+            UnityEngine.Random.InitState(7);
+            Global.platform = Global.PlatformType.PlatformOffline;
+            Scenes.Register();
+            Scenes.PrepareTables();
+            SceneManager.LoadScene("FKBY_Game_GameMaster");
+            Run(0.1f, 1f / 30f);
+            master = UnityEngine.Object.FindObjectOfType<BYMaster>();
+            server = master.GetComponent<BYServer>();
+        }
+
+        /// <summary>Runs frames until the condition holds (at most a minute of play).</summary>
+        protected static void Until(Func<bool> done)
+        {
+            for (int i = 0; i < 1800 && !done(); i++) EngineHost.RunFrame(1f / 30f);
+            Assert.True(done());
         }
     }
 }

@@ -9,30 +9,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The table's special events as the server stand-in sends them by its own rules.</summary>
-    public class SpecialsTests : EngineTest
+    public class SpecialsTests : TableTest
     {
-        BYMaster master;
-        BYServer server;
-
-        void EnterTable()
-        {
-            UnityEngine.Random.InitState(7);
-            Global.platform = Global.PlatformType.PlatformOffline;
-            Scenes.Register();
-            Scenes.PrepareTables();
-            SceneManager.LoadScene("FKBY_Game_GameMaster");
-            Run(0.1f, 1f / 30f);
-            master = UnityEngine.Object.FindObjectOfType<BYMaster>();
-            server = master.GetComponent<BYServer>();
-        }
-
-        /// <summary>Runs frames until the condition holds (at most a minute of play).</summary>
-        static void Until(Func<bool> done)
-        {
-            for (int i = 0; i < 1800 && !done(); i++) EngineHost.RunFrame(1f / 30f);
-            Assert.True(done());
-        }
-
         /// <summary>The local player shoots at the fish, each shot hitting it, until the condition holds.</summary>
         void ShootAt(Func<Game_Fish> fish, Func<bool> done)
         {

@@ -2,28 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Example;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>The fish a caught bomb sweeps, per bomb type, as BYMaster reports them to the server.</summary>
-    public class SweepTests : EngineTest
+    public class SweepTests : TableTest
     {
         [Theory]
         [InlineData(11)]
         [InlineData(10)]
         public void Sweep_AKingTakesItsOwnTypeAndTheBombFourToSixFish(int bomb)
         {
-            UnityEngine.Random.InitState(5);
-            Global.platform = Global.PlatformType.PlatformOffline;
-            Scenes.Register();
-            Scenes.PrepareTables();
-            SceneManager.LoadScene("FKBY_Game_GameMaster");
-            Run(0.1f, 1f / 30f);
-            BYMaster master = UnityEngine.Object.FindObjectOfType<BYMaster>();
+            EnterTable();
             var sent = new List<string>();
             typeof(BYMaster).GetField("DoSendPackage", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(master, (Action<string>)sent.Add);
             var records = new List<JSONObject>();

@@ -9,29 +9,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The match, the game-debug panel, the assist effects, the fish groups and the coin piles at the offline table.</summary>
-    public class TableJobsTests : EngineTest
+    public class TableJobsTests : TableTest
     {
-        BYMaster master;
-        BYServer server;
-
-        void EnterTable()
-        {
-            UnityEngine.Random.InitState(7);
-            Global.platform = Global.PlatformType.PlatformOffline;
-            Scenes.Register();
-            Scenes.PrepareTables();
-            SceneManager.LoadScene("FKBY_Game_GameMaster");
-            Run(0.1f, 1f / 30f);
-            master = UnityEngine.Object.FindObjectOfType<BYMaster>();
-            server = master.GetComponent<BYServer>();
-        }
-
-        static void Until(Func<bool> done)
-        {
-            for (int i = 0; i < 1800 && !done(); i++) EngineHost.RunFrame(1f / 30f);
-            Assert.True(done());
-        }
-
         static UILabel Label(string path) { GameObject go = GameObject.Find(path); return go != null ? go.GetComponent<UILabel>() : null; }
 
         public override void Dispose()

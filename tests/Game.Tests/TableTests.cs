@@ -7,23 +7,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The offline table as the example hosts it: BYMaster with the server stand-in.</summary>
-    public class TableTests : EngineTest
+    public class TableTests : TableTest
     {
-        BYMaster master;
-        BYServer server;
-
-        void EnterTable()
-        {
-            UnityEngine.Random.InitState(7);
-            Global.platform = Global.PlatformType.PlatformOffline;
-            Scenes.Register();
-            Scenes.PrepareTables();
-            SceneManager.LoadScene("FKBY_Game_GameMaster");
-            Run(0.1f, 1f / 30f);
-            master = Object.FindObjectOfType<BYMaster>();
-            server = master.GetComponent<BYServer>();
-        }
-
         Player Seat(string uid) { return master.mPlayers.Select(p => p.GetComponent<Player>()).First(p => p.uid == uid); }
 
         [Fact]
