@@ -89,19 +89,31 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>The data's asset list (Data/assets.txt) names the art that exists, one path a line.</summary>
-        internal static bool Listed(string path)
+        static string listPath;
+        static DateTime listTime;
+        static string[] listed = new string[0];
+
+        /// <summary>The data's asset list (Data/assets.txt): the art that exists, one path a line, read again when it changes.</summary>
+        static string[] AssetList()
         {
             string list = Path.Combine(EngineHost.DataFolder, "assets.txt");
-            return File.Exists(list) && File.ReadAllLines(list).Any(l => l.Trim() == path);
+            if (!File.Exists(list)) return new string[0];
+            DateTime time = File.GetLastWriteTimeUtc(list);
+            if (list != listPath || time != listTime)
+            {
+                listed = File.ReadAllLines(list).Select(l => l.Trim()).ToArray();
+                listPath = list;
+                listTime = time;
+            }
+            return listed;
         }
+
+        internal static bool Listed(string path) { return AssetList().Contains(path); }
 
         /// <summary>Whether any listed or built asset lies in the folder (a bundle).</summary>
         internal static bool HasFolder(string folder)
         {
-            string list = Path.Combine(EngineHost.DataFolder, "assets.txt");
-            return EngineHost.assetBuilders.Keys.Any(k => k.StartsWith(folder + "/"))
-                || File.Exists(list) && File.ReadAllLines(list).Any(l => l.Trim().StartsWith(folder + "/"));
+            return EngineHost.assetBuilders.Keys.Any(k => k.StartsWith(folder + "/")) || AssetList().Any(l => l.StartsWith(folder + "/"));
         }
     }
 
