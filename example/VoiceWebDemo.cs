@@ -17,7 +17,7 @@ Rec = {}
 function Rec.EndRecordingMaxTime() print('lua got EndRecordingMaxTime; EndRecording gives', rec:EndRecording()) end
 Web = {}
 function Web.OnLoadComplete(name, ok, err) print('lua got OnLoadComplete', name, ok, err) end
-function Web.OnReceivedMessage(name, message) print('lua got OnReceivedMessage', name, message) end
+function Web.OnReceivedMessage(name, message) print('lua got OnReceivedMessage', name, message.path, message.rawMessage) end
 function Web.InsetsForScreenOreitation(name, orientation) print('lua got InsetsForScreenOreitation', name, orientation) end
 function Web.OnEvalJavaScriptFinished(name, result) print('lua got OnEvalJavaScriptFinished', name, '[' .. result .. ']') end";
 
@@ -47,6 +47,7 @@ return AudioRecord.GetAudioClipZlib('voice', AudioRecord.SamplingRate, seconds, 
             set.Call("page", new Uri(page).AbsoluteUri);
             lua.DoString(@"web:InitWebView('Web', page) web:Load() web:Show()
 web.m_webView:Load('uniwebview://comein?username=guest') web.m_webView:EvaluatingJavaScript('document.title')
+web.m_webView:EvaluatingJavaScript('[1, 2, 3].map(function (n) { return n * n }).join()')
 web:SetUrl(page .. '.missing') web:Load()");
 
             UnityEngine.Object.Destroy(GameObject.Find("WebView"));
@@ -57,6 +58,7 @@ web:SetUrl(page .. '.missing') web:Load()");
             view.Load(new Uri(page).AbsoluteUri);
             view.Load("uniwebview://comein?username=guest");
             view.Load(new Uri(page).AbsoluteUri + ".missing");
+            view.EvaluatingJavaScript("'进入' + ' ' + (6 * 7)");
         }
     }
 }

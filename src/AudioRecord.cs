@@ -59,7 +59,7 @@ public class AudioRecord {
     /// <returns> byte[] </returns>
     /// <param name="clip">Clip.</param>
     public static byte[] GetData(AudioClip clip) {
-        float[] f = new float[clip.samples * clip.channels * 4];
+        float[] f = new float[clip.samples * clip.channels];
         clip.GetData(f, 0);
         byte[] b = new byte[f.Length * 4];
         Buffer.BlockCopy(f, 0, b, 0, b.Length);

@@ -1,7 +1,8 @@
 // Stand-in for the UniWebView plugin's web view (UniWebView, UniWebViewOrientation,
 // UniWebViewTransitionEdge) as far as the Lua wraps, ULuaWebView and TestWebView call it: no page
-// is rendered and no JavaScript run; it holds what it is given (url, insets, flags, history), really
-// reads the page it loads (a file or a page on this machine) and reports the outcome.
+// is rendered; it holds what it is given (url, insets, flags, history), really reads the page it
+// loads (a file or a page on this machine) and reports the outcome, and hands the scripts it is
+// given on to a JavaScript interpreter (Jint), answering their results as text.
 // Compiled into the Game assembly beside the plugin's own UniWebViewEdgeInsets and UniWebViewMessage.
 using System;
 using System.Collections.Generic;
@@ -43,6 +44,7 @@ public class UniWebView : MonoBehaviour
     [NonSerialized] public readonly Dictionary<string, string> headerFields = new Dictionary<string, string>();
     [NonSerialized] readonly List<string> history = new List<string>();
     [NonSerialized] int current = -1;
+    [NonSerialized] Jint.Engine scripts;
 
     public string currentUrl { get { return current >= 0 ? history[current] : null; } }
 
@@ -105,10 +107,21 @@ public class UniWebView : MonoBehaviour
 
     public void EvaluatingJavaScript(string javaScript)
     {
-        javaScripts.Add(javaScript);
-        if (OnEvalJavaScriptFinished != null) OnEvalJavaScriptFinished(this, "");
+        string result = Run(javaScript);
+        if (OnEvalJavaScriptFinished != null) OnEvalJavaScriptFinished(this, result);
     }
-    public void AddJavaScript(string javaScript) { javaScripts.Add(javaScript); }
+
+    public void AddJavaScript(string javaScript) { Run(javaScript); }
+
+    /// <summary>The script's result as text, or what the interpreter says where it fails.</summary>
+    string Run(string javaScript)
+    {
+        javaScripts.Add(javaScript);
+        if (scripts == null) scripts = new Jint.Engine();
+        try { return scripts.Evaluate(javaScript).ToString(); }
+        catch (Exception e) { return e.Message; }
+    }
+
     public void CleanCache() { }
     public void CleanCookie(string key) { }
     public void SetBackgroundColor(Color color) { backgroundColor = color; }

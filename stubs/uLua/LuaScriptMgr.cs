@@ -1,12 +1,14 @@
-// Stand-in for uLua's LuaScriptMgr, LuaMethod and LuaField on KeraLua's real Lua 5.4: one Lua state,
-// RegisterLib making a global table per wrapped class, .NET objects as userdata that keep their
-// object, and the Get*/Push* family the wraps read and write the Lua stack with.
+// Stand-in for uLua's LuaScriptMgr, LuaMethod and LuaField on KeraLua's real Lua 5.4: one Lua state
+// (its text UTF-8), RegisterLib making a global table per wrapped class, .NET objects as userdata
+// that keep their object (one of a class with no wrap shows Lua its public fields and properties),
+// and the Get*/Push* family the wraps read and write the Lua stack with.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using System.Text;
 using KeraLua;
 using LuaInterface;
 using UnityEngine;
@@ -85,7 +87,7 @@ return ERR, objs, class";
 
     public LuaScriptMgr()
     {
-        lua = new Lua();
+        lua = new Lua { Encoding = Encoding.UTF8 };
         Instance = this;
     }
 
@@ -100,6 +102,8 @@ return ERR, objs, class";
         objsRef = lua.Ref(LuaRegistry.Index);
         errRef = lua.Ref(LuaRegistry.Index);
         NewMetatable();
+        PushFunction(ReadMember);
+        lua.SetField(-2, "__index");
         plainMt = lua.Ref(LuaRegistry.Index);
         lua.NewTable();
         colorMt = lua.Ref(LuaRegistry.Index);
@@ -192,6 +196,17 @@ return ERR, objs, class";
         if (objects.TryGetValue(id, out o) && ids.TryGetValue(o, out current) && current == id) ids.Remove(o);
         objects.Remove(id);
         return 0;
+    }
+
+    /// <summary>A public field or property of an object whose class has no wrap; nil where there is none.</summary>
+    int ReadMember(IntPtr state)
+    {
+        object o = GetLuaObject(state, 1);
+        string name = Lua.FromIntPtr(state).ToString(2, false);
+        FieldInfo f = o.GetType().GetField(name);
+        PropertyInfo p = f == null ? o.GetType().GetProperty(name) : null;
+        Push(state, f != null ? f.GetValue(o) : p != null && p.GetIndexParameters().Length == 0 ? p.GetValue(o, null) : null);
+        return 1;
     }
 
     /// <summary>The metatable of the nearest registered class of the type, or the plain one.</summary>

@@ -29,6 +29,8 @@ namespace Game.Tests
             Assert.True(AudioRecord.StartRecording());
             Run(2.5f);
             Assert.Equal(3, AudioRecord.EndRecording());
+            // the clip's 5 s of samples, 4 bytes each
+            Assert.Equal(40000 * 4, AudioRecord.recordData.Length);
             AudioClip clip = AudioRecord.GetAudioClipZlib("voice", 8000, 3, AudioRecord.RecordDataZlib());
             float[] recorded = new float[24000], rebuilt = new float[clip.samples];
             AudioRecord.clip.GetData(recorded, 0);

@@ -132,7 +132,7 @@ namespace Game.Tests
         [Fact]
         public void ZlibCompressWrap_StringRoundTrip()
         {
-            Assert.Equal("hello fish", Lua("return ZlibCompress.DecompressString(ZlibCompress.CompressString('hello fish'))")[0]);
+            Assert.Equal("进入 hello fish", Lua("return ZlibCompress.DecompressString(ZlibCompress.CompressString('进入 hello fish'))")[0]);
         }
 
         [Fact]

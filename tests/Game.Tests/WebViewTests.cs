@@ -49,15 +49,15 @@ namespace Game.Tests
         {
             var web = new GameObject("Web").AddComponent<ULuaWebView>();
             ((LuaFunction)lua.DoString("return function(v) web = v end")[0]).Call(web);
-            lua.DoString(@"Web = { OnReceivedMessage = function(name, m) Web.message = m end,
+            lua.DoString(@"Web = { OnReceivedMessage = function(name, m) Web.message, Web.path = m, m.path end,
   OnEvalJavaScriptFinished = function(name, r) Web.result = r end,
   InsetsForScreenOreitation = function(name, o) Web.orientation = tostring(o) end }
 web:InitWebView('Web', 'page') web:SetInsets(1, 2, 3, 4, false) web:Show()
-web.m_webView:Load('uniwebview://comein?username=guest') web.m_webView:EvaluatingJavaScript('document.title')");
+web.m_webView:Load('uniwebview://comein?username=guest') web.m_webView:EvaluatingJavaScript('6 * 7')");
             Assert.Equal(new UniWebViewEdgeInsets(1, 2, 3, 4), web.m_webView.insets);
-            object[] got = lua.DoString("return Web.message, Web.result, Web.orientation");
+            object[] got = lua.DoString("return Web.message, Web.path, Web.result, Web.orientation");
             Assert.Equal("guest", ((UniWebViewMessage)got[0]).args["username"]);
-            Assert.Equal(new object[] { "", "LandScape" }, got.Skip(1));
+            Assert.Equal(new object[] { "comein", "42", "LandScape" }, got.Skip(1));
         }
     }
 }
