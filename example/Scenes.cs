@@ -15,6 +15,7 @@ namespace Example
         {
             EngineHost.RegisterScene(Boot, BuildBoot);
             EngineHost.RegisterScene("FKBY_Login", () => Panel("LoginPanel"));
+            EngineHost.RegisterScene(BYResourceManager.LoadingScene, BuildLoading);
             TableScene.Register();
             EngineHost.RegisterAsset("Resources/ResHolder", () =>
             {
@@ -49,7 +50,18 @@ namespace Example
             return go;
         }
 
-        /// <summary>The first scene: the framework's GameManager, the loading panel with its label and slider, the pool, the water, and Startup.</summary>
+        /// <summary>The scene a game starts through: ForLoadScene with its progress bar and label.</summary>
+        public static void BuildLoading()
+        {
+            GameObject panel = Panel("LoadScenePanel");
+            var load = panel.AddComponent<ForLoadScene>();
+            load.slider = new GameObject("progressBar").AddComponent<UISlider>();
+            load.slider.transform.parent = panel.transform;
+            load.label = new GameObject("progress").AddComponent<UILabel>();
+            load.label.transform.parent = panel.transform;
+        }
+
+        /// <summary>The first scene: the framework's GameManager, the loading panel with its label and slider, the pool, the water, and Startup; online, the kept lobby message receiver.</summary>
         static void BuildBoot()
         {
             new GameObject("GameManager").AddComponent<GameManager>();
@@ -64,6 +76,18 @@ namespace Example
             startup.slider = slider;
             startup.objectPool = new GameObject("ObjectPool");
             startup.objectPool.AddComponent<ObjectPool>();
+            if (Global.platform != Global.PlatformType.PlatformOffline)
+                Object.DontDestroyOnLoad(new GameObject("LobbyMsgReceiver", typeof(ShownMsgServer)));
+        }
+
+        /// <summary>The lobby's message receiver; the host prints each line its socket hands MsgServer (Startup mutes the game's log).</summary>
+        class ShownMsgServer : MsgServer
+        {
+            public override void SocketReceiveMessage(string message)
+            {
+                System.Console.WriteLine("host: the lobby's message reached MsgServer: " + message);
+                base.SocketReceiveMessage(message);
+            }
         }
     }
 }

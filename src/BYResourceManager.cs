@@ -121,9 +121,12 @@ public class BYResourceManager : MonoBehaviour
         SceneManager.LoadScene(sceneName);
     }
 
-    /// <summary>Goes to the game's table scene.</summary>
+    /// <summary>The scene that a game starts through: its ForLoadScene waits for the table's bundle and loads the table.</summary>
+    public const string LoadingScene = "FKBY_Loading";
+
+    /// <summary>Goes to the game's table scene, through the loading scene.</summary>
     public static void StartGame()
     {
-        LoadLevel(PlatformGameDefine.game.GameName + "_GameMaster");
+        LoadLevel(LoadingScene);
     }
 }

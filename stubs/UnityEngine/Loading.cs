@@ -12,7 +12,8 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
+        /// <summary>As Unity's: a scene load held by allowSceneActivation stops at 0.9.</summary>
+        public float progress { get { return isDone ? 1f : allowSceneActivation ? 0f : 0.9f; } }
         public bool allowSceneActivation = true;
         public int priority;
     }

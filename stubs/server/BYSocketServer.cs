@@ -1,6 +1,7 @@
 // Stand-in for the game's servers on the network: listens on a port of the given host and serves
 // each connection its own table (a BYServer driven in the frame loop) or, for the lobby's message
-// server, nothing but what Broadcast sends. One JSON message a line, as SocketManager frames them.
+// server, the messages the host gave it and what Broadcast sends. One JSON message a line, as
+// SocketManager frames them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +19,7 @@ public class BYSocketServer : MonoBehaviour
         public TcpClient client;
         public StreamWriter writer;
         public BYServer table;
+        public int frames;
 
         public void SocketReceiveMessage(string message)
         {
@@ -37,6 +39,8 @@ public class BYSocketServer : MonoBehaviour
         public void OnSocketManagerTimeOut(string errMsg) { }
     }
 
+    /// <summary>The messages the host gave the server: each client is sent them in the frame after the one it was first seen in.</summary>
+    public readonly List<string> messages = new List<string>();
     /// <summary>The port listened on (the one the system chose when asked for 0).</summary>
     public int port;
     private bool tables;
@@ -121,6 +125,10 @@ public class BYSocketServer : MonoBehaviour
 
     void Update()
     {
+        lock (connections)
+            foreach (Connection c in connections)
+                if (++c.frames == 2)
+                    foreach (string message in messages) c.SocketReceiveMessage(message);
         lock (heard)
         {
             while (heard.Count > 0)

@@ -27,6 +27,7 @@ namespace Game.Tests
                 new GameObject("keepObj");
             });
             EngineHost.RegisterScene("FKBY_Login", () => new GameObject("login"));
+            EngineHost.RegisterScene(BYResourceManager.LoadingScene, Example.Scenes.BuildLoading);
             EngineHost.RegisterScene("FKBY_Game_GameMaster", () => new GameObject("table"));
             SceneManager.LoadScene("Startup");
             EngineHost.RunFrame(1f / 30f);
@@ -39,7 +40,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Boot_ShowsTheProgressClimbingThenLoadsTheTablesAndTheTable()
+        public void Boot_ShowsTheProgressClimbingThenLoadsTheTablesAndTheTableThroughTheLoadingScene()
         {
             Boot(Global.PlatformType.PlatformPC);
             var shown = new List<string> { label.text };
@@ -54,6 +55,16 @@ namespace Game.Tests
             Assert.Equal("100%", shown[shown.Count - 1]);
             Assert.Equal(101, shown.Count);
             Assert.Equal(1f, slider.value);
+            // the loading scene's bar fills (past the 90% that the held scene load reports) before the table comes
+            Assert.Equal(BYResourceManager.LoadingScene, SceneManager.GetActiveScene().name);
+            UILabel bar = Object.FindObjectOfType<ForLoadScene>().label;
+            string last = null;
+            for (int i = 0; i < 150 && SceneManager.GetActiveScene().name == BYResourceManager.LoadingScene; i++)
+            {
+                last = bar.text;
+                EngineHost.RunFrame(1f / 30f);
+            }
+            Assert.Equal("100%", last);
             Assert.Equal("FKBY_Game_GameMaster", SceneManager.GetActiveScene().name);
             Assert.NotNull(GameObject.Find("table"));
             Assert.Equal(0.25f, WeaponDefine.getWeaponInfo(2).interval);

@@ -30,6 +30,7 @@ namespace Game.Tests
             EngineHost.RegisterScene("FKBY_Select", () => BuildSelect());
             EngineHost.RegisterScene(PlatformGameDefine.game.GameName + "_GameMaster", () => new GameObject("GamePanel"));
             EngineHost.RegisterScene("FKBY_Login", () => new GameObject("LoginPanel"));
+            EngineHost.RegisterScene(BYResourceManager.LoadingScene, Example.Scenes.BuildLoading);
             SceneManager.LoadScene("FKBY_Select");
             Run(0.1f);
             GameObject guide = GameObject.Find("Panel_guide");
@@ -41,7 +42,7 @@ namespace Game.Tests
 
             SocketConnectInfo.Instance.roomId = "100";
             UICamera.Click(GameObject.Find("Button6"));
-            Run(0.1f);
+            Run(2.5f);
             Assert.Equal(PlatformGameDefine.game.GameName + "_GameMaster", SceneManager.GetActiveScene().name);
             Assert.Equal("1", SocketConnectInfo.Instance.roomId);
 
