@@ -81,7 +81,7 @@ public partial class BYServer : MonoBehaviour
     public static int[] _fish_king_pair = new int[0];
 
     public SocketListener socketListener;
-    /// <summary>The uid of the player who sends ready; the others get the uids after it.</summary>
+    /// <summary>The uid of the player who sends ready, the signed-in one; the others get the uids after it.</summary>
     public int localUid = 10000;
     /// <summary>Players at the table, the local one included.</summary>
     public int playerCount = 4;
@@ -301,6 +301,7 @@ public partial class BYServer : MonoBehaviour
         running = true;
         if (playersInfo.Count == 0)
         {
+            localUid = int.Parse(ZentezaUser.Instance.uid);
             for (int i = 0; i < playerCount; i++)
             {
                 PlayerInfo player = i == 0 ? new PlayerInfo { nUID = localUid, nCannonLevel = BYRoomServer.minMultiple } : Simulated(localUid + i, i);
@@ -527,7 +528,7 @@ public partial class BYServer : MonoBehaviour
             return;
         foreach (FishesInfo fish in mapFishInfo.Values)
         {
-            if (fish == boss || fish.nFishType == IceFish || bombTypes.Contains(fish.nFishType))
+            if (fish == boss || fish == king || fish.nFishType == IceFish || bombTypes.Contains(fish.nFishType))
                 continue;
             taskFish = fish.nFishType;
             taskCaught = 0;
