@@ -2855,6 +2855,7 @@ public class BYMaster : Game {
     {
         JSONObject body = messageObj["body"];
         uiMatch.TaskComplete(body, true);
+        GetTaskAward((int)body["award"].n);
     }
 
     private void ProcessTaskFail(JSONObject messageObj)
