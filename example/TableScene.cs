@@ -13,7 +13,7 @@ namespace Example
         public static void Register()
         {
             EngineHost.RegisterScene(PlatformGameDefine.game.GameName + "_GameMaster", Build);
-            foreach (int i in new[] { 1, 2, 3, 15 }) RegisterGun(i);
+            foreach (int i in new[] { 1, 2, 3, 11, 15 }) RegisterGun(i);
             foreach (int i in new[] { 1, 2, 3, 4, 10, 11, 40, 43, 50, 51 }) RegisterFish(i);
             foreach (string reward in new[] { "dashengreward1", "dashengreward2", "niumowangreward1", "niumowangreward2" })
                 EngineHost.RegisterAsset("Common/Pool/" + reward, () => { GameObject go = new GameObject("KingReward"); go.AddComponent<TweenPosition>().enabled = false; Add<UILabel>(go, "UIchuc/jlui/group2/pPlane5/New Text"); return go; });
@@ -24,7 +24,7 @@ namespace Example
             EngineHost.RegisterAsset("Common/Pool/boomEffect", () => new GameObject("boomEffect", typeof(Fish_Special)));
             EngineHost.RegisterAsset("FKBY_Game/Atlas_GameCommon/panel_Ice.prefab", () => CountDown("panel_Ice"));
             EngineHost.RegisterAsset("FKBY_Game/Atlas_GameCommon/Panel_shoalTip.prefab", () => new GameObject("Panel_shoalTip", typeof(UIPanel), typeof(TweenPosition)));
-            EngineHost.RegisterAsset("FKBY_Game/Atlas_GameCommon/Panel_rageCountDown.prefab", () => { GameObject go = CountDown("Panel_rageCountDown"); Child(go, "content/fkzzd"); return go; });
+            EngineHost.RegisterAsset("FKBY_Game/Atlas_GameCommon/Panel_rageCountDown.prefab", () => { GameObject go = CountDown("Panel_rageCountDown"); Child(go, "content/fkzzd"); Child(go, "content/sry"); Child(go, "content/ltwj"); return go; });
             EngineHost.RegisterAsset("Common/Pool/dropStone", () =>
             {
                 Game_Drop drop = new GameObject("dropStone").AddComponent<Game_Drop>();
@@ -52,12 +52,12 @@ namespace Example
             EngineHost.RegisterAsset("Common/Pool/addScore", AddScore);
             EngineHost.RegisterAsset("Common/Pool/cupPrefab", () => Cup("cupPrefab"));
             EngineHost.RegisterAsset("Common/Pool/cupPrefab1", () => Cup("cupPrefab1"));
-            foreach (string pooled in new[] { "dieEffect", "1hit", "2hit", "3hit", "15hit", "1blast", "2blast", "3blast", "15blast" })
+            foreach (string pooled in new[] { "dieEffect", "1hit", "2hit", "3hit", "11hit", "15hit", "1blast", "2blast", "3blast", "11blast", "15blast", "piranha_attack", "piranha_explode" })
             {
                 string name = pooled;
                 EngineHost.RegisterAsset("Common/Pool/" + name, () => Pooled(name));
             }
-            foreach (int i in new[] { 1, 2, 3, 15 })
+            foreach (int i in new[] { 1, 2, 3, 11, 15 })
             {
                 int index = i;
                 EngineHost.RegisterAsset("Common/Pool/" + i + "bullet", () => Bullet(index));
@@ -68,6 +68,7 @@ namespace Example
                     EngineHost.RegisterAsset("Common/Pool/" + name, () => Pooled(name));
                 }
             }
+            RegisterCrazyModes();
         }
 
         /// <summary>A child made along the path of names under the parent.</summary>
@@ -317,6 +318,46 @@ namespace Example
             b.mSpeed = 5f;
             bullet.AddComponent<SphereCollider>().radius = 0.2f;
             return bullet;
+        }
+
+        /// <summary>The rage modes' prefabs: the missile and its hit (mode 1), the piranha (mode 2), the launcher with its three barrels and its lightning ball (mode 3).</summary>
+        static void RegisterCrazyModes()
+        {
+            EngineHost.RegisterAsset("Common/Pool/missile_bullet", () =>
+            {
+                var missile = new GameObject("missile_bullet");
+                missile.AddComponent<bullet_missile>().mSpeed = 5f;
+                missile.AddComponent<SphereCollider>().radius = 0.2f;
+                return missile;
+            });
+            EngineHost.RegisterAsset("Common/Pool/missile_hit", () => Pooled("missile_hit"));
+            EngineHost.RegisterAsset("Common/Pool/piranha_bullet", () =>
+            {
+                var piranha = new GameObject("piranha_bullet");
+                piranha.AddComponent<bullet_piranha>().mSpeed = 1f;
+                Add<Animator>(piranha, "fish");
+                return piranha;
+            });
+            EngineHost.RegisterAsset("Common/Pool/crazy_zhuanpan", () =>
+            {
+                var launcher = new GameObject("crazy_zhuanpan");
+                launcher.AddComponent<crazy_launcher>().rSpeed = 30f;
+                Add<Animation>(launcher, "A");
+                Child(launcher, "A/pPlane5");
+                for (int i = 1; i <= 3; i++)
+                {
+                    Add<Animation>(launcher, "pao" + i).transform.localEulerAngles = new Vector3(0, 0, 120 * i);
+                    Child(launcher, "pao" + i + "/firePoint").transform.localPosition = new Vector3(0, 0.1f, 0);
+                }
+                return launcher;
+            });
+            EngineHost.RegisterAsset("Common/Pool/shandianqiu_bullet", () =>
+            {
+                GameObject ball = Bullet(3);
+                ball.name = "shandianqiu_bullet";
+                ball.GetComponent<Game_Bullet>().fishNet = Pooled("shandianqiu_hit");
+                return ball;
+            });
         }
 
         static GameObject Pooled(string name)

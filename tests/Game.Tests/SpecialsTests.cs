@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Example;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -66,6 +67,33 @@ namespace Game.Tests
             Assert.False(gun.isCrazy);
         }
 
+        /// <summary>The piranhas (gun 2's rage) and the launcher (gun 11's) attack the fish by themselves, each hit a crazy hit.</summary>
+        [Theory]
+        [InlineData(2)]
+        [InlineData(11)]
+        public void Crazy_ThePiranhasAndTheLauncherAttackOnTheirOwn(int weapon)
+        {
+            EnterTable();
+            var sent = new List<string>();
+            FieldInfo send = typeof(BYMaster).GetField("DoSendPackage", BindingFlags.NonPublic | BindingFlags.Instance);
+            Action<string> server = (Action<string>)send.GetValue(master);
+            send.SetValue(master, (Action<string>)(m => { sent.Add(m); server(m); }));
+            UICamera.Click(master.self.player.gameObject);
+            Run(0.1f, 1f / 30f);
+            UICamera.Click(master.self.panel_weapon.transform.Find("Sprite_bg/gun/" + weapon).gameObject);
+            Input.mousePosition = new Vector3(Screen.width * 0.6f, Screen.height * 0.6f, 0);
+            Input.SetMouseButton(0, true);
+            // The touch ends with the rage's request, so no shot of it is a crazy one.
+            Until(() => sent.Any(m => m.Contains("\"crazy\"")));
+            Input.SetMouseButton(0, false);
+            Assert.Equal(weapon, master.self.player.kCannon.gun.index);
+            Until(() => sent.Any(m => m.Contains("\"crazyhit\"")));
+            if (weapon == 2)
+                Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<bullet_piranha>());
+            else
+                Assert.NotNull(UnityEngine.Object.FindObjectOfType<crazy_launcher>());
+        }
+
         [Fact]
         public void Bomb_SweepsFishAroundItAndItsCupShowsTheWholeCatchWithADrop()
         {
@@ -115,6 +143,18 @@ namespace Game.Tests
             Assert.Equal("3", match.label_myPool.text);
             Assert.Equal(server.tablePool.ToString(), match.label_totalPool.text);
             Until(() => !match.panel_task.activeSelf);
+        }
+
+        [Fact]
+        public void TaskFinish_PaysTheAwardOnScreenWithItsCoins()
+        {
+            EnterTable();
+            Player me = master.self.player;
+            long score = me.Score;
+            master.SocketReceiveMessage("{\"type\":\"fish\",\"tag\":\"taskfinish\",\"body\":{\"fishid\":1,\"name\":\"xiaohuangyu\",\"count\":3,\"caught\":3,\"finishtime\":0,\"award\":60}}");
+            Assert.Equal(score + 60, me.Score);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.text == "60");
+            Assert.Equal(5, UnityEngine.Object.FindObjectsOfType<Game_Coin>().Length);
         }
     }
 }
