@@ -32,6 +32,7 @@ namespace Example
         public static void PrepareTables()
         {
             EngineHost.Build(() => new GameObject("Boot").AddComponent<GlobalGenerator>());
+            ZentezaUser signedIn = ZentezaUser.Instance; // the login (the lobby's, not here) leaves the player signed in
             Altelix.Debuger.Debuger.enableLog = false;
             FishDefine.load();
             FishDefine.loadCoin();

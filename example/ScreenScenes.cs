@@ -9,7 +9,9 @@ namespace Example
     /// The screens' scenes: room select (FKBY_Select), the explanation (FKBY_Explain), the cup
     /// (FKBY_Cup), the game records (FKBY_GameRecord) and the hall (Hall), with the scenes their
     /// buttons load. The host plays the pointer: "--click NAME:FRAME" (repeatable) clicks the named
-    /// object at that frame; "--notices N" has the lobby's web server serve N notices (2 by default).
+    /// object at that frame; "--notices N" has the lobby's web server serve N notices (2 by default);
+    /// "--player UID:BAG:BANK:LEVEL:VIP" keeps that player signed in, as the lobby's sign-in (not here)
+    /// would, and has the lobby's web server serve his info.
     /// </summary>
     public static class ScreenScenes
     {
@@ -23,7 +25,8 @@ namespace Example
             EngineHost.RegisterScene("FKBY_Cup", BuildCup);
             EngineHost.RegisterScene("FKBY_GameRecord", BuildGameRecord);
             EngineHost.RegisterScene("Hall", BuildHall);
-            foreach (string scene in new[] { "Login", "Register", "Module_Rooms", "Module_Bank", "Module_Mail", "Module_Setting" })
+            foreach (string scene in new[] { "Login", "Register", "Module_Rooms", "Module_Bank", "Module_Mail", "Module_Setting",
+                "Module_UpdateAvatar", "Module_GameRecord", "Module_Recharge", "Module_Gift", "Module_Feedback", "GuideDialog" })
             {
                 string name = scene;
                 EngineHost.RegisterScene(name, () => Panel(name + "Panel"));
@@ -41,17 +44,26 @@ namespace Example
                 }
             }
             notices = Array.IndexOf(args, "--notices") >= 0 ? int.Parse(args[Array.IndexOf(args, "--notices") + 1]) : 2;
+            if (Array.IndexOf(args, "--player") >= 0)
+            {
+                player = args[Array.IndexOf(args, "--player") + 1].Split(':');
+                PlayerPrefs.SetString("uid", player[0]);
+                StartLobby();
+            }
         }
 
         static int notices;
+        static string[] player;
 
-        /// <summary>The lobby's web server, started with the hall's scene, once for the run.</summary>
+        /// <summary>The lobby's web server, started with the hall's scene (or with the player the host signs in), once for the run.</summary>
         static void StartLobby()
         {
             if (lobby != null) return;
             lobby = new NoticeServer(ConnectDefine.HOME_URL);
             for (int i = 1; i <= notices; i++)
                 lobby.notices.Add(new NoticeServer.Notice { title = "Notice " + i, time = "", url = ConnectDefine.HOME_URL + "notice/" + i });
+            if (player != null)
+                lobby.players[player[0]] = new NoticeServer.Player { bagMoney = player[1], bankMoney = player[2], level = int.Parse(player[3]), vipLevel = int.Parse(player[4]) };
         }
 
         /// <summary>Clicks the named objects at their frames, as a touch would.</summary>
@@ -68,6 +80,21 @@ namespace Example
                     Debug.Log("host: click " + click.Value + (go == null ? " (not shown)" : ""));
                     if (go != null) UICamera.Click(go);
                 }
+            }
+        }
+
+        /// <summary>Prints the room tanks' scales, and which are live (their button enabled), when they change: what the scroll view shows.</summary>
+        class TankScales : MonoBehaviour
+        {
+            string shown;
+
+            void LateUpdate()
+            {
+                string now = "";
+                foreach (GameObject tank in GetComponent<UI_Select_ScrollView>().pannel_list)
+                    now += " " + tank.name + " " + tank.transform.localScale.x.ToString("0.00") + (tank.transform.GetChild(0).GetComponent<UIButton>().enabled ? " live" : "");
+                if (now != shown) Debug.Log("host: room tanks" + now);
+                shown = now;
             }
         }
 
@@ -104,7 +131,7 @@ namespace Example
             return label;
         }
 
-        /// <summary>The room select: its sixteen buttons (quick start is 6, logout 7, the farm 12), the guide and the two popups.</summary>
+        /// <summary>The room select: its sixteen buttons (quick start is 6, logout 7, the farm 12), the first six in the tanks of the scroll view, the guide and the two popups.</summary>
         static void BuildSelect()
         {
             GameObject panel = Panel("SelectPanel");
@@ -118,6 +145,22 @@ namespace Example
                 select.button[i] = Label(panel, names[i], names[i]).gameObject;
                 Part<Transform>(select.button[i], "UIUI").gameObject.SetActive(false);
             }
+            GameObject root = new GameObject("UI Root");
+            root.AddComponent<UIRoot>();
+            var rooms = Part<UI_Select_ScrollView>(root, "Rooms");
+            rooms.uiCamera = Part<Camera>(root, "Camera");
+            rooms.uiCamera.orthographic = true;
+            rooms.uiCamera.orthographicSize = 1f;
+            rooms.pannel_list = new GameObject[6];
+            rooms.ani_list = new Animator[6];
+            for (int i = 0; i < 6; i++)
+            {
+                rooms.pannel_list[i] = Part<Transform>(rooms.gameObject, "Tank" + (i + 1)).gameObject;
+                rooms.ani_list[i] = rooms.pannel_list[i].AddComponent<Animator>();
+                select.button[i].transform.parent = rooms.pannel_list[i].transform;
+                select.button[i].AddComponent<UIButton>();
+            }
+            rooms.gameObject.AddComponent<TankScales>();
             select.panel_guide = Panel("Panel_guide");
             select.panel_guide.transform.parent = panel.transform;
             var guide = select.panel_guide.AddComponent<UI_Guide>();
@@ -200,7 +243,7 @@ namespace Example
             shown.GetComponent<UI_Cup>().ShowWinning(EginUser.Instance.uid, 3, FishDefine.loadFishTextrue()[4], 9000, Vector3.zero);
         }
 
-        /// <summary>The record panel of the offline table: its server, the show button, the tabs and the room toggles.</summary>
+        /// <summary>The record panel of the offline table: its server, the show button, the tabs with their toggles and the room toggles.</summary>
         static void BuildGameRecord()
         {
             GameObject panel = Panel("GameRecordPanel");
@@ -216,6 +259,14 @@ namespace Example
             record.deskRecord.label = record.deskRecord.GetComponent<UILabel>();
             record.fishRecord.gameObject.SetActive(false);
             record.deskRecord.gameObject.SetActive(false);
+            foreach (BYRecordPanel tab in new BYRecordPanel[] { record.revenueRecord, record.fishRecord, record.deskRecord })
+            {
+                // Each tab's toggle shows its panel while on, as its onChange does in the scene.
+                UIToggle toggle = Label(record.content, "Tab_" + tab.name, tab.name).gameObject.AddComponent<UIToggle>();
+                toggle.group = 2;
+                EventDelegate.Add(toggle.onChange, () => tab.gameObject.SetActive(toggle.value));
+                toggle.value = tab == record.revenueRecord;
+            }
             record.playerBreakeven = Part<UILabel>(panel, "breakeven").gameObject.AddComponent<PlayerBreakeven>();
             record.playerBreakeven.label = record.playerBreakeven.GetComponent<UILabel>();
             foreach (string room in new[] { "_1", "100000", "10000", "1000", "100", "10", "1", "0" })
@@ -227,7 +278,7 @@ namespace Example
             record.togRoom_1.value = true;
         }
 
-        /// <summary>The hall: the profile's widgets, the notice list and its prefab, the menu and the game icons.</summary>
+        /// <summary>The hall: the profile's widgets, its buttons, the notice list and its prefab, the menu and the game icons in their scroll view.</summary>
         static void BuildHall()
         {
             StartLobby();
@@ -253,16 +304,22 @@ namespace Example
                 foreach (string label in new[] { "Label_Title", "Label_Time", "Label_URL" })
                     Part<UILabel>(go, label);
             });
+            foreach (string button in new[] { "Logout", "Setting", "Feedback", "Guide" })
+            {
+                var message = Label(panel, "Button_" + button, button).gameObject.AddComponent<UIButtonMessage>();
+                message.target = panel;
+                message.functionName = "OnClick" + button;
+            }
             hall.menuObjs = Part<Transform>(panel, "menu").gameObject;
-            foreach (string menu in new[] { "Bank", "Mail" })
+            foreach (string menu in new[] { "Bank", "Mail", "UpdateAvatar", "GameRecord", "Recharge", "Gift" })
             {
                 var button = Label(hall.menuObjs, "Button_" + menu, menu).gameObject.AddComponent<UIButtonMessage>();
                 button.target = panel;
                 button.functionName = "OnClickMenu" + menu;
             }
             hall.menuObjs.SetActive(false);
-            hall.vGames = Part<UIScrollView>(panel, "games").transform;
-            foreach (string game in new[] { "NNTB", "NNJQ", "30M", "BRLZ", "XJ" })
+            hall.vGames = Part<Transform>(Part<UIScrollView>(panel, "games").gameObject, "grid").gameObject.transform;
+            foreach (string game in new[] { "NNTB", "NNJQ", "30M", "BRLZ", "XJ", "NNSR", "NNBR", "NNDZ", "HPLZ", "NNKP", "NNBBDZ", "TBWZ", "FTWZ", "FTWZBS" })
             {
                 var icon = Label(hall.vGames.gameObject, "Icon_" + game.ToLower(), game).gameObject.AddComponent<UIButtonMessage>();
                 icon.target = panel;

@@ -7,6 +7,6 @@ public class FishRecord : BYRecordPanel
     protected override string Show(List<BYServerRecord> records)
     {
         return string.Join("\n", records.Where(r => r.fishType != 0).GroupBy(r => r.fishType).OrderBy(g => g.Key)
-            .Select(g => FishDefine.loadFishTextrue()[g.Key].name + " x" + g.Count() + " paid " + g.Sum(r => r.win)).ToArray());
+            .Select(g => FishDefine.getFishInfo(g.Key).name + " x" + g.Count() + " paid " + g.Sum(r => r.win)).ToArray());
     }
 }

@@ -61,6 +61,7 @@ public class GameEntity
         settings.TryGetValue("gameName", out gameName);
         settings.TryGetValue("gameScene", out gameScene);
         settings.TryGetValue("gameTypeIDs", out gameTypeIDs);
+        settings.TryGetValue("gameGuideScene", out gameGuideScene);
     }
 
     public string GameName { get { return gameName; } }

@@ -19,6 +19,11 @@ public class ZentezaUser
                 instance.username = instance.uid;
                 instance.nickname = PlayerPrefs.GetString("nickname", "Player" + instance.uid);
                 instance.isGuest = !PlayerPrefs.HasKey("uid");
+                Debug.Log("ZentezaUser: " + (instance.isGuest ? "guest " : "player ") + instance.uid + " signed in");
+                // A player with no stored sign-in is new: the guide is for him (UI_Select drops it once completed).
+                Global.NewGuide = instance.isGuest;
+                // The lobby's sign-in answers with the player's info; here it is read as a refresh reads it.
+                ZentezaUserUpdate.Instance.UpdateInfoNow();
             }
             return instance;
         }
@@ -37,14 +42,19 @@ public class ZentezaUser
     public int vipLevel;
     public bool isGuest;
 
-    /// <summary>Signs the player out: the next use of Instance is a new sign-in.</summary>
+    /// <summary>Signs the player out and forgets the stored one: the next use of Instance signs a guest in.</summary>
     public void Logout()
     {
+        PlayerPrefs.DeleteKey("uid");
+        PlayerPrefs.DeleteKey("nickname");
         instance = null;
     }
 }
 
-/// <summary>Refreshes the player's info from the lobby's web service, which is not here: a refresh is only logged.</summary>
+/// <summary>
+/// Refreshes the player's info (money, bank, level and VIP level) from the lobby's web service at
+/// PlayerInfoURL of the platform settings, asked with the player's uid.
+/// </summary>
 public class ZentezaUserUpdate
 {
     private static ZentezaUserUpdate instance;
@@ -63,7 +73,21 @@ public class ZentezaUserUpdate
 
     public void UpdateInfoNow()
     {
-        Debug.Log("ZentezaUserUpdate: refresh " + ZentezaUser.Instance.uid);
+        ZentezaUser user = ZentezaUser.Instance;
+        string url;
+        PlatformGameDefine.ReadSettings("Configer/Platform.txt").TryGetValue("PlayerInfoURL", out url);
+        HttpResult result = HttpConnect.Instance.BaseResult(HttpConnect.Instance.HttpRequestAli(url + "?uid=" + user.uid));
+        if (result.resultType != HttpResult.ResultType.Sucess)
+        {
+            Debug.Log("ZentezaUserUpdate: " + user.uid + " not refreshed: " + result.resultObject);
+            return;
+        }
+        JSONObject info = (JSONObject)result.resultObject;
+        user.bagMoney = info["bagMoney"].str;
+        user.bankMoney = info["bankMoney"].str;
+        user.level = (int)info["level"].n;
+        user.vipLevel = (int)info["vipLevel"].n;
+        Debug.Log("ZentezaUserUpdate: refresh " + user.uid + ": bag " + user.bagMoney + ", bank " + user.bankMoney + ", level " + user.level + ", VIP " + user.vipLevel);
     }
 
     /// <summary>Starts the refreshes of a screen that shows the player's info.</summary>

@@ -1,5 +1,7 @@
-// Stand-in for the lobby's web server: at the address it is started on, it serves the notices the
-// host gave it as {"result":"ok","body":[{"title","time","url"}...]} to any GET.
+// Stand-in for the lobby's web server: at the address it is started on, it serves the info of the
+// players the host gave it to a GET with ?uid= as {"result":"ok","body":{"bagMoney","bankMoney",
+// "level","vipLevel"}} ({"result":"unknown player"} for another uid), and the notices the host gave
+// it as {"result":"ok","body":[{"title","time","url"}...]} to any other GET.
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -13,7 +15,15 @@ public class NoticeServer
         public string title, time, url;
     }
 
+    public class Player
+    {
+        public string bagMoney, bankMoney;
+        public int level, vipLevel;
+    }
+
     public readonly List<Notice> notices = new List<Notice>();
+    /// <summary>The players' info by uid.</summary>
+    public readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
     private readonly HttpListener listener = new HttpListener();
 
     /// <summary>Serves at the prefix, e.g. "http://127.0.0.1:8765/", until Stop.</summary>
@@ -46,8 +56,15 @@ public class NoticeServer
             return;
         }
         string body;
-        lock (notices)
-            body = JsonConvert.SerializeObject(new { result = "ok", body = notices.ToList() });
+        string uid = context.Request.QueryString["uid"];
+        Player player;
+        if (uid != null)
+            lock (players)
+                body = players.TryGetValue(uid, out player) ? JsonConvert.SerializeObject(new { result = "ok", body = player })
+                    : JsonConvert.SerializeObject(new { result = "unknown player " + uid });
+        else
+            lock (notices)
+                body = JsonConvert.SerializeObject(new { result = "ok", body = notices.ToList() });
         byte[] bytes = Encoding.UTF8.GetBytes(body);
         context.Response.ContentType = "application/json";
         context.Response.OutputStream.Write(bytes, 0, bytes.Length);

@@ -43,12 +43,13 @@ namespace Game.Tests
         public void Records_ShowPerRoomWhatTheServerRecorded()
         {
             BYServerRecord.Clear();
+            FishDefine.load();
             var desk1 = new GameObject("server1").AddComponent<BYServer>();
             var desk2 = new GameObject("server2").AddComponent<BYServer>();
             SocketConnectInfo.Instance.roomId = "10";
             BYServerRecord.Shot(desk1, 10000, 10);
             BYServerRecord.Shot(desk1, 10000, 10);
-            BYServerRecord.Caught(desk1, 10000, 3, 400);
+            BYServerRecord.Caught(desk1, 10000, 11, 400);
             SocketConnectInfo.Instance.roomId = "100";
             BYServerRecord.Shot(desk2, 10001, 100);
             SocketConnectInfo.Instance.roomId = "10";
@@ -65,7 +66,7 @@ namespace Game.Tests
             Assert.Equal("Shots 3\nBet 120\nWon 400\nRevenue -280", record.revenueRecord.label.text);
             record.revenueRecord.gameObject.SetActive(false);
             record.fishRecord.gameObject.SetActive(true);
-            Assert.Equal("shayu x1 paid 400", record.fishRecord.label.text);
+            Assert.Equal("huangyuwang x1 paid 400", record.fishRecord.label.text);
             record.fishRecord.gameObject.SetActive(false);
             record.deskRecord.gameObject.SetActive(true);
             UICamera.Click(record.togRoom100.gameObject);

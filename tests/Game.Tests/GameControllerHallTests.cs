@@ -121,6 +121,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Hall_SignsTheStoredPlayerInWithHisInfoFromTheLobby_AndLogoutLeavesANewGuest()
+        {
+            ZentezaUser.Instance.Logout();
+            PlayerPrefs.SetString("uid", "20001");
+            lobby.players["20001"] = new NoticeServer.Player { bagMoney = "12000", bankMoney = "50000", level = 5, vipLevel = 2 };
+            EngineHost.RegisterScene("Login", () => new GameObject("Login"));
+            GameControllerHall hall = BuildHall();
+            Run(0.05f);
+            Assert.Equal(new[] { "ID:20001", "12000", "50000", "Lv.5", "VIP.2" }, new[] { hall.uid, hall.bagMoney, hall.bankMoney, hall.kLevel, hall.kVipLevel }.Select(l => l.text).ToArray());
+            Assert.False(Global.NewGuide);
+
+            hall.SendMessage("OnClickLogout");
+            Assert.True(ZentezaUser.Instance.isGuest);
+            Assert.True(Global.NewGuide);
+        }
+
+        [Fact]
         public void Hall_ShowsTheDefaultNoticeWhenNoneAreServed_AndAnEmptySliderAtTheTopLevel()
         {
             ZentezaUser.Instance.levelExp = 500;
