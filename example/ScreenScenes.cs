@@ -121,7 +121,7 @@ namespace Example
         {
             var go = new GameObject(name);
             go.transform.parent = parent.transform;
-            return go.AddComponent<T>();
+            return typeof(T) == typeof(Transform) ? go.transform as T : go.AddComponent<T>();
         }
 
         static UILabel Label(GameObject parent, string name, string text)
