@@ -21,6 +21,7 @@ namespace Example
             EngineHost.RegisterScene("FKBY_GameFarm", () => Panel("FarmPanel"));
             EngineHost.RegisterScene("FKBY_Explain", BuildExplain);
             EngineHost.RegisterScene("FKBY_Cup", BuildCup);
+            EngineHost.RegisterScene("FKBY_Packets", BuildPackets);
             EngineHost.RegisterScene("FKBY_GameRecord", BuildGameRecord);
             EngineHost.RegisterScene("Hall", BuildHall);
             foreach (string scene in new[] { "Login", "Register", "Module_Rooms", "Module_Bank", "Module_Mail", "Module_Setting" })
@@ -198,6 +199,68 @@ namespace Example
             });
             GameObject shown = ObjectPool.Spawn(prefab, panel.transform);
             shown.GetComponent<UI_Cup>().ShowWinning(EginUser.Instance.uid, 3, FishDefine.loadFishTextrue()[4], 9000, Vector3.zero);
+        }
+
+        /// <summary>
+        /// The packet rain over its panel, under the UI root and camera it reads. The host taps a
+        /// packet with "--click packet(Clone):FRAME"; the rain reads the mouse on the PC platform.
+        /// </summary>
+        static void BuildPackets()
+        {
+            var root = new GameObject("UI Root").AddComponent<UIRoot>();
+            Camera cam = Part<Camera>(root.gameObject, "Camera");
+            cam.orthographic = true;
+            cam.orthographicSize = 1f;
+            cam.transform.localPosition = new Vector3(0, 0, -500);
+            cam.gameObject.AddComponent<UICamera>();
+            GameObject panel = Panel("PacketsPanel");
+            panel.transform.SetParent(root.transform, false);
+            var rain = panel.AddComponent<Game_Packets>();
+            rain.tweenA = panel.AddComponent<TweenAlpha>();
+            rain.tweenA.from = 0;
+            rain.count = 50;
+            rain.delayMin = 0.02f;
+            rain.delayMax = 0.05f;
+            rain.speedMin = 0.3f;
+            rain.speedMax = 0.6f;
+            Game_Coin coin = Prefab("packetCoin", go => Part<UISprite>(go.AddComponent<Game_Coin>().gameObject, "sprite").spriteName = "coin_0").GetComponent<Game_Coin>();
+            rain.packetPrefab = Prefab("packet", go =>
+            {
+                go.layer = LayerMask.NameToLayer("Packet");
+                go.AddComponent<UISprite>().spriteName = "hong_bao";
+                go.AddComponent<BoxCollider>().size = new Vector3(100, 100, 10);
+                var packet = go.AddComponent<Packet>();
+                packet.ps = go.AddComponent<ParticleSystem>();
+                packet.addCoin = Part<UILabel>(go, "addCoin");
+                packet.addCoin.gameObject.SetActive(false);
+                packet.kCoinPrefab = coin;
+                go.AddComponent<TweenRotation>().duration = 0.3f;
+                go.AddComponent<TweenAlpha>().to = 0;
+                foreach (UITweener tween in go.GetComponents<UITweener>()) tween.enabled = false;
+                go.AddComponent<Tap>();
+            }).GetComponent<Packet>();
+        }
+
+        /// <summary>
+        /// The host's touch on what the game finds with a ray rather than through NGUI's events (a
+        /// packet): a click puts the pointer down where the object is on the screen, for that frame.
+        /// </summary>
+        class Tap : MonoBehaviour
+        {
+            bool down;
+
+            void OnClick()
+            {
+                Input.mousePosition = UICamera.mainCamera.WorldToScreenPoint(transform.position);
+                Input.SetMouseButton(0, true);
+                down = true;
+            }
+
+            void LateUpdate()
+            {
+                if (down) Input.SetMouseButton(0, false);
+                down = false;
+            }
         }
 
         /// <summary>The record panel of the offline table: its server, the show button, the tabs and the room toggles.</summary>

@@ -47,6 +47,19 @@ namespace Example
                 foreach (FishInfo fish in FishDefine.loadFishTextrue().Values) atlas.spriteList.Add(new UISpriteData { name = fish.name, width = 128, height = 64 });
                 return atlas.gameObject;
             });
+            // The map of scene 13: its water's particles and a school of fish, each swimming its own animation.
+            EngineHost.RegisterAsset("Common/Map/Map/map013.prefab", () =>
+            {
+                var map = new GameObject("map013");
+                Add<ParticleSystem>(map, "water");
+                for (int i = 0; i < 3; i++)
+                {
+                    Animation swim = Add<Animation>(map, "school/fish" + i);
+                    swim.clip = "swim";
+                    swim.gameObject.AddComponent<FishOffsetAnim>();
+                }
+                return map;
+            });
             EngineHost.RegisterAsset("Common/Pool/coin", Coin);
             EngineHost.RegisterAsset("Common/Atlas_CoinPile/pile_1", Pile);
             EngineHost.RegisterAsset("Common/Pool/addScore", AddScore);
@@ -209,7 +222,23 @@ namespace Example
             Add<UISprite>(self.panel_weapon, "Sprite_bg/prefab/icon");
             Child(self.panel_weapon, "Sprite_bg/gun").AddComponent<UIGrid>();
             self.panel_weapon.SetActive(false);
-            self.assistSkills = new AssistSkill[0];
+            self.btn_upscore = Child(go, "btn_upscore");
+            self.btn_downscore = Child(go, "btn_downscore");
+            // The assist skills in Self's order: speed-up, auto fire, big fish, fish king, lock by id, and the cancel of the tracks.
+            string[] skills = { "skill_speed", "skill_auto", "skill_big", "skill_king", "skill_lock", "skill_cancel" };
+            self.assistSkills = new AssistSkill[skills.Length];
+            for (int i = 0; i < skills.Length; i++)
+            {
+                AssistSkill skill = Add<AssistSkill>(go, "skills/" + skills[i]);
+                skill.index = i + 1;
+                skill.gameObject.AddComponent<UISprite>();
+                skill.gameObject.AddComponent<BoxCollider>();
+                skill.frontSprite = new[] { Add<UISprite>(skill.gameObject, "Front") };
+                Add<UISprite>(skill.gameObject, "effect").gameObject.SetActive(false);
+                self.assistSkills[i] = skill;
+            }
+            self.lockFishID = Add<UIInput>(go, "skills/lockFishID");
+            self.lockFishID.value = "50,51";
             self.skillStateEffect = Child(go, "skillStateEffect");
             return self;
         }
@@ -250,6 +279,8 @@ namespace Example
             Child(gun.gameObject, "kuan bao pao/gun").SetActive(false);
             foreach (string point in new[] { "FirePoint", "FireEffectPoint", "missilePoint1", "missilePoint2" }) Child(gun.gameObject, "kuan bao pao/" + point);
             player.kCannon = gun;
+            // A seat shows only when a player sits there (BYMaster's enter and come).
+            seat.SetActive(false);
             return seat;
         }
 
@@ -290,6 +321,12 @@ namespace Example
             for (int i = 0; i < 4; i++) king.forms[i] = Child(fish, "form" + i);
             king.breakPoint = Child(fish, "BreakPoint").transform;
             king.breakPoint.localPosition = new Vector3(0, 120, 0);
+            // What a touch and the bullets find there: its sphere, and that sphere's circle on the near plane.
+            king.breakPoint.gameObject.layer = LayerMask.NameToLayer("Fish");
+            king.breakPoint.gameObject.AddComponent<SphereCollider>().radius = 40f;
+            var colliders = king.breakPoint.gameObject.AddComponent<FishCollidersTo2D>();
+            colliders.criclePrefab = Circle("FishCircle", "Fish");
+            colliders.criclePrefab.AddComponent<Game_FishCollider>();
             return king;
         }
 
@@ -343,10 +380,13 @@ namespace Example
         static GameObject Pile()
         {
             var go = new GameObject("pile_1");
-            go.AddComponent<CoinPile>();
+            CoinPile pile = go.AddComponent<CoinPile>();
             go.AddComponent<UISprite>().gameObject.AddComponent<TweenHeight>().enabled = false;
             go.AddComponent<TweenPosition>().enabled = false;
-            go.AddComponent<TweenAlpha>().enabled = false;
+            TweenAlpha fade = go.AddComponent<TweenAlpha>();
+            fade.enabled = false;
+            // The faded pile goes back to the row's pool.
+            EventDelegate.Add(fade.onFinished, pile.OnFinished);
             Add<UISprite>(go, "color");
             Add<UILabel>(go, "Label");
             return go;

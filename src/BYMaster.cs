@@ -1867,6 +1867,11 @@ public class BYMaster : Game {
         {
             self.SetScore(score);
         }
+        else if (player != null)
+        {
+            // Another seat's score is set once the coins of its catch have flown to it.
+            StartCoroutine(_addScore(player, (int)score));
+        }
         List<JSONObject> fishes = body["fish"].list;
         // The server sends a list holding null when nothing was caught. Only the score update
         // applies then.
@@ -1904,6 +1909,11 @@ public class BYMaster : Game {
         {
             self.SetScore(score);
         }
+        else if (player != null)
+        {
+            // Another seat's score is set once the coins of its catch have flown to it.
+            StartCoroutine(_addScore(player, (int)score));
+        }
         Game_Fish fish = FishWithId(fishId);
         JSONObject fishes = body["fish"];
         if (fish != null)
@@ -1931,6 +1941,11 @@ public class BYMaster : Game {
         if (player != null && ZentezaUser.Instance.uid.Equals(uid))
         {
             self.SetScore(score);
+        }
+        else if (player != null)
+        {
+            // Another seat's score is set once the coins of its catch have flown to it.
+            StartCoroutine(_addScore(player, (int)score));
         }
         // A list holding null means the sweep caught nothing. The stored bomb record is then kept,
         // not shown.
@@ -2208,7 +2223,7 @@ public class BYMaster : Game {
     private void ProcessBulletin(JSONObject messageObj)
     {
         JSONObject body = messageObj["body"];
-        string bulletin = body["content"].ToString();
+        string bulletin = body["content"].str;
         noticeList.Add(bulletin);
 
         // A tween that is running will get to the new notice through tpOnFinished. Only a panel

@@ -21,11 +21,35 @@ public class FishCollidersTo2D : MonoBehaviour
             // CircleCollider2D, the slot stays null and is skipped.
             GameObject circle = (GameObject)Instantiate(criclePrefab);
             circleColliders.SetValue(circle.GetComponent<CircleCollider2D>(), i);
-            // The circle tells the bullets that touch it which fish it stands for.
+            // The circle tells the bullets that touch it which fish it stands for, and which part
+            // (a king's weak point, BreakPoint, mirrors itself from a child of the fish).
+            circle.name = name;
             Game_FishCollider link = circle.GetComponent<Game_FishCollider>();
             if (link != null)
             {
-                link.gFish = GetComponent<Game_Fish>();
+                link.gFish = GetComponentInParent<Game_Fish>();
+            }
+        }
+    }
+
+    // A part that hides (a weak point that closes) hides its circles with it.
+    void OnEnable()
+    {
+        SetCircles(true);
+    }
+
+    void OnDisable()
+    {
+        SetCircles(false);
+    }
+
+    void SetCircles(bool active)
+    {
+        for (int i = 0; circleColliders != null && i < circleColliders.Length; i++)
+        {
+            if (circleColliders[i] != null)
+            {
+                circleColliders[i].gameObject.SetActive(active);
             }
         }
     }

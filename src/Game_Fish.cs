@@ -168,14 +168,18 @@ public class Game_FishNet : MonoBehaviour
     }
 }
 
-/// <summary>Swims its fish with a random offset into the animation, so a school does not move in step.</summary>
+/// <summary>Swims its fish with a random offset into the animation it sits on, so a school does not move in step.</summary>
 public class FishOffsetAnim : MonoBehaviour
 {
     public float offset;
 
-    void OnEnable()
+    // At Start, which a component disabled as soon as it is made (BYMaster, effects off) never reaches.
+    void Start()
     {
         offset = UnityEngine.Random.value;
+        Animation anim = GetComponent<Animation>();
+        anim[anim.clip].normalizedTime = offset;
+        Debug.Log(name + ": swims from " + offset.ToString("0.00") + " into " + anim.clip);
     }
 }
 

@@ -54,18 +54,33 @@ public class bullet_normal : Game_Bullet
         UpdatePosition();
         if (Target != null)
         {
-            Vector2 dir = (Vector2)mCam.WorldToScreenPoint(Target.GetFishPos()) - (Vector2)mCam.WorldToScreenPoint(transform.position);
+            Vector2 dir = (Vector2)mCam.WorldToScreenPoint(AimPoint()) - (Vector2)mCam.WorldToScreenPoint(transform.position);
             if (dir.sqrMagnitude < shootRadius)
             {
-                SpwanNet(Target);
+                // A shot at a king's open weak point breaks its skill, as the tracking shell's does.
+                Boss_dasheng boss = Target as Boss_dasheng;
+                if (boss != null && boss.BreakState == Boss_dasheng.SkillBreakState.OPEN && attackPart == AttackPart.BREAK)
+                {
+                    OnShootBreak(boss);
+                }
+                else
+                {
+                    SpwanNet(Target);
+                }
             }
         }
+    }
+
+    /// <summary>Where it flies: the weak point of the king it is shot at (BREAK), else its target.</summary>
+    Vector3 AimPoint()
+    {
+        return attackPart == AttackPart.BREAK ? Target.GetBreakPoint() : Target.GetFishPos();
     }
 
     /// <summary>Turns the bullet to fly at its target.</summary>
     public virtual void UpdateRotate()
     {
-        Vector2 dir = (Vector2)mCam.WorldToScreenPoint(Target.GetFishPos()) - (Vector2)mCam.WorldToScreenPoint(transform.position);
+        Vector2 dir = (Vector2)mCam.WorldToScreenPoint(AimPoint()) - (Vector2)mCam.WorldToScreenPoint(transform.position);
         float angle = Mathf.Atan2(-dir.x, dir.y) * Mathf.Rad2Deg;
         transform.eulerAngles = new Vector3(0, 0, angle);
     }

@@ -33,6 +33,17 @@ public class EventDelegate
         return found;
     }
 
+    /// <summary>
+    /// Its copy in an Instantiate: a delegate on a copied object calls the copy, as Unity
+    /// remaps a serialized delegate's target.
+    /// </summary>
+    internal EventDelegate CopyFor(System.Func<object, object> map)
+    {
+        object target = callback != null ? map(callback.Target) : null;
+        if (target == null || target == callback.Target) return this;
+        return new EventDelegate((Callback)System.Delegate.CreateDelegate(typeof(Callback), target, callback.Method)) { oneShot = oneShot };
+    }
+
     public static EventDelegate Set(List<EventDelegate> list, Callback callback)
     {
         list.Clear();

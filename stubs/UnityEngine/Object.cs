@@ -236,6 +236,8 @@ namespace UnityEngine
                 foreach (object item in (IList)value) list.Add(CopyValue(item, map));
                 return list;
             }
+            EventDelegate del = value as EventDelegate;
+            if (del != null) return del.CopyFor(target => CopyValue(target, map));
             return value;
         }
     }

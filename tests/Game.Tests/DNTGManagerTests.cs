@@ -76,7 +76,13 @@ namespace Game.Tests
             Until(() => King() != null && King().BreakState == Boss_dasheng.SkillBreakState.OPEN);
             Boss_dasheng king = King();
             long score = server.playersInfo[10000].nScore;
-            master.SendSkillBreak("is_break", "10000", "1");
+            // the player's bullet, shot at the weak point, reaches it
+            var shot = new Server_Bullet { uid = "10000", ID = 1, Type = 1, Multiple = "10" };
+            master.AddBullet(shot);
+            var bullet = PoolDefine.getPrefab("1bullet").Spawn(king.GetBreakPoint(), Quaternion.identity).GetComponent<Game_Bullet>();
+            bullet.sBullet = shot;
+            bullet.Target = king;
+            bullet.attackPart = Game_Bullet.AttackPart.BREAK;
             Run(0.1f, 1f / 30f);
             Assert.Equal(Boss_dasheng.SkillBreakState.CLOSE, king.BreakState);
             Assert.Equal(-1, king.skillId);

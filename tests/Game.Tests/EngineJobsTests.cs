@@ -102,6 +102,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FishOffsetAnim_StartsItsAnimationAtItsOffsetUnlessSwitchedOffAtOnce()
+        {
+            Animation[] swims = new Animation[2];
+            for (int i = 0; i < 2; i++)
+            {
+                swims[i] = new GameObject("fish" + i).AddComponent<Animation>();
+                swims[i].clip = "swim";
+                swims[i].gameObject.AddComponent<FishOffsetAnim>().enabled = i == 0;
+            }
+            EngineHost.RunFrame(0.02f);
+            Assert.Equal(swims[0].GetComponent<FishOffsetAnim>().offset, swims[0]["swim"].normalizedTime);
+            Assert.True(swims[0]["swim"].normalizedTime > 0);
+            Assert.Equal(0f, swims[1]["swim"].normalizedTime);
+        }
+
+        [Fact]
         public void FlashAni_StepsEachMaterialAlongItsStripAndRestartsOnEnable()
         {
             var go = new GameObject("flash");

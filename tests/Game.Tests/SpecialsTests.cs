@@ -36,7 +36,7 @@ namespace Game.Tests
             Assert.True(boss == null);
             Assert.DoesNotContain(boss, master.FishList);
             Run(1.5f, 1f / 30f);
-            Assert.Equal("\"player0 caught the zhangyu for 500\"", master.noticeLabel.text);
+            Assert.Equal("player0 caught the zhangyu for 500", master.noticeLabel.text);
         }
 
         [Fact]

@@ -59,6 +59,8 @@ namespace Game.Tests
             Assert.Equal(0.25f, WeaponDefine.getWeaponInfo(2).interval);
             Assert.Equal("shayu", FishDefine.getFishInfo(3).name);
             Assert.Equal(6, FishDefine.getCoinInfo(3).coinNumber);
+            // every fish's catch has its coins
+            Assert.All(FishDefine.loadFishTextrue().Values, f => Assert.NotNull(FishDefine.getCoinInfo(f.id)));
             Assert.NotNull(PoolDefine.getPrefab("coin"));
             // kept across the load
             Assert.NotNull(GameObject.Find("ObjectPool"));

@@ -90,7 +90,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CoinPiles_ACatchOfThePlayerStacksAPileWithItsMoney()
+        public void CoinPiles_ACatchOfThePlayerStacksAPileWithItsMoneyAndAFadedPileGoesBackToThePool()
         {
             EnterTable();
             long start = server.playersInfo[10000].nScore;
@@ -103,6 +103,9 @@ namespace Game.Tests
             CoinPile pile = UnityEngine.Object.FindObjectOfType<CoinPile>();
             Assert.Matches(@"^\[b\]\d+$", pile.GetComponentInChildren<UILabel>().text);
             Assert.Same(Singleton<Game_Piles>.Instance.transform, pile.transform.parent);
+            pile.Recycle();
+            Run(1.5f, 1f / 30f);
+            Assert.False(pile.gameObject.activeSelf);
         }
     }
 }

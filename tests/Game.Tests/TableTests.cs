@@ -113,6 +113,30 @@ namespace Game.Tests
                 coins = Object.FindObjectsOfType<Game_Coin>().Length > 0;
             }
             Assert.True(coins);
+            // the seat shows the settled score once the coins have flown to it
+            Run(2.1f, 1f / 30f);
+            Assert.Equal(UIHelper.SetCoinStandard(server.playersInfo[10001].nScore.ToString()), Seat("10001").kScore.text);
+        }
+
+        [Fact]
+        public void Table_TheAutoFireSkillShootsWithoutATouchUntilPressedAgain()
+        {
+            Global.CompleteGuide = true;
+            try
+            {
+                EnterTable();
+                System.Func<int> shots = () => BYServerRecord.records.Count(r => r.uid == 10000 && r.fishType == 0);
+                int before = shots();
+                UICamera.Click(GameObject.Find("skill_auto"));
+                Run(2f, 1f / 30f);
+                Assert.True(shots() > before + 3);
+                UICamera.Click(GameObject.Find("skill_auto"));
+                Run(0.5f, 1f / 30f);
+                int after = shots();
+                Run(1f, 1f / 30f);
+                Assert.Equal(after, shots());
+            }
+            finally { Global.CompleteGuide = false; }
         }
 
         [Fact]
