@@ -54,10 +54,10 @@ public class FishCollidersTo2D : MonoBehaviour
         }
     }
 
-    // The circles are not children of the fish, so they go with it here.
+    // The circles are not children of the fish, so they go with it here (a weak point never opened has none).
     void OnDestroy()
     {
-        for (int i = 0; i < circleColliders.Length; i++)
+        for (int i = 0; circleColliders != null && i < circleColliders.Length; i++)
         {
             if (circleColliders[i] != null)
             {
