@@ -7,13 +7,17 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Each test starts from an empty world with the clock at zero and the shipped data.</summary>
+    /// <summary>Each test starts from an empty world with the clock at zero, no stored preferences and the shipped data.</summary>
     public abstract class EngineTest : IDisposable
     {
         static readonly string shippedData = EngineHost.DataFolder;
         string dataCopy;
 
-        protected EngineTest() { EngineHost.Reset(); }
+        protected EngineTest()
+        {
+            EngineHost.Reset();
+            PlayerPrefs.DeleteAll();
+        }
 
         public virtual void Dispose()
         {
