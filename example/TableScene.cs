@@ -55,7 +55,7 @@ namespace Example
                 for (int i = 0; i < 3; i++)
                 {
                     Animation swim = Add<Animation>(map, "school/fish" + i);
-                    swim.clip = "swim";
+                    swim.clip = new AnimationClip { name = "swim" };
                     swim.gameObject.AddComponent<FishOffsetAnim>();
                 }
                 return map;

@@ -178,8 +178,8 @@ public class FishOffsetAnim : MonoBehaviour
     {
         offset = UnityEngine.Random.value;
         Animation anim = GetComponent<Animation>();
-        anim[anim.clip].normalizedTime = offset;
-        Debug.Log(name + ": swims from " + offset.ToString("0.00") + " into " + anim.clip);
+        anim[anim.clip.name].normalizedTime = offset;
+        Debug.Log(name + ": swims from " + offset.ToString("0.00") + " into " + anim.clip.name);
     }
 }
 

@@ -634,7 +634,7 @@ namespace UnityEngine
 
     public class Animation : Behaviour
     {
-        public string clip;
+        public AnimationClip clip;
         [System.NonSerialized] string playing;
         [System.NonSerialized] Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
@@ -652,7 +652,7 @@ namespace UnityEngine
 
         public bool IsPlaying(string name) { return playing == name; }
 
-        public bool Play() { playing = clip; return clip != null; }
+        public bool Play() { playing = clip != null ? clip.name : null; return clip != null; }
 
         public bool Play(string name) { playing = name; return true; }
 
@@ -660,6 +660,9 @@ namespace UnityEngine
     }
 
     public class RuntimeAnimatorController : Object { }
+
+    /// <summary>An animation clip, known by its name.</summary>
+    public class AnimationClip : Object { }
 }
 
 namespace UnityEngine.UI

@@ -108,7 +108,7 @@ namespace Game.Tests
             for (int i = 0; i < 2; i++)
             {
                 swims[i] = new GameObject("fish" + i).AddComponent<Animation>();
-                swims[i].clip = "swim";
+                swims[i].clip = new AnimationClip { name = "swim" };
                 swims[i].gameObject.AddComponent<FishOffsetAnim>().enabled = i == 0;
             }
             EngineHost.RunFrame(0.02f);
