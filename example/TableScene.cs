@@ -20,6 +20,8 @@ namespace Example
             EngineHost.RegisterAsset("Common/Pool/Boss_Time", () => { GameObject go = new GameObject("Boss_Time"); Add<UISprite>(go, "boss"); Add<UILabel>(go, "time"); return go; });
             foreach (string reward in new[] { "Common/Pool/BossReward", "FKBY_Game/Pool/BossReward" })
                 EngineHost.RegisterAsset(reward, () => { GameObject go = new GameObject("BossReward"); Add<UISprite>(go, "name"); Add<UILabel>(go, "num"); return go; });
+            // The camera's shake that a big catch (coin number types 2 and 3) plays.
+            EngineHost.RegisterAsset("FKBY_Game/UICommon/Main Camera", () => new RuntimeAnimatorController { name = "Main Camera" });
             EngineHost.RegisterAsset("Common/Atlas_GameUI/GameUI.prefab", () => new GameObject("GameUI", typeof(UIAtlas)));
             EngineHost.RegisterAsset("Common/Pool/boomEffect", () => new GameObject("boomEffect", typeof(Fish_Special)));
             EngineHost.RegisterAsset("FKBY_Game/Atlas_GameCommon/panel_Ice.prefab", () => CountDown("panel_Ice"));
