@@ -381,7 +381,7 @@ namespace Example
                 button.functionName = "OnClickMenu" + menu;
             }
             hall.menuObjs.SetActive(false);
-            hall.vGames = Part<Transform>(Part<UIScrollView>(panel, "games").gameObject, "grid").gameObject.transform;
+            hall.vGames = Part<Transform>(Part<UIScrollView>(panel, "games").gameObject, "grid");
             foreach (string game in new[] { "NNTB", "NNJQ", "30M", "BRLZ", "XJ", "NNSR", "NNBR", "NNDZ", "HPLZ", "NNKP", "NNBBDZ", "TBWZ", "FTWZ", "FTWZBS" })
             {
                 var icon = Label(hall.vGames.gameObject, "Icon_" + game.ToLower(), game).gameObject.AddComponent<UIButtonMessage>();

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 public class ConnectDefine
 {
     public static readonly string HOME_URL = Setting("HomeURL");
+    /// <summary>The player's info, asked with ?uid=.</summary>
+    public static readonly string PLAYER_INFO_URL = Setting("PlayerInfoURL");
 
     private static string Setting(string key)
     {

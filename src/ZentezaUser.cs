@@ -74,9 +74,7 @@ public class ZentezaUserUpdate
     public void UpdateInfoNow()
     {
         ZentezaUser user = ZentezaUser.Instance;
-        string url;
-        PlatformGameDefine.ReadSettings("Configer/Platform.txt").TryGetValue("PlayerInfoURL", out url);
-        HttpResult result = HttpConnect.Instance.BaseResult(HttpConnect.Instance.HttpRequestAli(url + "?uid=" + user.uid));
+        HttpResult result = HttpConnect.Instance.BaseResult(HttpConnect.Instance.HttpRequestAli(ConnectDefine.PLAYER_INFO_URL + "?uid=" + user.uid));
         if (result.resultType != HttpResult.ResultType.Sucess)
         {
             Debug.Log("ZentezaUserUpdate: " + user.uid + " not refreshed: " + result.resultObject);
