@@ -51,7 +51,7 @@ namespace Example
             return go;
         }
 
-        /// <summary>The scene a game starts through: ForLoadScene with its progress bar and label.</summary>
+        /// <summary>The scene a game starts through: ForLoadScene with its progress bar and label; online in a match, the match's lobby enters the player first.</summary>
         public static void BuildLoading()
         {
             GameObject panel = Panel("LoadScenePanel");
@@ -60,6 +60,32 @@ namespace Example
             load.slider.transform.parent = panel.transform;
             load.label = new GameObject("progress").AddComponent<UILabel>();
             load.label.transform.parent = panel.transform;
+            if (Global.gameMode == Global.GameMode.MATCH && Global.platform != Global.PlatformType.PlatformPC && Global.platform != Global.PlatformType.PlatformOffline)
+                MatchLobby.Enter();
+        }
+
+        /// <summary>
+        /// The platform's match lobby, which loads this game and is not here: before each match table
+        /// it enters the player at the game server stand-in, at a table of its own as the socket server
+        /// plays one for each client, and leaves the server's enter for the table to replay.
+        /// </summary>
+        class MatchLobby : Game
+        {
+            public static void Enter()
+            {
+                GameObject lobby = new GameObject("match lobby");
+                BYServer server = lobby.AddComponent<BYServer>();
+                server.socketListener = lobby.AddComponent<MatchLobby>();
+                server.SendMessage("{\"type\":\"game\", \"tag\":\"ready\"}");
+            }
+
+            public override void SocketReceiveMessage(string message)
+            {
+                JSONObject messageObj = new JSONObject(message);
+                if (messageObj["tag"].str != "enter") return;
+                Match_Global.messageObj = messageObj;
+                Destroy(gameObject);
+            }
         }
 
         /// <summary>The first scene: the framework's GameManager, the loading panel with its label and slider, the pool, the water, and Startup; online, the kept lobby message receiver.</summary>

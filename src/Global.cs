@@ -41,7 +41,7 @@ public class Global : MonoBehaviour
     public static bool Effect = true;
     public static bool Vibrate = true;
     /// <summary>The guns of the room, as gun ids separated by ':'.</summary>
-    public static string gunArray = "1:2:3:1:1";
+    public static string gunArray = "1:2:3:11:1";
     public static int sceneIndex = 0;
     public static int themeIndex = 1;
     public static int mScene = 0;

@@ -57,8 +57,8 @@ public partial class BYServer
                 Send("effects", "[" + localUid + "," + string.Join(",", body.list.Select(b => b.ToString()).ToArray()) + "]");
                 break;
             case "lockon":
-                // A simulated player's lock is its lock on the big fish.
-                if ((int)body[0].n != localUid)
+                // A simulated player's lock is its lock on the big fish, while it is at the table.
+                if ((int)body[0].n != localUid && playersInfo.ContainsKey((int)body[0].n))
                     Send("effects", "[" + body[0] + ",0,0,0," + body[2] + "]");
                 break;
             case "hit":
@@ -228,6 +228,8 @@ public partial class BYServer
             matchState.stage = 2;
             matchState.end = now + matchStage2;
             Send("waitingstep2", "[" + rank + "," + Number(matchStage2) + "]");
+            // The player leaves this table for the second stage's: it sends nothing more.
+            socketListener = null;
             return;
         }
         matchState.stage = 3;

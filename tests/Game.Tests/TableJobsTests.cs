@@ -16,6 +16,7 @@ namespace Game.Tests
         public override void Dispose()
         {
             Global.gameMode = Global.GameMode.NORMAL;
+            Global.platform = Global.PlatformType.PlatformOffline;
             BYServer.matchStage1 = BYServer.matchStage2 = 30f;
             BYServer.groupWave = 40;
             base.Dispose();
@@ -37,6 +38,24 @@ namespace Game.Tests
             Assert.Equal(6, Match_Global.leftTime);
             Until(() => second.panel_award.activeSelf);
             Assert.Matches(@"^第[1-4]名 奖励\d+$", second.label_award.text);
+        }
+
+        [Fact]
+        public void Match_OnlineTheTableStartsFromTheEnterTheLobbyGotBeforeTheSocketsOwn()
+        {
+            Global.gameMode = Global.GameMode.MATCH;
+            Global.platform = Global.PlatformType.PlatformMoble;
+            Match_Global.messageObj = null;
+            BYSocketServer socketServer = BYSocketServer.Listen(new SocketConnectInfo("127.0.0.1:0"), true);
+            SocketConnectInfo.Instance.host = "127.0.0.1";
+            SocketConnectInfo.Instance.port = socketServer.port;
+            Scenes.Register();
+            Scenes.PrepareTables();
+            PlatformGameDefine.game.StartGame();
+            Until(() => (master = UnityEngine.Object.FindObjectOfType<BYMaster>()) != null);
+            Assert.Equal("enter", Match_Global.messageObj["tag"].str);
+            Assert.Equal(new[] { "10000", "10001", "10002", "10003" }, master.mPlayers.Where(p => p.activeSelf).Select(p => p.name).OrderBy(n => n));
+            Assert.NotNull(master.transform.Find("soundNode"));
         }
 
         [Fact]
