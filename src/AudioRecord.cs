@@ -37,8 +37,9 @@ public class AudioRecord {
             audioLength = recModePos / SamplingRate;
         }
         else {
-            // Recording stopped on its own after hitting MaxTime, so the full length is used.
-            audioLength = MaxTime;
+            // Recording stopped on its own after hitting MaxTime, so the full length is used; with
+            // no clip (never started, or no microphone) nothing was recorded.
+            audioLength = clip == null ? 0 : MaxTime;
         }
         Microphone.End(null);
         // 判断时间长度，设置录音时间

@@ -11,13 +11,14 @@ public class DelayList : MonoBehaviour {
 			GameObject go = delayShowObjs[i];
 			if (go != null) {
 				go.SetActive(false);
-				float time = 0.0f;
-				// Objects beyond the end of delayTimes get no delay.
-				if (i < delayTimes.Length) {
-					time = delayTimes[i];
-				}
-				Invoke("Show", time);
 			}
+			// Every slot, an empty one too, gets its timer, since Show steps over each slot in turn.
+			float time = 0.0f;
+			// Objects beyond the end of delayTimes get no delay.
+			if (i < delayTimes.Length) {
+				time = delayTimes[i];
+			}
+			Invoke("Show", time);
 		}
 	}
 

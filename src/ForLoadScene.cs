@@ -63,13 +63,16 @@ public class ForLoadScene : MonoBehaviour {
 		AssetBundle ab = LuaHelper.GetResManager ().LoadAssetBundle (ass.ToLower());
 
 		// The first half of the bar fills at 0.5 per second regardless of the bundle, taking at
-		// least 1s. The loop then waits for the bundle.
+		// least 1s. The loop then asks for the bundle again each frame until it loads.
 		while (ab == null || progress < 0.5f)
 		{
 			if (progress < 0.5f) {
 				progress += 0.5f * Time.deltaTime;
 			}
 			yield return null;
+			if (ab == null) {
+				ab = LuaHelper.GetResManager ().LoadAssetBundle (ass.ToLower());
+			}
 		}
 	}
 

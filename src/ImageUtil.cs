@@ -57,6 +57,7 @@ public class ImageUtil
 		mTexture.ReadPixels(mRect, 0, 0);
 		mTexture.Apply();
 		var bytes = mTexture.EncodeToPNG();
+		UnityEngine.Object.Destroy(mTexture);
 		File.WriteAllBytes(mFileName, bytes);
 	}
 
@@ -81,6 +82,7 @@ public class ImageUtil
 		UnityEngine.Object.Destroy(mRender);
 
 		var bytes = mTexture.EncodeToPNG();
+		UnityEngine.Object.Destroy(mTexture);
 		File.WriteAllBytes(mFileName, bytes);
 	}
 

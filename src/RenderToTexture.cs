@@ -47,8 +47,8 @@ public class RenderToTexture : MonoBehaviour
 			}
 
 			// Brush size is scaled by the screen-to-widget width ratio. Example: 1280 over 640
-			// gives 2, so 0.05 becomes 0.1.
-			scaleRatio = mainUiCamera.pixelWidth / m_camera.pixelWidth;
+			// gives 2, so 0.05 becomes 0.1; 1280 over 512 gives 2.5.
+			scaleRatio = (float)mainUiCamera.pixelWidth / m_camera.pixelWidth;
 		}
 		
 		m_mMaskMaterial.SetTexture("_Mask", m_fogRTT);
@@ -77,6 +77,14 @@ public class RenderToTexture : MonoBehaviour
 			isWipe = false;
 		}
 
+	}
+
+	// The texture and materials made in Start go with the card.
+	private void OnDestroy()
+	{
+		Destroy(m_fogRTT);
+		Destroy(m_fogMaterial);
+		Destroy(m_mMaskMaterial);
 	}
 
 	private void CreateCamera()

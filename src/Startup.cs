@@ -103,8 +103,6 @@ public class Startup : MonoBehaviour
         {
             StartCoroutine("loadConf");				// 加载配置数据流程
         }
-        // Set unconditionally, so the Level stage does not wait for loadConf.
-        isLoadWebConfiger = true;
 
         if (Global.platform == Global.PlatformType.PlatformIndependent)
         {

@@ -12,16 +12,16 @@ public class UI_Select_Popup : MonoBehaviour {
 
 	public void OnClick()
 	{
-		// State is read from the rotation: exactly 0 opens, exactly 180 closes, and a click at any
-		// angle in between does nothing.
-		if (btn_popup.transform.eulerAngles.z== 0) {
+		// State is read from the rotation: 0 opens, 180 closes (to float precision, as the tween's
+		// angle reads back), and a click at any angle in between does nothing.
+		if (Mathf.Approximately(btn_popup.transform.eulerAngles.z, 0)) {
 			//播放点击音效
 			AudioHelper.getInstance().PlayOnClickAudio("onClick");
 
 			popupBox.transform.DOScale (Vector3.one, 0.3f).SetEase(Ease.OutBack);
 			btn_popup.PlayForward ();
 			btnItween (true);
-		} else if (btn_popup.transform.eulerAngles.z==180) {
+		} else if (Mathf.Approximately(btn_popup.transform.eulerAngles.z, 180)) {
 			//播放点击音效
 			AudioHelper.getInstance().PlayOnClickAudio("onClick");
 

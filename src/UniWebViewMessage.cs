@@ -9,7 +9,8 @@ public struct UniWebViewMessage
 {
 	public UniWebViewMessage(string rawMessage) : this() {
 		this.rawMessage = rawMessage;
-		string[] strs = rawMessage.Split(new [] {"://"}, StringSplitOptions.None);
+		// Only the first "://" ends the scheme; a later one stays in the path or an argument.
+		string[] strs = rawMessage.Split(new [] {"://"}, 2, StringSplitOptions.None);
 		if (strs.Length >= 2) {
 			scheme = strs[0];
 			string temp = string.Empty;

@@ -46,6 +46,9 @@ namespace Game.Tests
             AudioRecord.StartRecording();
             Run(0.9f);
             Assert.Equal(0, AudioRecord.EndRecording());
+            // ended with no recording ever begun
+            AudioRecord.clip = null;
+            Assert.Equal(0, AudioRecord.EndRecording());
         }
 
         [Fact]

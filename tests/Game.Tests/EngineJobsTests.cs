@@ -49,6 +49,13 @@ namespace Game.Tests
             Assert.False(c.activeSelf);
             Run(0.4f);
             Assert.True(c.activeSelf);
+            // an empty slot still takes its turn, and the object after it shows
+            var d = new GameObject("d");
+            var gap = new GameObject("gap").AddComponent<DelayList>();
+            gap.delayShowObjs = new[] { null, d };
+            gap.delayTimes = new[] { 0.1f, 0.2f };
+            Run(0.3f);
+            Assert.True(d.activeSelf);
         }
 
         class Loader : MonoBehaviour
@@ -326,6 +333,8 @@ namespace Game.Tests
             Assert.Equal("gold coin", m.args["item"]);
             Assert.Equal("4", m.args["n"]);
             Assert.False(m.args.ContainsKey("bad"));
+            // a link passed as an argument keeps its scheme's separator
+            Assert.Equal("http://host/page", new UniWebViewMessage("uniwebview://open?url=http://host/page").args["url"]);
             Assert.Null(new UniWebViewMessage("no scheme").path);
         }
     }

@@ -46,6 +46,19 @@ namespace Game.Tests
             Input.mousePosition = new Vector3(740, 410, 0);
             EngineHost.RunFrame(0.02f);
             Assert.Equal(0.75f, fogMaterial.GetVector("_ViewCenter").x, 3);
+
+            // a texture whose width does not divide the screen's: 1280 / 512 is 2.5
+            var wide = new GameObject("wide");
+            wide.transform.parent = root.transform;
+            var wideTex = wide.AddComponent<UITexture>();
+            wideTex.width = 512;
+            wideTex.height = 128;
+            var wideWipe = wide.AddComponent<RenderToTexture>();
+            EngineHost.RunFrame(0.02f);
+            UICamera.Press(wide, true);
+            EngineHost.RunFrame(0.02f);
+            var wideMaterial = (Material)typeof(RenderToTexture).GetField("m_fogMaterial", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wideWipe);
+            Assert.Equal(0.125f, wideMaterial.GetVector("_ViewCenter").z, 3);
         }
     }
 }

@@ -79,6 +79,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Loading_AsksForTheTablesBundleAgainUntilItLoads()
+        {
+            string name = (PlatformGameDefine.game.GameScene + "/" + PlatformGameDefine.game.GameName + "_GameMaster").ToLower();
+            SimpleFramework.LuaHelper.GetResManager().LoadAssetBundle(name).Unload(false);
+            // held by another load, so the loading scene's first ask gets nothing
+            AssetBundle held = AssetBundle.LoadFromFile(name);
+            EngineHost.RegisterScene(BYResourceManager.LoadingScene, Example.Scenes.BuildLoading);
+            EngineHost.RegisterScene("FKBY_Game_GameMaster", () => new GameObject("table"));
+            SceneManager.LoadScene(BYResourceManager.LoadingScene);
+            EngineHost.RunFor(2f, 1f / 30f);
+            Assert.Equal(BYResourceManager.LoadingScene, SceneManager.GetActiveScene().name);
+            held.Unload(false);
+            EngineHost.RunFor(3f, 1f / 30f);
+            Assert.Equal("FKBY_Game_GameMaster", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
         public void Boot_LeadsToTheLoginSceneOffThePcAndMobile()
         {
             Boot(Global.PlatformType.PlatformOffline);

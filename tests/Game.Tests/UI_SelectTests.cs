@@ -113,6 +113,14 @@ namespace Game.Tests
             Assert.Equal(Vector3.zero, popup.btns[0].transform.localScale);
             Assert.Equal(50, farm.popupBox.width);
             Assert.Equal(Vector3.zero, farm.btns[0].transform.localScale);
+
+            // opened again, its turn read back a hair off 180 still closes it
+            popup.OnClick();
+            Run(0.6f);
+            popup.btn_popup.transform.localEulerAngles = new Vector3(0, 0, 179.9999f);
+            popup.OnClick();
+            Run(0.6f);
+            Assert.Equal(Vector3.zero, popup.popupBox.transform.localScale);
         }
     }
 }
