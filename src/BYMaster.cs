@@ -1102,6 +1102,8 @@ public class BYMaster : Game {
     {
         fs = new System.IO.FileStream(Application.streamingAssetsPath + "/" + ZentezaUser.Instance.username + ".txt", System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
         sw = new System.IO.StreamWriter(fs, System.Text.Encoding.UTF8);
+        // Each score reaches the file as it is written; the writer is never closed.
+        sw.AutoFlush = true;
 
         string msg = string.Empty;
         while (true)
@@ -1707,18 +1709,19 @@ public class BYMaster : Game {
             if (panel_error.activeSelf)
                 panel_error.SetActive(false);
         }
-        else
+        else if (player != null)
         {
             player.CannonFire(body);
         }
-        if (crystalType != -1)
+        // A shot from a seat that is gone (a player who just left) skips the player effects.
+        if (crystalType != -1 && player != null)
         {
             player.SetCrystalNum(crystalValue);
         }
         
         // Fields 9 and 10 are the current and maximum rage energy. The shown fraction is current /
         // maximum, for example 30 / 120 gives 0.25.
-        if (Global.gameMode != Global.GameMode.MATCH)
+        if (Global.gameMode != Global.GameMode.MATCH && player != null)
         {
             float currValue = body[9].f;
             float maxValue = body[10].f;
@@ -3013,10 +3016,10 @@ public class BYMaster : Game {
                 continue;
             }
             click = hit.transform;
-            currentFish = GetRootCompont<Game_Fish>(click);
-            if (currentFish != null && currentFish.isViewInCam())
+            Game_Fish fish = GetRootCompont<Game_Fish>(click);
+            if (fish != null && fish.isViewInCam())
             {
-                return currentFish;
+                return fish;
             }
             else
             {

@@ -276,6 +276,8 @@ public class Game_Bullet : MonoBehaviour
         }
         go.GetComponent<Game_TriggerCollider>().TriggerEnter -= OnSpecialTriggerEnter2DListener;
         go.Recycle();
+        // Back in the pool, it may be another bullet's before this one recycles.
+        _specialCollider = null;
         if (Type < 5)
         {
             gameObject.Recycle();//回收子弹

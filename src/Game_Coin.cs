@@ -114,7 +114,7 @@ public class Game_Coin : MonoBehaviour
         mBezier2 = new Bezier2(transform.position, pos, coinPool.position);
 
 
-        startBezier = true;
+        StartCoroutine(CoinBezier());
 
 
         AudioHelper.getInstance().PlayEffectSound("coinGet", true, 1f);

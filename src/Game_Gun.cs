@@ -3,6 +3,7 @@ using System.Collections;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using DG.Tweening;
 
 public class Game_Gun : MonoBehaviour
@@ -992,7 +993,7 @@ public class Game_Gun : MonoBehaviour
         // point, not a bullet.
         if (index == -1 && !self && !_Npc)
         {
-            Vector3 pos = new Vector3(float.Parse(viewX), float.Parse(viewY), 0);
+            Vector3 pos = new Vector3(float.Parse(viewX, CultureInfo.InvariantCulture), float.Parse(viewY, CultureInfo.InvariantCulture), 0);
             Vector3 v3 = uiCamera.ViewportToWorldPoint(pos);            
             crazyZhuanpan(v3);            
             return;
@@ -1023,18 +1024,24 @@ public class Game_Gun : MonoBehaviour
 
         int fishid = 0;
         // A lock id above zero aims at that fish through AutoAimFromServer, which sets lockedFish.
-        // When no lock is found, the cannon turns toward the sent viewport point instead.
+        // When no lock is found, or the shot has none, the cannon turns toward the sent viewport
+        // point instead.
         if (int.TryParse(_lockFishID, out fishid) && fishid > 0)
         {
             lockFishID = fishid;
             AutoAimFromServer();
+        }
+        else
+        {
+            lockFishID = 0;
+            lockedFish = null;
         }
 
         Vector3 lockPos = Vector3.zero;
         if (lockedFish == null)
         {
             float _angle = 0f;
-            Vector3 pos = new Vector3(float.Parse(viewX), float.Parse(viewY), 0);
+            Vector3 pos = new Vector3(float.Parse(viewX, CultureInfo.InvariantCulture), float.Parse(viewY, CultureInfo.InvariantCulture), 0);
             // The viewport point goes to screen space through worldCamera. ScreenPos comes from
             // uiCamera, so the result is only right when both cameras cover the same screen
             // rectangle.
@@ -1308,8 +1315,9 @@ public class Game_Gun : MonoBehaviour
 
         if (self)
         {
-            // A special gun turns off the assist skills, and a normal gun turns them back on.
-            if (isSpecial)
+            // A special gun turns off the assist skills, and a normal gun turns them back on. The
+            // new gun is not current yet, so its index is checked as isSpecial does.
+            if (index > 4 && index < 10)
             {
                 //切换到特殊枪时，关闭所有技能
                 if (self.current_skill_)

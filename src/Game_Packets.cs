@@ -74,7 +74,8 @@ public class Game_Packets : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0) || (Input.touchCount > 0 && Input.touches[0].phase == TouchPhase.Began))
         {
-            Vector3 position = Vector3.zero;
+            // The mouse, which Unity also moves with the first touch, where no branch below applies.
+            Vector3 position = Input.mousePosition;
             if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer)
             {
                 position = Input.mousePosition;

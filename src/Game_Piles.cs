@@ -102,6 +102,8 @@ public class Game_Piles : MonoBehaviour
         nUseCoinPileCount++;
 
         coinPileCache.transform.parent = transform;
+        // A pile reused in place keeps its index otherwise; it is the newest, so it goes last.
+        coinPileCache.transform.SetAsLastSibling();
         coinPileCache.transform.localScale = Vector3.one;
 
         // With no existing pile, the row is reset to its origin so the first pile starts at zero.

@@ -607,12 +607,12 @@ public class Player : MonoBehaviour
 
         GameObject effectPrefab = PoolDefine.getPrefab(panel);
 
-        if (effectPrefab == null) { return; }
+        // A popup that cannot be shown clears isShowing, so a later one can show for this seat.
+        if (effectPrefab == null) { isShowing = false; return; }
 
         GameObject dsRewardTip = effectPrefab.Spawn(parent);
 
-        // Any early return above leaves isShowing true, so no later popup will show for this seat.
-        if (dsRewardTip == null) { return; }
+        if (dsRewardTip == null) { isShowing = false; return; }
 
         dsRewardTip.transform.localScale = localScale;
         dsRewardTip.SetActive(true);

@@ -361,6 +361,8 @@ public class Self : MonoBehaviour
     /// </summary>
     private void OnDragFinished()
     {
+        // The countdown that ShowSeekBar started is replaced, not run twice.
+        StopCoroutine("HideSeekBar");
         StartCoroutine("HideSeekBar");
         if (PlatformGameDefine.game.GameName == "DNTG_Game")
         {
@@ -378,6 +380,8 @@ public class Self : MonoBehaviour
     /// </summary>
     private void OnDragScoreFinished()
     {
+        // The countdown that ShowSeekBar started is replaced, not run twice.
+        StopCoroutine("HideSeekBar");
         StartCoroutine("HideSeekBar");
         if (addScore != 0)
         {

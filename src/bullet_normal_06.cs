@@ -170,9 +170,10 @@ public class bullet_normal_06 : bullet_normal
 		// Picks 1 to 3 extra fish, because the upper bound is exclusive.
 		int count = Random.Range(1, 4);
 		List<Game_Fish> nearFishs = getNearFishs(gameFish, 1.3f, count);
+		// With no fish nearby, the struck fish is still settled and the hit still reported.
 		if (nearFishs == null)
 		{
-			return;
+			nearFishs = new List<Game_Fish>();
 		}
 		for (int i = 0, fishsCount = nearFishs.Count; i < fishsCount; i++)
 		{
@@ -207,7 +208,7 @@ public class bullet_normal_06 : bullet_normal
 			Vector2 fishPos = mCam.WorldToScreenPoint(fish.GetFishPos());
 			Vector2 dir = fishPos - pos;
 			float distanceSqr = dir.sqrMagnitude;
-			if (distanceSqr > distanceSqr * shootRadius || fish.ID == target.ID)
+			if (distanceSqr > distance * shootRadius || fish.ID == target.ID)
 			{
 				fishList.RemoveAt(i);
 			}

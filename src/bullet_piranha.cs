@@ -165,8 +165,9 @@ public class bullet_piranha : MonoBehaviour
 			TOP = !TOP;
 		}
 
-		// eulerAngles.z reads back as 0 to 360, so any nonzero heading flips the sprite.
-		if (transform.eulerAngles.z > 0)
+		// eulerAngles.z reads back as 0 to 360; as with the signed angle when chasing, only a
+		// heading to the left (above 0 up to 180) flips the sprite.
+		if (transform.eulerAngles.z > 0 && transform.eulerAngles.z <= 180)
 		{
 			transform.localScale = new Vector3(-1, 1, 1);
 		}

@@ -37,6 +37,8 @@ namespace UnityEngine
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
+            // as in Unity, the same parent set again changes nothing (the child keeps its place)
+            if (ReferenceEquals(p, parentValue)) return;
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
             bool wasActive = gameObject.activeInHierarchy;

@@ -12,10 +12,12 @@ namespace Game.Tests
             base.Dispose();
         }
 
-        [Fact]
-        public void Packets_RainDownATapOpensOneAndTheRainFadesWhenAllAreGone()
+        [Theory]
+        [InlineData(RuntimePlatform.WindowsPlayer)]
+        [InlineData(RuntimePlatform.IPhonePlayer)]
+        public void Packets_RainDownATapOpensOneAndTheRainFadesWhenAllAreGone(RuntimePlatform platform)
         {
-            Application.platform = RuntimePlatform.WindowsPlayer;
+            Application.platform = platform;
             UnityEngine.Random.InitState(3);
             Game_Packets rain = null;
             EngineHost.Build(() =>

@@ -125,6 +125,16 @@ namespace Game.Tests
             pile.Recycle();
             Run(1.5f, 1f / 30f);
             Assert.False(pile.gameObject.activeSelf);
+            // the row hidden and shown again reuses its piles where they stand; the newest goes last, behind the others
+            Game_Piles row = Singleton<Game_Piles>.Instance;
+            row.AddPile(10, "2");
+            row.AddPile(20, "2");
+            row.gameObject.SetActive(false);
+            row.gameObject.SetActive(true);
+            row.AddPile(30, "2");
+            Transform last = row.transform.GetChild(row.transform.childCount - 1);
+            Assert.Equal("[b]30", last.GetComponentInChildren<UILabel>().text);
+            Assert.Equal(row.distance, Mathf.Abs(last.localPosition.x - row.transform.GetChild(row.transform.childCount - 2).localPosition.x));
         }
     }
 }

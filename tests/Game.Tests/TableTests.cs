@@ -140,6 +140,45 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Table_ARemotePlayersShotFliesAtTheFishItLocksAndAShotWithoutALockAtNone()
+        {
+            EnterTable();
+            Game_Gun gun = Seat("10001").kCannon;
+            gun.Npc = false; // a remote player's seat, as online
+            Game_Fish fish = master.FishList.First(f => !f.IsKilled && f.isViewInCam(1, 1));
+            System.Func<int, int, Game_Bullet> shoot = (id, lockId) =>
+            {
+                master.SocketReceiveMessage("{\"type\":\"game\",\"tag\":\"shoot\",\"body\":[" + id + ",10001,0," + gun.gun.index + ",0.5,0.5,0," + lockId + ",0,0,100,-1,0]}");
+                return Object.FindObjectsOfType<Game_Bullet>().Single(b => b.bulletID == id);
+            };
+            Assert.Same(fish, shoot(901, fish.ID).Target);
+            Assert.Null(shoot(902, 0).Target);
+        }
+
+        [Fact]
+        public void Table_TheTrackingShellsExplosionTakesOnlyTheFishNearItAndReportsTheHit()
+        {
+            EnterTable();
+            master.self.player.kCannon.ChangeGun(15);
+            Input.mousePosition = new Vector3(Screen.width * 0.5f, Screen.height * 0.7f, 0);
+            Input.SetMouseButton(0, true);
+            bullet_normal_06 shell = null;
+            Until(() => (shell = Object.FindObjectsOfType<bullet_normal_06>().FirstOrDefault(b => b.sBullet.uid == "10000" && b.sBullet.ID > 0)) != null);
+            Input.SetMouseButton(0, false);
+            // the struck fish (one whose kind explodes) and one across the screen; the rest swim out of view
+            Game_Fish[] fish = master.FishList.Where(f => !f.IsKilled)
+                .OrderBy(f => FishDefine.getFishInfo(f.fishId).detailedKind.ToString().StartsWith("WeiXingYu")).ToArray();
+            Camera cam = Camera.main;
+            float depth = cam.WorldToViewportPoint(fish[0].transform.position).z;
+            fish[0].transform.position = cam.ViewportToWorldPoint(new Vector3(0.3f, 0.5f, depth));
+            fish[1].transform.position = cam.ViewportToWorldPoint(new Vector3(0.8f, 0.5f, depth));
+            foreach (Game_Fish f in fish.Skip(2)) f.transform.position = cam.ViewportToWorldPoint(new Vector3(3f, 3f, depth));
+            shell.explode(fish[0]);
+            Assert.Equal(new[] { fish[0].ID }, shell.sBullet.ShootedFishs);
+            Assert.True(shell.sBullet.Deleted);
+        }
+
+        [Fact]
         public void Table_DropsUnreportedBulletsAfterTenSeconds()
         {
             EnterTable();
