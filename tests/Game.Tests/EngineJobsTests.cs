@@ -106,6 +106,10 @@ namespace Game.Tests
             Assert.Equal(0.03f, circle.transform.position.y, 3);
             Assert.Equal(-9.7f, circle.transform.position.z, 3);
             Assert.Equal(0.03f, circle.radius, 4);
+            // the circle, not a child of the fish, goes with it
+            UnityEngine.Object.Destroy(fish);
+            Run(0.05f);
+            Assert.True(circle == null);
         }
 
         [Fact]
