@@ -1262,6 +1262,11 @@ public class BYMaster : Game {
         if (!ZentezaUser.Instance.uid.Equals(uid.ToString()))
         {
             Player player = PlayerWithId(uid.ToString());
+            // A player who just left has no seat.
+            if (player == null)
+            {
+                return;
+            }
             if (isSpeed == 1 || isAutoShoot == 1 || isLockFishKing == 1 || isLockBigFish == 1)
             {
                 player.SetSkillEffect(true);
@@ -1401,7 +1406,8 @@ public class BYMaster : Game {
         float time = body[3].f;
 
         Player player = PlayerWithId(uid.ToString());
-        if(player.kCannon.isCrazy)
+        // A player who just left has no seat.
+        if (player == null || player.kCannon.isCrazy)
         {
             return;
         }
@@ -1604,8 +1610,9 @@ public class BYMaster : Game {
         int uid = (int)body[0].n;
         int energy = (int)body[1].n;
         Player player = PlayerWithId(uid.ToString());
-        // Match mode sends no energy values, so the rage bar is left as it is.
-        if (Global.gameMode != Global.GameMode.MATCH)
+        // Match mode sends no energy values, so the rage bar is left as it is, and a player who
+        // just left has no seat.
+        if (Global.gameMode != Global.GameMode.MATCH && player != null)
         {
             float currValue = body[2].f;
             float maxValue = body[3].f;

@@ -208,6 +208,7 @@ public class bullet_normal_06 : bullet_normal
 			Vector2 fishPos = mCam.WorldToScreenPoint(fish.GetFishPos());
 			Vector2 dir = fishPos - pos;
 			float distanceSqr = dir.sqrMagnitude;
+			// distance scales shootRadius, the squared hit radius in screen pixels.
 			if (distanceSqr > distance * shootRadius || fish.ID == target.ID)
 			{
 				fishList.RemoveAt(i);
