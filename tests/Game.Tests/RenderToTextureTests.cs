@@ -35,7 +35,8 @@ namespace Game.Tests
             Input.mousePosition = new Vector3(804, 410, 0);
             UICamera.Press(card, true);
             EngineHost.RunFrame(0.02f);
-            var fogMaterial = (Material)typeof(RenderToTexture).GetField("m_fogMaterial", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wipe);
+            FieldInfo fogField = typeof(RenderToTexture).GetField("m_fogMaterial", BindingFlags.NonPublic | BindingFlags.Instance);
+            var fogMaterial = (Material)fogField.GetValue(wipe);
             Vector4 stroke = fogMaterial.GetVector("_ViewCenter");
             Assert.Equal(0.75f, stroke.x, 3);
             Assert.Equal(0.5f, stroke.y, 3);
@@ -57,7 +58,7 @@ namespace Game.Tests
             EngineHost.RunFrame(0.02f);
             UICamera.Press(wide, true);
             EngineHost.RunFrame(0.02f);
-            var wideMaterial = (Material)typeof(RenderToTexture).GetField("m_fogMaterial", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wideWipe);
+            var wideMaterial = (Material)fogField.GetValue(wideWipe);
             Assert.Equal(0.125f, wideMaterial.GetVector("_ViewCenter").z, 3);
         }
     }
