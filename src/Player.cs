@@ -148,20 +148,20 @@ public class Player : MonoBehaviour
     public void CannonFire(string bulletId, float angle)
     {
         // Converts radians to degrees; 360 / (2π) ≈ 57.3, so 1.57 becomes about 90.
-        float angel = angle * (360 / (Mathf.PI * 2));
+        float degrees = angle * (360 / (Mathf.PI * 2));
 
-        float returnnum = Mathf.Abs(angel);
+        float absDegrees = Mathf.Abs(degrees);
 
         // Beyond 90 degrees either way the seat faces the other side, so the angle is used
         // unmirrored and turned by 180 instead of being negated.
-        if (returnnum > 90)
+        if (absDegrees > 90)
         {
 
-            kCannon.transform.rotation = Quaternion.Euler(new Vector3(0, 0, angel)) * Quaternion.Euler(new Vector3(0, 0, 180));
+            kCannon.transform.rotation = Quaternion.Euler(new Vector3(0, 0, degrees)) * Quaternion.Euler(new Vector3(0, 0, 180));
         }
         else
         {
-            kCannon.transform.rotation = Quaternion.Euler(new Vector3(0, 0, -angel));
+            kCannon.transform.rotation = Quaternion.Euler(new Vector3(0, 0, -degrees));
         }
 
         kCannon.FiredBullets(bulletId);
