@@ -237,14 +237,14 @@ public class Player : MonoBehaviour
         string score = info["score"].ToString();
         string name = info["nickname"].ToString().Replace("\"", string.Empty);
 
-        Transform transform = kInfo.transform;
+        Transform infoTransform = kInfo.transform;
         kInfo.to = this.transform.localScale;
-        transform.FindChild("id").GetComponent<UILabel>().text = id;
-        transform.FindChild("lv").GetComponent<UILabel>().text = lv;
-        transform.FindChild("vip").GetComponent<UILabel>().text = "VIP" + vip_level;
-        transform.FindChild("coin").GetComponent<UILabel>().text = UIHelper.SetCoinStandard(score);
-        transform.FindChild("name").GetComponent<UILabel>().text = name;
-        UISprite icon = transform.FindChild("icon").GetComponent<UISprite>();
+        infoTransform.FindChild("id").GetComponent<UILabel>().text = id;
+        infoTransform.FindChild("lv").GetComponent<UILabel>().text = lv;
+        infoTransform.FindChild("vip").GetComponent<UILabel>().text = "VIP" + vip_level;
+        infoTransform.FindChild("coin").GetComponent<UILabel>().text = UIHelper.SetCoinStandard(score);
+        infoTransform.FindChild("name").GetComponent<UILabel>().text = name;
+        UISprite icon = infoTransform.FindChild("icon").GetComponent<UISprite>();
         // Avatar numbers are clamped to the sprite range 1..16.
         if (avatar_no < 1)
         {
