@@ -72,8 +72,7 @@ public class Player : MonoBehaviour
         set
         {
             score = value;
-            string ScoreStr = UIHelper.SetCoinStandard(value.ToString());
-            kScore.text = ScoreStr;
+            kScore.text = UIHelper.SetCoinStandard(value.ToString());
         }
     }
 
