@@ -415,8 +415,8 @@ public class Player : MonoBehaviour
         UILabel lb = crystals_trans.GetComponent<UILabel>();
         // The need count is read back from the label text, so the label must already be in
         // "have/need" form set by SetCrystalActive.
-        string[] o = lb.text.Split('/');
-        int need = int.Parse(o[1]);
+        string[] counts = lb.text.Split('/');
+        int need = int.Parse(counts[1]);
         lb.text = num + "/" + need;
         this.kCannon.gun.crytalNum = num;
     }
@@ -432,8 +432,8 @@ public class Player : MonoBehaviour
             return;
         }
         UILabel lb = crystals_trans.GetComponent<UILabel>();
-        string[] o = lb.text.Split('/');
-        int need = int.Parse(o[1]);
+        string[] counts = lb.text.Split('/');
+        int need = int.Parse(counts[1]);
         if (gameGun.self != null)
         {
             // The shortage panel is raised only for the local gun, but the count is still reduced,
@@ -458,9 +458,9 @@ public class Player : MonoBehaviour
             return false;
         }
         UILabel lb = crystals_trans.GetComponent<UILabel>();
-        string[] o = lb.text.Split('/');
-        int has = int.Parse(o[0]);
-        int need = int.Parse(o[1]);
+        string[] counts = lb.text.Split('/');
+        int has = int.Parse(counts[0]);
+        int need = int.Parse(counts[1]);
         if ((has - need) < 0)
         {
             return false;
