@@ -584,14 +584,14 @@ public class Player : MonoBehaviour
         }
 
         // Reward as a multiple of the bet, e.g. 9000 won at level 100 is 90.
-        float faction = 1.0f * num / this.cannonLevel;
+        float betMultiple = 1.0f * num / this.cannonLevel;
 
         bool playback = true;
         if (ZentezaUser.Instance.uid.Equals(uid))
         {
             // For the local player a reward of 80 to 100 times the bet is shown larger at a fixed
             // place for 2.3 seconds instead of tweening.
-            if (faction >= 80 && faction <= 100)
+            if (betMultiple >= 80 && betMultiple <= 100)
             {
                 playback = false;
                 parent = transform.parent;
