@@ -981,9 +981,9 @@ public class Self : MonoBehaviour
         Transform gun = panel_weapon.transform.FindChild("Sprite_bg/gun");
         for (int i = 0; i < gun.childCount; i++)
         {
-            GameObject unuse = gun.GetChild(i).gameObject;
-            unuse.SetActive(true);
-            UIEventListener.Get(unuse).onClick = weaponHandle;
+            GameObject gunButton = gun.GetChild(i).gameObject;
+            gunButton.SetActive(true);
+            UIEventListener.Get(gunButton).onClick = weaponHandle;
            
         }
         // Each icon is 105 wide with a gap of 5 on both sides, so 3 icons need 3*105+4*5 = 335.
@@ -1013,11 +1013,11 @@ public class Self : MonoBehaviour
             {
                 continue;
             }
-            GameObject unuse = Object.Instantiate(gunSpriteGo);
-            unuse.transform.parent = gun;
-            unuse.transform.localScale = Vector3.one;
-            unuse.name = ps;
-            UISprite image = unuse.transform.GetChild(0).GetComponent<UISprite>();
+            GameObject gunButton = Object.Instantiate(gunSpriteGo);
+            gunButton.transform.parent = gun;
+            gunButton.transform.localScale = Vector3.one;
+            gunButton.name = ps;
+            UISprite image = gunButton.transform.GetChild(0).GetComponent<UISprite>();
             GunInfo gunInfo;
             if(dic.TryGetValue(gunindex,out gunInfo))
             {
@@ -1029,8 +1029,8 @@ public class Self : MonoBehaviour
                 // upside down.
                 image.transform.localScale = transform.localScale;
             }
-            unuse.SetActive(true);
-            UIEventListener.Get(unuse).onClick = weaponHandle;
+            gunButton.SetActive(true);
+            UIEventListener.Get(gunButton).onClick = weaponHandle;
         }
         gun.parent.GetComponent<UISprite>().width = gun.childCount * 105 + (gun.childCount + 1) * 5;
         gun.GetComponent<UIGrid>().repositionNow = true;
