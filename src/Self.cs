@@ -998,7 +998,7 @@ public class Self : MonoBehaviour
         string[] str = Global.gunArray.Split(':');
         gunList = new List<string>(str);
         string moneyunit = mFishing.mUnitMoney.ToString();
-        bool istrue = (moneyunit.Equals("1") || moneyunit.Equals("10")) ? true : false;
+        bool showsCrystalGuns = moneyunit.Equals("1") || moneyunit.Equals("10");
 
         GameObject gunSpriteGo = panel_weapon.transform.FindChild("Sprite_bg/prefab").gameObject;
         gunSpriteGo.transform.GetChild(0).GetComponent<UISprite>().atlas = (BYResourceManager.LoadAsset("Atlas_GunTexture", "GunTexture.prefab", false) as GameObject).GetComponent<UIAtlas>();
@@ -1009,7 +1009,7 @@ public class Self : MonoBehaviour
             string ps = str[i];
             int gunindex = int.Parse(ps);
             // Guns 5 through 9 are shown only when the money unit prints as 1 or 10.
-            if ((gunindex >4 && gunindex < 10) && !istrue)
+            if ((gunindex >4 && gunindex < 10) && !showsCrystalGuns)
             {
                 continue;
             }
