@@ -995,19 +995,19 @@ public class Self : MonoBehaviour
     {
         // The gun list is separated by colons. Any part that is not a number makes int.Parse
         // throw.
-        string[] str = Global.gunArray.Split(':');
-        gunList = new List<string>(str);
+        string[] gunIds = Global.gunArray.Split(':');
+        gunList = new List<string>(gunIds);
         string moneyunit = mFishing.mUnitMoney.ToString();
         bool showsCrystalGuns = moneyunit.Equals("1") || moneyunit.Equals("10");
 
         GameObject gunSpriteGo = panel_weapon.transform.FindChild("Sprite_bg/prefab").gameObject;
         gunSpriteGo.transform.GetChild(0).GetComponent<UISprite>().atlas = (BYResourceManager.LoadAsset("Atlas_GunTexture", "GunTexture.prefab", false) as GameObject).GetComponent<UIAtlas>();
         Transform gun = panel_weapon.transform.FindChild("Sprite_bg/gun");
-        Dictionary<int, GunInfo> dic = FishDefine.loadWeaponTextrue();
-        for (int i = 0, j = str.Length; i < j; i++)
+        Dictionary<int, GunInfo> gunInfos = FishDefine.loadWeaponTextrue();
+        for (int i = 0, j = gunIds.Length; i < j; i++)
         {
-            string ps = str[i];
-            int gunindex = int.Parse(ps);
+            string gunId = gunIds[i];
+            int gunindex = int.Parse(gunId);
             // Guns 5 through 9 are shown only when the money unit prints as 1 or 10.
             if ((gunindex >4 && gunindex < 10) && !showsCrystalGuns)
             {
@@ -1016,12 +1016,12 @@ public class Self : MonoBehaviour
             GameObject gunButton = Object.Instantiate(gunSpriteGo);
             gunButton.transform.parent = gun;
             gunButton.transform.localScale = Vector3.one;
-            gunButton.name = ps;
+            gunButton.name = gunId;
             UISprite image = gunButton.transform.GetChild(0).GetComponent<UISprite>();
             GunInfo gunInfo;
-            if(dic.TryGetValue(gunindex,out gunInfo))
+            if(gunInfos.TryGetValue(gunindex,out gunInfo))
             {
-                image.spriteName = dic[gunindex].name;
+                image.spriteName = gunInfos[gunindex].name;
                 image.MakePixelPerfect();
                 image.keepAspectRatio = UIWidget.AspectRatioSource.BasedOnHeight;
                 image.height = 100;
