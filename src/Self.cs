@@ -598,8 +598,7 @@ public class Self : MonoBehaviour
         }
         int index = -1;
         // Weapon buttons are named by their cannon index; a name that is not a number is ignored.
-        bool bResult = int.TryParse(go.name, out index);
-        if (!bResult)
+        if (!int.TryParse(go.name, out index))
         {
             index = -1;
             return;
@@ -770,14 +769,13 @@ public class Self : MonoBehaviour
                 // Lock IDs may be split by commas, spaces or semicolons, and parts that are not
                 // numbers are dropped. If none remain, no lock is sent, though isLock has still
                 // been toggled.
-                string[] str = lockFishID.value.Split(new char[3] { ',', ' ', ';' }, System.StringSplitOptions.RemoveEmptyEntries);
-                for (int i = 0; i < str.Length; i++)
+                string[] parts = lockFishID.value.Split(new char[3] { ',', ' ', ';' }, System.StringSplitOptions.RemoveEmptyEntries);
+                for (int i = 0; i < parts.Length; i++)
                 {
-                    int temp = 0;
-                    bool bresult = int.TryParse(str[i], out temp);
-                    if (bresult)
+                    int id = 0;
+                    if (int.TryParse(parts[i], out id))
                     {
-                        ids.Add(temp);
+                        ids.Add(id);
                     }
                 }
                 if (ids.Count > 0)
