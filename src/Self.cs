@@ -882,14 +882,14 @@ public class Self : MonoBehaviour
         current_skill_ = state;
         GameObject go = assistSkills[0].gameObject;
         go.GetComponent<BoxCollider>().enabled = state;
-        UIWidget widget = go.GetComponent<UIWidget>();
+        UIWidget skillWidget = go.GetComponent<UIWidget>();
         if (state)
         {
-            widget.alpha = 1;
+            skillWidget.alpha = 1;
         }
         else
         {
-            widget.alpha = 0.5f;
+            skillWidget.alpha = 0.5f;
         }
         if (!current_skill_)
         {
