@@ -408,7 +408,7 @@ public class Self : MonoBehaviour
 
             // While locked by a skill attack, the slider is moved back to the current multiple
             // instead of being obeyed.
-            slider_bar.value = ((float)(_multiple - min_bullet_multiple_) / (float)difference);
+            slider_bar.value = ((float)(_multiple - min_bullet_multiple_) / difference);
             return;
         }
         // This maps the slider from 0 to 1 onto the range. With min 10 and a difference of 90, a
@@ -658,7 +658,7 @@ public class Self : MonoBehaviour
     /// </summary>
     public int getGunIndex(int currentMulriple)
     {
-        float value = (float)(currentMulriple - min_bullet_multiple_) / (float)difference;
+        float value = (float)(currentMulriple - min_bullet_multiple_) / difference;
         int index = 0;
         if (value < 0.2f)
         {
@@ -915,7 +915,7 @@ public class Self : MonoBehaviour
     /// </summary>
     public void changeSliderValue()
     {
-        slider_bar.value = ((float)(current_bullet_mulriple_ - min_bullet_multiple_) / (float)difference);
+        slider_bar.value = ((float)(current_bullet_mulriple_ - min_bullet_multiple_) / difference);
     }
 
     bool isSpeed = false;
