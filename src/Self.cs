@@ -586,8 +586,7 @@ public class Self : MonoBehaviour
             return player.hasEnoughCrystal();
         }
         // A shot is allowed when the score covers the multiple exactly, ending at zero or above.
-        var temp = mScore - current_bullet_mulriple_;
-        return temp < 0 ? false : true;
+        return mScore - current_bullet_mulriple_ >= 0;
     }
 
     private void weaponHandle(GameObject go)
