@@ -282,9 +282,9 @@ public class Self : MonoBehaviour
         else
             mFishing.SendBuyScore(addStep);
     }
-    public void SetScore(long socre)
+    public void SetScore(long score)
     {
-        mScore = socre;
+        mScore = score;
         if (lab_score != null)
         {
             lab_score.text = UIHelper.SetCoinStandard(mScore.ToString());
