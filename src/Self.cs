@@ -149,9 +149,9 @@ public class Self : MonoBehaviour
         {
             coinbottomY = 0;
         }
-        Vector3 tmp = player.transform.localPosition;
-        tmp.y += coinbottomY;
-        player.transform.localPosition = tmp;
+        Vector3 playerPosition = player.transform.localPosition;
+        playerPosition.y += coinbottomY;
+        player.transform.localPosition = playerPosition;
         widget.SetAnchor(player.gameObject, 0, -coinbottomY, 0, -coinbottomY);
         coin_count = Singleton<UI_Match>.Instance.label_holdCoin;
         SetCurrentCoin(info["money"].f);
