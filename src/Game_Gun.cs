@@ -195,10 +195,10 @@ public class Game_Gun : MonoBehaviour
         // The frenzy cannon's child Animations are taken by position: the gun first, then missile
         // 1, then missile 2. Changing the prefab's hierarchy order would break this. Inactive ones
         // count too, as a re-enter initialises the seats it has just hidden.
-        Animation[] gRoot = transform.Find("kuan bao pao").GetComponentsInChildren<Animation>(true);
-        crazyGunAni = gRoot[0];
-        crazyMissileAni1 = gRoot[1];
-        crazyMissileAni2 = gRoot[2];
+        Animation[] crazyAnims = transform.Find("kuan bao pao").GetComponentsInChildren<Animation>(true);
+        crazyGunAni = crazyAnims[0];
+        crazyMissileAni1 = crazyAnims[1];
+        crazyMissileAni2 = crazyAnims[2];
         crazyFirePoint = transform.Find("kuan bao pao/FirePoint");
         crazyBlastPoint = transform.Find("kuan bao pao/FireEffectPoint");
         crazyMissilePoint1 = transform.Find("kuan bao pao/missilePoint1");
