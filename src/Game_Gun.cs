@@ -459,8 +459,7 @@ public class Game_Gun : MonoBehaviour
             {
                 for (int i = 0; _trackLockIDs != null && i < _trackLockIDs.Count; i++)
                 {
-                    bool flag = AutoLockFish(_trackLockIDs[i], true);
-                    if (flag)
+                    if (AutoLockFish(_trackLockIDs[i], true))
                     {
                         break;
                     }
@@ -1725,8 +1724,7 @@ public class Game_Gun : MonoBehaviour
         {
             for (int i = 0; fishIDs != null && i < fishIDs.Count; i++)
             {
-                bool flag = AutoLockFish(fishIDs[i]);
-                if (flag)
+                if (AutoLockFish(fishIDs[i]))
                 {
                     break;
                 }
