@@ -869,17 +869,17 @@ public class Game_Gun : MonoBehaviour
             // sBullet() already registers the Server_Bullet with mFishing. The same object is then
             // sent with the fire message and attached to the spawned Game_Bullet, so the local
             // bullet and the server record share one instance.
-            Server_Bullet sBullets = sBullet();
+            Server_Bullet serverBullet = sBullet();
             int id = currentFish != null ? currentFish.ID : 0;
             if (self)
             {
-                mFishing.SendFire(Vector3.zero, id, sBullets);
+                mFishing.SendFire(Vector3.zero, id, serverBullet);
             }
             // The bullet id "-1" stands for a local shot. FiredBullets parses the id with
             // Int32.Parse, so any id given to it has to be numeric.
-            Game_Bullet _Bullet = FiredBullets("-1", currentFish);
-            _Bullet.sBullet = sBullets;
-            mFishing.AddBullet(_Bullet);
+            Game_Bullet firedBullet = FiredBullets("-1", currentFish);
+            firedBullet.sBullet = serverBullet;
+            mFishing.AddBullet(firedBullet);
             // Only computer-driven cannons build frenzy energy here, 0.001 per shot outside
             // frenzy. That means a thousand shots to go from empty to a full bar.
             if (_Npc == true && isCrazy == false)
