@@ -1842,13 +1842,13 @@ public class Game_Gun : MonoBehaviour
         {
             Transform missilePoint = i == 0 ? crazyMissilePoint1 : crazyMissilePoint2;
             Animation anim = i == 0 ? crazyMissileAni1 : crazyMissileAni2;
-            Game_Bullet _Bullet1 = missileBulletPrefab.Spawn(UIToWorld(missilePoint.position), bulletRotation()).GetComponent<Game_Bullet>();
-            _Bullet1.enabled = true;
-            _Bullet1.fishNet = missileHitPrefab;
-            _Bullet1.Target = fish[i];
-            _Bullet1.GetComponent<bullet_missile>().OnStart();
-            _Bullet1.soundName = "sound_missileHit";
-            _Bullet1.sBullet = sBullet();
+            Game_Bullet missile = missileBulletPrefab.Spawn(UIToWorld(missilePoint.position), bulletRotation()).GetComponent<Game_Bullet>();
+            missile.enabled = true;
+            missile.fishNet = missileHitPrefab;
+            missile.Target = fish[i];
+            missile.GetComponent<bullet_missile>().OnStart();
+            missile.soundName = "sound_missileHit";
+            missile.sBullet = sBullet();
             AniAttack(anim);
         }
         AudioHelper.getInstance().PlayEffectSound("sound_missileAttack", true, 1);
