@@ -1300,16 +1300,16 @@ public class Game_Gun : MonoBehaviour
             return;
         }
 
-        Gun _g;
+        Gun newGun;
         // Gun instances are built on first use and cached in Guns. Reset destroys them all.
-        if (!Guns.TryGetValue(index, out _g))
+        if (!Guns.TryGetValue(index, out newGun))
         {
-            _g = getGun(index);
-            if (_g == null)
+            newGun = getGun(index);
+            if (newGun == null)
             {
                 return;
             }
-            Guns.Add(index, _g);
+            Guns.Add(index, newGun);
         }
 
         if (self)
