@@ -1355,10 +1355,10 @@ public class Game_Gun : MonoBehaviour
         {
             npcChangegun();
         }
-        string n = mFishing.mUnitMoney.ToString();
+        string unitMoney = mFishing.mUnitMoney.ToString();
 
         // Crystals are only shown when the unit money is 1 or 10.
-        if (!n.Equals("1") && !n.Equals("10")) return;
+        if (!unitMoney.Equals("1") && !unitMoney.Equals("10")) return;
         if (isSpecial)
         {
             player.SetCrystalActive(true, gun);
