@@ -2300,8 +2300,7 @@ public class Game_Gun : MonoBehaviour
     {
         // Shots per minute, for example 60 / 0.2 s gives 300.
         minuteBulletCount = (int)(60 / gun.intervalTime);
-        float time = UnityEngine.Random.Range(changeGunTime1, changeGunTime2);
-        waitTime = time;
+        waitTime = UnityEngine.Random.Range(changeGunTime1, changeGunTime2);
     }
 
     public void SetNpcInfo()
