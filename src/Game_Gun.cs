@@ -1907,8 +1907,7 @@ public class Game_Gun : MonoBehaviour
         }
         if (fishList.Count != 0)
         {
-            int index = 0;
-            index = new System.Random().Next(fishList.Count);
+            int index = new System.Random().Next(fishList.Count);
             autoLockFish = fishList[index];
         }
     }
