@@ -760,7 +760,6 @@ public class Game_Gun : MonoBehaviour
             Vector3 newFisPos = worldCamera.WorldToScreenPoint(currentFish.GetFishPos());
             if (currentFish is Boss_dasheng)
             {
-                Boss_dasheng boss = currentFish as Boss_dasheng;
                 if (attackPart == Game_Bullet.AttackPart.BREAK)
                 {
                     newFisPos = worldCamera.WorldToScreenPoint(currentFish.GetBreakPoint());
@@ -781,7 +780,6 @@ public class Game_Gun : MonoBehaviour
             Vector3 newFisPos = worldCamera.WorldToScreenPoint(currentFish.GetFishPos());
             if (currentFish is Boss_dasheng)
             {
-                Boss_dasheng boss = currentFish as Boss_dasheng;
                 if (attackPart == Game_Bullet.AttackPart.BREAK)
                 {
                     newFisPos = worldCamera.WorldToScreenPoint(currentFish.GetBreakPoint());
