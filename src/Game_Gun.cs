@@ -629,7 +629,7 @@ public class Game_Gun : MonoBehaviour
                 currentFish = null;
             }
         }
-        Vector2 v2 = Vector2.zero;
+        Vector2 aimOffset = Vector2.zero;
 
         ScreenPos = uiCamera.WorldToScreenPoint(transform.position);
         if (currentFish != null)
@@ -641,16 +641,16 @@ public class Game_Gun : MonoBehaviour
                 newFishPosition = currentFish.GetBreakPoint(); //鱼王攻击破绽改变角度
             }
 
-            v2 = worldCamera.WorldToScreenPoint(newFishPosition) - ScreenPos;
+            aimOffset = worldCamera.WorldToScreenPoint(newFishPosition) - ScreenPos;
         }
         else
         {
-            v2 = Input.mousePosition - ScreenPos;
+            aimOffset = Input.mousePosition - ScreenPos;
         }
 
         // Vector2.Angle is unsigned (0–180), so the cannon stays within ±90° of upright. It cannot
         // tell the left side from the right below the horizon.
-        float angle = Vector2.Angle(v2, Vector2.right);
+        float angle = Vector2.Angle(aimOffset, Vector2.right);
         angle -= 90.0f;
 
         //钟表式
@@ -675,7 +675,7 @@ public class Game_Gun : MonoBehaviour
                 currentFish = null;
             }
         }
-        Vector2 v2 = Vector2.zero;
+        Vector2 aimOffset = Vector2.zero;
         ScreenPos = uiCamera.WorldToScreenPoint(transform.position);
         if (currentFish != null)
         {
@@ -686,10 +686,10 @@ public class Game_Gun : MonoBehaviour
                 newFishPosition = currentFish.GetBreakPoint(); //鱼王攻击破绽改变角度
             }
 
-            v2 = worldCamera.WorldToScreenPoint(newFishPosition) - ScreenPos;
+            aimOffset = worldCamera.WorldToScreenPoint(newFishPosition) - ScreenPos;
 
             //炮台转向
-            float angle = Vector2.Angle(v2, Vector2.right);
+            float angle = Vector2.Angle(aimOffset, Vector2.right);
             angle -= 90.0f;
             //钟表式
             if (_cannonAngle != angle)
@@ -740,8 +740,8 @@ public class Game_Gun : MonoBehaviour
             {
                 ScreenPos = uiCamera.WorldToScreenPoint(transform.position);
                 Vector3 pos = worldCamera.WorldToScreenPoint(lockedFish.GetFishPos());
-                Vector3 v2 = pos - ScreenPos;
-                float _angle = Vector2.Angle(v2, Vector2.right);
+                Vector3 aimOffset = pos - ScreenPos;
+                float _angle = Vector2.Angle(aimOffset, Vector2.right);
                 _angle -= 90.0f;
                 transform.eulerAngles = new Vector3(0, 0, _angle);
             }
@@ -806,8 +806,8 @@ public class Game_Gun : MonoBehaviour
     private void AujustAngle()
     {
         Vector3 touchPos = Input.mousePosition;
-        Vector3 v2 = touchPos - ScreenPos;
-        float angle = Vector2.Angle(v2, Vector2.right);
+        Vector3 aimOffset = touchPos - ScreenPos;
+        float angle = Vector2.Angle(aimOffset, Vector2.right);
         angle -= 90.0f;
         //钟表式
         if (_cannonAngle != angle)
@@ -1043,8 +1043,8 @@ public class Game_Gun : MonoBehaviour
             // uiCamera, so the result is only right when both cameras cover the same screen
             // rectangle.
             lockPos = worldCamera.ViewportToScreenPoint(pos);
-            Vector3 v2 = lockPos - ScreenPos;
-            _angle = Vector2.Angle(v2, Vector2.right);
+            Vector3 aimOffset = lockPos - ScreenPos;
+            _angle = Vector2.Angle(aimOffset, Vector2.right);
             _angle -= 90.0f;
             transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, _angle));
         }
