@@ -1100,7 +1100,7 @@ public class Game_Gun : MonoBehaviour
         // screen the ratio is 1.5 on both axes.
         float widthRatio = Screen.width / 1280.0f;
         float heightRatio = Screen.height / 738.0f;
-        Vector3 mouse_pos = worldCamera.ScreenToWorldPoint(new Vector3(viewX * widthRatio, viewY * heightRatio, 10));
+        Vector3 spawnPos = worldCamera.ScreenToWorldPoint(new Vector3(viewX * widthRatio, viewY * heightRatio, 10));
 
         //炮angle
         float _angle = angle * Mathf.Rad2Deg;
@@ -1114,7 +1114,7 @@ public class Game_Gun : MonoBehaviour
         {
             _quaternion = Quaternion.Euler(new Vector3(0f, 0f, -_angle));
         }
-        Game_Bullet _Bullets = (gun.bullet.Spawn(mouse_pos, _quaternion)).GetComponent<Game_Bullet>();
+        Game_Bullet _Bullets = (gun.bullet.Spawn(spawnPos, _quaternion)).GetComponent<Game_Bullet>();
     }
 
     private void ModeControl(Vector3 touch)
