@@ -967,8 +967,8 @@ public class Game_Gun : MonoBehaviour
 
         if (_blast != null)
         {
-            GameObject g = EffectMananger.SpwanEffect(_blast, UIToWorld(gun.fireEffectPoint.position), Quaternion.Euler(transform.localEulerAngles));
-            FireEffectReplay(g);
+            GameObject blastEffect = EffectMananger.SpwanEffect(_blast, UIToWorld(gun.fireEffectPoint.position), Quaternion.Euler(transform.localEulerAngles));
+            FireEffectReplay(blastEffect);
         }
 
         mTime = Time.realtimeSinceStartup;
@@ -1078,8 +1078,8 @@ public class Game_Gun : MonoBehaviour
 
         if (_blast != null)
         {
-            GameObject g = EffectMananger.SpwanEffect(_blast, UIToWorld(gun.fireEffectPoint.position), Quaternion.Euler(transform.localEulerAngles));
-            FireEffectReplay(g);
+            GameObject blastEffect = EffectMananger.SpwanEffect(_blast, UIToWorld(gun.fireEffectPoint.position), Quaternion.Euler(transform.localEulerAngles));
+            FireEffectReplay(blastEffect);
         }
 
         mTime = Time.realtimeSinceStartup;
