@@ -83,8 +83,8 @@ public class Game_Piles : MonoBehaviour
 
     public void AddPile(int num, string overlay)
     {
-        // Counted before the new pile is parented, so num2 - 1 is the newest existing pile.
-        int num2 = transform.childCount;		// 算出当前现有收金币子节点数
+        // Counted before the new pile is parented, so pileCount - 1 is the newest existing pile.
+        int pileCount = transform.childCount;		// 算出当前现有收金币子节点数
         CoinPile coinPileCache = null;
 
         // Nothing is free in the pool, so a new pile is instantiated.
@@ -107,7 +107,7 @@ public class Game_Piles : MonoBehaviour
         coinPileCache.transform.localScale = Vector3.one;
 
         // With no existing pile, the row is reset to its origin so the first pile starts at zero.
-        if (num2 == 0)
+        if (pileCount == 0)
         {
             transform.localPosition = Vector3.zero;
             coinPileCache.transform.localPosition = Vector3.zero;
@@ -117,7 +117,7 @@ public class Game_Piles : MonoBehaviour
             // A new pile goes one distance behind the newest pile, opposite to the scroll
             // direction. For example, scrolling Left with distance 33 and the last pile at x=66
             // puts the new pile at x=99.
-            Vector3 v = transform.GetChild(num2 - 1).localPosition;
+            Vector3 v = transform.GetChild(pileCount - 1).localPosition;
             switch (moveDir)
             {
                 case MoveDirection.Left:
@@ -136,11 +136,11 @@ public class Game_Piles : MonoBehaviour
         UISprite posSprite = coinPileCache.GetComponent<UISprite>();
         UISprite colorSprite = coinPileCache.transform.Find("color").GetComponent<UISprite>();
         UILabel label = coinPileCache.GetComponentInChildren<UILabel>();
-        if (num2 > 0)
+        if (pileCount > 0)
         {
             // Alternates red and green against the previous pile. The first pile keeps whatever
             // colour its sprite already had.
-            if (transform.GetChild(num2 - 1).Find("color").GetComponent<UISprite>().spriteName.Equals("red"))
+            if (transform.GetChild(pileCount - 1).Find("color").GetComponent<UISprite>().spriteName.Equals("red"))
             {
                 colorSprite.spriteName = "green";
             }
@@ -241,13 +241,13 @@ public class Game_Piles : MonoBehaviour
     {
         // Fewer than 8 piles scroll once a second, 8 to 14 piles every 0.5 s, and 15 or more every
         // 0.1 s.
-        int num = transform.childCount;
-        if (num < 8)
+        int pileCount = transform.childCount;
+        if (pileCount < 8)
         {
             autoInterval = 1f;
             _duration = 0.3f;
         }
-        else if (num >= 8 && num < 15)
+        else if (pileCount >= 8 && pileCount < 15)
         {
             autoInterval = 0.5f;
             _duration = 0.2f;
