@@ -155,14 +155,14 @@ public class Game_Piles : MonoBehaviour
         UISpriteData sd = posSprite.GetAtlasSprite();
         if (sd != null)
         {
-            int hight = sd.height;
+            int height = sd.height;
             TweenHeight th = posSprite.GetComponent<TweenHeight>();
             if (th != null)
             {
                 th.from = 0;
-                th.to = hight;
+                th.to = height;
                 //下落时间是基础时间和额外下落时间的总和，以评率最高的图片大小为基础单位，其他图片大小越大，则加入的时间越长
-                float time = 0.7f * hight / 280;
+                float time = 0.7f * height / 280;
                 time = Mathf.Max(time, 0.3f);
                 th.duration = time;
                 th.ResetToBeginning();
