@@ -90,7 +90,7 @@ public class Game_Piles : MonoBehaviour
         // Nothing is free in the pool, so a new pile is instantiated.
         if (nUseCoinPileCount >= listPiles.Count)
         {
-            GameObject coin = Instantiate(pilePrefab) as GameObject;
+            GameObject coin = Instantiate(pilePrefab);
             coinPileCache = coin.GetComponent<CoinPile>();
             listPiles.Add(coinPileCache);
         }

@@ -38,7 +38,7 @@ public class bullet_fire : Game_Bullet
         vPath[2] = bVertex;
 
 
-        _specialCollider = (GameObject)ObjectPool.Spawn(PolygonCollider, vPos, Quaternion.Euler(transform.eulerAngles));
+        _specialCollider = ObjectPool.Spawn(PolygonCollider, vPos, Quaternion.Euler(transform.eulerAngles));
         _specialCollider.name = bulletID.ToString();
 
         _specialCollider.GetComponent<PolygonCollider2D>().SetPath(0, vPath);
