@@ -19,7 +19,7 @@ public class FishCollidersTo2D : MonoBehaviour
         {
             // One unparented circle per sphere, with the same index. If the prefab has no
             // CircleCollider2D, the slot stays null and is skipped.
-            GameObject circle = (GameObject)Instantiate(criclePrefab);
+            GameObject circle = Instantiate(criclePrefab);
             circleColliders.SetValue(circle.GetComponent<CircleCollider2D>(), i);
             // The circle tells the bullets that touch it which fish it stands for, and which part
             // (a king's weak point, BreakPoint, mirrors itself from a child of the fish).
