@@ -71,9 +71,9 @@ public class FishCollidersTo2D : MonoBehaviour
         // Half-height is near * tan(fov/2), and the result is 2 * halfHeight * aspect. Example:
         // near 0.3, fov 60 and 16:9 give about 0.616.
         float angle = MainCamera.fieldOfView * 0.5f * Mathf.Deg2Rad;
-        float aspuct = MainCamera.aspect;
+        float aspect = MainCamera.aspect;
         float height = MainCamera.nearClipPlane * Mathf.Tan(angle);
-        float width = height * aspuct;
+        float width = height * aspect;
         Transform cameraPlane = MainCamera.transform;
         Vector3 v1 = Vector3.zero;
         //平面的顶点，左上为v1，右上为v2
