@@ -84,8 +84,7 @@ public class FishCollidersTo2D : MonoBehaviour
         v2 = cameraPlane.position + cameraPlane.right * width;
         v2 += cameraPlane.up * height;
         v2 += cameraPlane.forward * MainCamera.nearClipPlane;
-        float w = Vector3.Distance(v1, v2);
-        return w;
+        return Vector3.Distance(v1, v2);
     }
     void Update()
     {
