@@ -102,13 +102,13 @@ public class FishCollidersTo2D : MonoBehaviour
             //球半径（世界坐标）
             float radius = transform.lossyScale.x * sphereColliders[i].radius;
             //球半径（近裁剪面）
-            float radius2 = radius * (MainCamera.nearClipPlane / (transform.position.z - MainCamera.transform.position.z));
+            float nearRadius = radius * (MainCamera.nearClipPlane / (transform.position.z - MainCamera.transform.position.z));
             //更新2D碰撞盒的圆心和半径
-            Vector3 pos2 = MainCamera.ScreenToWorldPoint(new Vector3(spherepos.x, spherepos.y, MainCamera.nearClipPlane));
+            Vector3 nearPos = MainCamera.ScreenToWorldPoint(new Vector3(spherepos.x, spherepos.y, MainCamera.nearClipPlane));
             if (circleColliders[i] != null)
             {
-                circleColliders[i].transform.position = pos2;
-                circleColliders[i].radius = radius2;
+                circleColliders[i].transform.position = nearPos;
+                circleColliders[i].radius = nearRadius;
             }
         }
     }
