@@ -50,7 +50,7 @@ public class Boss_dianman : Game_Fish
     {
         yield return new WaitForSeconds(0.2f);
         by.SendHitBomb(uid, name, collideFishs);
-        go.GetComponent<Game_TriggerCollider>().TriggerEnter -= new Game_TriggerCollider.TriggerHandler(OnTriggerEnter2DListener);
+        go.GetComponent<Game_TriggerCollider>().TriggerEnter -= OnTriggerEnter2DListener;
         go.Recycle();
     }
 }

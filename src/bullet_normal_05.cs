@@ -127,7 +127,7 @@ public class bullet_normal_05 : bullet_normal
 		// camera plane, then doubled by range. Example: near 0.3, depth 30, radius 1 gives 0.02.
 		go.GetComponent<CircleCollider2D> ().radius = GetComponent<SphereCollider> ().radius * (mCam.nearClipPlane / (transform.position.z - mCam.transform.position.z)) * range;
 
-		go.GetComponent<Game_TriggerCollider> ().TriggerEnter += new Game_TriggerCollider.TriggerHandler (OnFengcheTriggerEnter2DListener);
+		go.GetComponent<Game_TriggerCollider> ().TriggerEnter += OnFengcheTriggerEnter2DListener;
 		StartCoroutine (RecycleCollider (go, stayTime));
 	}
 	private void OnFengcheTriggerEnter2DListener (GameObject e, Collider2D other)
@@ -157,7 +157,7 @@ public class bullet_normal_05 : bullet_normal
 		}
 		// Unsubscribe before recycling, because a pooled collider that kept this listener would
 		// feed fish to this bullet after it is reused.
-		go.GetComponent<Game_TriggerCollider>().TriggerEnter -= new Game_TriggerCollider.TriggerHandler(OnFengcheTriggerEnter2DListener);
+		go.GetComponent<Game_TriggerCollider>().TriggerEnter -= OnFengcheTriggerEnter2DListener;
 		go.Recycle();
 		gameObject.Recycle();
 	}
