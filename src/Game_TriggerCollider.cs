@@ -20,24 +20,24 @@ public class Game_TriggerCollider : MonoBehaviour
         // 如果碰撞层的layer为Fish
         if (other.gameObject.layer == LayerMask.NameToLayer("Fish"))
         {
-            string mastName = string.Empty;
+            string masterName = string.Empty;
             // The master object name comes from the game name. For any other game the name stays
             // empty and is passed like that.
             if (PlatformGameDefine.game.GameName == "DNTG_Game")
             {
-                mastName = "BYMaster";
+                masterName = "BYMaster";
             }
             else if (PlatformGameDefine.game.GameName == "FKBY_Game")
             {
-                mastName = "FKBYMaster";
+                masterName = "FKBYMaster";
             }
             else if (PlatformGameDefine.game.GameName == "NZNH_Game")
             {
-                mastName = "NZNHMaster";
+                masterName = "NZNHMaster";
             }
 
             SimpleFramework.Util.CallMethod(
-                mastName,
+                masterName,
                 "OnTriggerEnter",
                 gameObject.name,
                 other.name);
