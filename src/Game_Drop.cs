@@ -85,7 +85,7 @@ public class Game_Drop : MonoBehaviour
     void onComplete()
     {
         Vector3 recyclePosition = Singleton<UI_Match>.Instance.function.button_bag.transform.position;
-        transform.DOMove(Singleton<UI_Match>.Instance.function.button_bag.transform.position, 1).OnComplete(onFinished);
+        transform.DOMove(recyclePosition, 1).OnComplete(onFinished);
         transform.DOScale(Vector3.one * 0.2f, 1);
     }
 
