@@ -65,7 +65,7 @@ public class Packet : MonoBehaviour
         {
             Vector3 v = transform.position;
             v.z = -21f;
-            Game_Coin coinObj = kCoinPrefab.Spawn(v);
+            kCoinPrefab.Spawn(v);
         }
         TweenAlpha tweenA = GetComponentInChildren<TweenAlpha>();
         if (tweenA != null)
