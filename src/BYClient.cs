@@ -135,15 +135,15 @@ public class BYClient : MonoBehaviour,SocketListener
         //取出已经创建鱼的ID
         Dictionary<int, BYServer.FishesInfo>.Enumerator iter = byServer.mapFishInfo.GetEnumerator();
         int index = 0;
-        int temp = 0;
+        int picked = 0;
         // One pass over the map turns the sorted positions into fish keys. This works because the
         // positions are ascending.
-        while (temp < nCount && iter.MoveNext())
+        while (picked < nCount && iter.MoveNext())
         {
-            if(index == fishID[temp])
+            if(index == fishID[picked])
             {
-                fishID[temp] = iter.Current.Key;
-                temp++;
+                fishID[picked] = iter.Current.Key;
+                picked++;
             }
             index++;
         }
