@@ -177,8 +177,7 @@ public class bullet_normal_06 : bullet_normal
 		}
 		for (int i = 0, fishsCount = nearFishs.Count; i < fishsCount; i++)
 		{
-			Game_Fish temp = nearFishs[i];
-			sBullet.AddFish(temp);
+			sBullet.AddFish(nearFishs[i]);
 		}
 		if (sBullet.Npc)
 		{
