@@ -217,24 +217,24 @@ public class bullet_piranha : MonoBehaviour
 		List<Game_Fish> fishList = gun.mFishing.FishList;
 		for (int i = 0, length = fishList.Count; i < length; i++)
 		{
-			Game_Fish temp = fishList[i];
+			Game_Fish fish = fishList[i];
 			//增加这一段，检查鱼是否在屏幕内，不在屏幕内，不攻击
-			if(!temp.isViewInCam(1,1))
+			if(!fish.isViewInCam(1,1))
 			{
 				continue;
 			}
 			
-			Vector2 enemy = mCam.WorldToScreenPoint(temp.GetFishPos());
+			Vector2 enemy = mCam.WorldToScreenPoint(fish.GetFishPos());
 			Vector2 pao = mCam.WorldToScreenPoint(transform.position);
 			Vector2 dir = enemy - pao;
 			float distanceSqr = dir.sqrMagnitude;
 			if (distanceSqr < attackRadius)
 			{
 				//自己追击的鱼不要
-				if(gun.piranhaAttackList.Contains(temp))
+				if(gun.piranhaAttackList.Contains(fish))
 					continue;
 				
-				Latest = temp;
+				Latest = fish;
 				// The fish is claimed in the gun's shared list so other biters on the same gun
 				// skip it. Nothing shown here ever removes it.
 				gun.piranhaAttackList.Add(Latest);
@@ -288,21 +288,21 @@ public class bullet_piranha : MonoBehaviour
 		List<Game_Fish> fishList = gun.mFishing.FishList;
 		for (int i = 0, length = fishList.Count; i < length; i++)
 		{
-			Game_Fish temp = fishList[i];
+			Game_Fish fish = fishList[i];
 			//增加这一段，检查鱼是否在屏幕内，不在屏幕内，不攻击
-			if(!temp.isViewInCam(1,1))
+			if(!fish.isViewInCam(1,1))
 			{
 				continue;
 			}
 			
-			Vector2 enemy = mCam.WorldToScreenPoint(temp.GetFishPos());
+			Vector2 enemy = mCam.WorldToScreenPoint(fish.GetFishPos());
 			Vector2 pao = mCam.WorldToScreenPoint(transform.position);
 			Vector2 dir = enemy - pao;
 			float distanceSqr = dir.sqrMagnitude;
 			// 5000 is a squared pixel radius of about 70 pixels. At most 6 fish are gathered.
 			if (distanceSqr < 5000 && hitIds.Count < attackFishNum)
 			{
-				hitIds.Add(temp.ID);
+				hitIds.Add(fish.ID);
 				if(hitIds.Count >=attackFishNum)
 					break;
 			}
@@ -313,8 +313,8 @@ public class bullet_piranha : MonoBehaviour
 			// Always sends 6 IDs drawn with repeats, so a single fish nearby is sent six times.
 			for (int i = 0; i < attackFishNum; i++)
 			{
-				int temp = hitIds[Random.Range(0, hitIds.Count)];
-				hitFishs.Add(temp);
+				int hitId = hitIds[Random.Range(0, hitIds.Count)];
+				hitFishs.Add(hitId);
 			}
 			gun.mFishing.SendCrazyHit(gun.Uid, gun.Crazyid,hitFishs);
 		}
