@@ -142,29 +142,29 @@ public class Game_Bullet : MonoBehaviour
 
     Vector3 WorldToUI(Vector3 _worldPoint)
     {
-        Vector3 _vector = mCam.WorldToScreenPoint(_worldPoint);
+        Vector3 point = mCam.WorldToScreenPoint(_worldPoint);
         // Dropping z projects the point onto the UI camera's plane.
-        _vector.z = 0;
-        _vector = UICamera.mainCamera.ScreenToWorldPoint(_vector);
-        return _vector;
+        point.z = 0;
+        point = UICamera.mainCamera.ScreenToWorldPoint(point);
+        return point;
     }
 
     public Vector3 WorldToPlane(Vector3 _worldPoint)
     {
-        Vector3 _vector = mCam.WorldToScreenPoint(_worldPoint);
+        Vector3 point = mCam.WorldToScreenPoint(_worldPoint);
         // Putting the point at the near clip plane keeps the 2D colliders on one plane in front of
         // the camera.
-        _vector.z = mCam.nearClipPlane;
-        _vector = mCam.ScreenToWorldPoint(_vector);
-        return _vector;
+        point.z = mCam.nearClipPlane;
+        point = mCam.ScreenToWorldPoint(point);
+        return point;
     }
 
     public Vector3 SetPointzAsZero(Vector3 _worldPoint)
     {
-        Vector3 _vector = mCam.WorldToScreenPoint(_worldPoint);
-        _vector.z = 10;
-        _vector = mCam.ScreenToWorldPoint(_vector);
-        return _vector;
+        Vector3 point = mCam.WorldToScreenPoint(_worldPoint);
+        point.z = 10;
+        point = mCam.ScreenToWorldPoint(point);
+        return point;
     }
 
     // hide trigger & find nerby fishes
