@@ -10,7 +10,7 @@ public class CutWave : MonoBehaviour
 
     private int pathId;
 
-    private List<JSONObject> soles;
+    private List<JSONObject> fishes;
 
     public Mesh mesh;
 
@@ -64,10 +64,10 @@ public class CutWave : MonoBehaviour
         GetComponentInChildren<Game_TriggerCollider>().transform.position = WorldToPlane(transform.position);
     }
 
-    public void SetArrayInfo(int _pathid, List<JSONObject> _soles)
+    public void SetArrayInfo(int _pathid, List<JSONObject> _fishes)
     {
         pathId = _pathid;
-        soles = _soles;
+        fishes = _fishes;
     }
 
     void itweenEnd()
@@ -76,7 +76,7 @@ public class CutWave : MonoBehaviour
         Destroy(gameObject);
         if (byMaster != null)
         {
-            byMaster.SpawnArray(pathId, soles);
+            byMaster.SpawnArray(pathId, fishes);
         }
     }
     //行进过程中擦除
