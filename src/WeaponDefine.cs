@@ -42,15 +42,15 @@ public class WeaponDefine
                 // returns null for it.
                 continue;
             }
-            WeaponInfo weapenInfo = new WeaponInfo();
-            weapenInfo.gunObj = gunObj;
-            weapenInfo.interval = _interval;
-            weapenInfo.speed = _speed;
-            weapenInfo.fireAudio = fireSound;
-            weapenInfo.hitAudio = hitSound;
-            weapenInfo.crazyMode = _crazyMode;
+            WeaponInfo weaponInfo = new WeaponInfo();
+            weaponInfo.gunObj = gunObj;
+            weaponInfo.interval = _interval;
+            weaponInfo.speed = _speed;
+            weaponInfo.fireAudio = fireSound;
+            weaponInfo.hitAudio = hitSound;
+            weaponInfo.crazyMode = _crazyMode;
             // Add throws on a duplicate id, which stops the rest of the load.
-            WeaponMap.Add(_id, weapenInfo);
+            WeaponMap.Add(_id, weaponInfo);
         }
 
         // The bundle is unloaded only after every row has loaded its prefab from it.
@@ -59,13 +59,13 @@ public class WeaponDefine
 
     public static WeaponInfo getWeaponInfo(int id)
     {
-        WeaponInfo weapenInfo;
+        WeaponInfo weaponInfo;
         // An unknown id is logged as an error and yields null, so callers must check for null.
-        if(WeaponMap.TryGetValue(id, out weapenInfo) == false)
+        if(WeaponMap.TryGetValue(id, out weaponInfo) == false)
         {
             Debuger.LogError(string.Format("not found the weaponinfo with id{0}", id));
             return null;
         }
-        return weapenInfo;
+        return weaponInfo;
     }
 }
