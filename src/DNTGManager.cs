@@ -71,19 +71,19 @@ public class DNTGManager:MonoBehaviour
     private void ProcessDsComing(JSONObject messageObj)
     {
         var body = messageObj["body"];
-        int a = (int)body.n;
+        int countdown = (int)body.n;
         type = Boss_dasheng.BossType.NONE;
         // The coming message body is a single number, passed on as the countdown value.
-        bymaster.SpwanCountDown(a, type);
+        bymaster.SpwanCountDown(countdown, type);
     }
 
     //niumo_coming
     private void ProcessNiuMoComing(JSONObject messageObj)
     {
         var body = messageObj["body"];
-        int a = (int)body.n;
+        int countdown = (int)body.n;
         type = Boss_dasheng.BossType.NIUMOWANG;
-        bymaster.SpwanCountDown(a, type);
+        bymaster.SpwanCountDown(countdown, type);
     }
 
     //dasheng
