@@ -442,8 +442,8 @@ public class DNTGManager:MonoBehaviour
     private void ProcessOpenBreak(JSONObject messageObj)
     {
         var body = messageObj["body"];
-        var id = (int)body.n;
-        var isOpen = id == 1;
+        var open = (int)body.n;
+        var isOpen = open == 1;
         // Only an open value of 1 acts. Other values do nothing here.
         if (dsBoss != null && isOpen)
         {
