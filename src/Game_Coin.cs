@@ -18,7 +18,7 @@ public class Game_Coin : MonoBehaviour
     TweenScale tweenS;
     TweenPosition tweenP;
     UISpriteAnimation spriteAni;
-    Vector3 s;
+    Vector3 baseScale;
 
     ParticleSystem ps_slow;
     ParticleSystem ps_quick;
@@ -48,14 +48,14 @@ public class Game_Coin : MonoBehaviour
         }
 
         // fix初始化Bug
-        s = Vector3.one;
+        baseScale = Vector3.one;
         // The scale tween is reset first because the object is pooled and may still hold the
         // previous run's state.
         tweenS.ResetToBeginning();
         tweenS.from = Vector3.zero;
 
         // 设置金币size by coin_sp
-        tweenS.to = s * size;
+        tweenS.to = baseScale * size;
         tweenS.duration = 0.5f;
         tweenS.PlayForward();
         coinPool = toPos;
@@ -104,7 +104,7 @@ public class Game_Coin : MonoBehaviour
         // Progress moves at mSpeed per second, so the flight takes 1/mSpeed seconds and the shrink
         // is given the same length.
         float duration = 1f / mSpeed;
-        tweenS.from = s;
+        tweenS.from = baseScale;
         tweenS.duration = duration;
         tweenS.PlayReverse();
         nearestPos.z = 0;
