@@ -31,7 +31,7 @@ public class Game_Coin : MonoBehaviour
 
     }
 
-    public void Init(Transform toPos, float size, Vector3 nearestPos, Vector3 v3)
+    public void Init(Transform toPos, float size, Vector3 nearestPos, Vector3 controlPoint)
     {
         if (spriteAni == null)
         {
@@ -68,7 +68,7 @@ public class Game_Coin : MonoBehaviour
         // 添加动画结束监听 go beizar heal path
         var eventDelegate = new EventDelegate(delegate()
         {
-            PunchFinished(nearestPos, v3);
+            PunchFinished(nearestPos, controlPoint);
         });
 
         // oneShot stops the listener from firing again when the tween is reused.
@@ -99,7 +99,7 @@ public class Game_Coin : MonoBehaviour
         gameObject.Recycle();
     }
 
-    void PunchFinished(Vector3 nearestPos, Vector3 v3)
+    void PunchFinished(Vector3 nearestPos, Vector3 controlPoint)
     {
         // Progress moves at mSpeed per second, so the flight takes 1/mSpeed seconds and the shrink
         // is given the same length.
@@ -109,7 +109,7 @@ public class Game_Coin : MonoBehaviour
         tweenS.PlayReverse();
         nearestPos.z = 0;
 
-        Vector3 pos = new Vector3(v3.x, v3.y, transform.position.z);
+        Vector3 pos = new Vector3(controlPoint.x, controlPoint.y, transform.position.z);
         // 创建3阶贝济尔曲线, 脚本中的位置为相对位置
         mBezier2 = new Bezier2(transform.position, pos, coinPool.position);
 
