@@ -106,10 +106,10 @@ public class Game_Packets : MonoBehaviour
     public void SetFinished()
     {
         tweenA.PlayReverse();
-        tweenA.SetOnFinished(SetActive);
+        tweenA.SetOnFinished(DestroySelf);
     }
 
-    private void SetActive()
+    private void DestroySelf()
     {
         Destroy(gameObject);
     }
