@@ -180,26 +180,26 @@ public class Game_Packets : MonoBehaviour
         a20 = new ArrayList();
         a30 = new ArrayList();
 
-        ArrayList a = new ArrayList();
+        ArrayList indices = new ArrayList();
         for (int i = 0; i < count; i++)
         {
-            a.Add(i);
+            indices.Add(i);
         }
 
         // Indices are drawn without replacement, so a20 and a30 never share an index.
         for (int i = 0; i < 20; i++)
         {
-            int t = Random.Range(0, a.Count);
-            a20.Add(a[t]);
-            a.RemoveAt(t);
+            int pick = Random.Range(0, indices.Count);
+            a20.Add(indices[pick]);
+            indices.RemoveAt(pick);
         }
 
 
         for (int i = 0; i < 30; i++)
         {
-            int t = Random.Range(0, a.Count);
-            a30.Add(a[t]);
-            a.RemoveAt(t);
+            int pick = Random.Range(0, indices.Count);
+            a30.Add(indices[pick]);
+            indices.RemoveAt(pick);
 
         }
 
