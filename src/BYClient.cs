@@ -198,12 +198,12 @@ public class BYClient : MonoBehaviour,SocketListener
             return;
         }
         int bombFishType = fish.nFishType;
-        List<int> hitFiashIDs = null;
+        List<int> hitFishIDs = null;
         int index = Array.IndexOf(BYServer._fish_king, bombFishType);
         // A fish king kills every other fish whose type is its paired type.
         if (index != -1)//Search all pairs of fish 
         {
-            hitFiashIDs = new List<int>();
+            hitFishIDs = new List<int>();
             Dictionary<int, BYServer.FishesInfo>.Enumerator iter = byServer.mapFishInfo.GetEnumerator();
             while (iter.MoveNext())
             {
@@ -213,7 +213,7 @@ public class BYClient : MonoBehaviour,SocketListener
                 {
                     if (BYServer._fish_king_pair[index] == fisher.nFishType)
                     {
-                        hitFiashIDs.Add(iter.Current.Key);
+                        hitFishIDs.Add(iter.Current.Key);
                     }
 
                 }
@@ -221,7 +221,7 @@ public class BYClient : MonoBehaviour,SocketListener
         }
         else if (bombFishType == 49)//kill all fish except the bomb fish
         {
-            hitFiashIDs = new List<int>();
+            hitFishIDs = new List<int>();
             Dictionary<int, BYServer.FishesInfo>.Enumerator iter = byServer.mapFishInfo.GetEnumerator();
             while (iter.MoveNext())
             {
@@ -229,35 +229,35 @@ public class BYClient : MonoBehaviour,SocketListener
                 var fisher = iter.Current.Value;
                 if (id != bombID)
                 {
-                    hitFiashIDs.Add(iter.Current.Key);
+                    hitFishIDs.Add(iter.Current.Key);
                 }
             }
         }
         else
         {
             // Other bomb types hit a random number of fish. Unknown types send nothing.
-            int hitFiashCount = 1;
+            int hitFishCount = 1;
             if (bombFishType == 10 || bombFishType == 48)
             {
-                hitFiashCount = UnityEngine.Random.Range(4, 7);
+                hitFishCount = UnityEngine.Random.Range(4, 7);
             }
             else if (bombFishType == 30 || bombFishType == 32 || bombFishType == 33 || bombFishType == 34)
             {
-                hitFiashCount = UnityEngine.Random.Range(8, 13);
+                hitFishCount = UnityEngine.Random.Range(8, 13);
             }
             else if (bombFishType == 31)
             {
-                hitFiashCount = UnityEngine.Random.Range(15, 21);
+                hitFishCount = UnityEngine.Random.Range(15, 21);
             }
             else
             {
                 Debuger.LogWarning("bomb fish type=" + bombFishType + " is unknown");
                 return;
             }
-            hitFiashIDs = getRandomFish(hitFiashCount);
+            hitFishIDs = getRandomFish(hitFishCount);
         }
 
-        SendHitBomb(uid, bombID, hitFiashIDs);
+        SendHitBomb(uid, bombID, hitFishIDs);
     }
 
     private void SendHitBomb(int uid, int bombID, List<int> fishsID)
