@@ -19,20 +19,20 @@ public class WeaponDefine
         // with them.
         WeaponMap = new Dictionary<int, WeaponInfo>();
         CSVReader weaponCsv = new CSVReader("Configer/WeaponSetting.csv", false);
-        int csvRow = weaponCsv.getRowCount();
+        int rowCount = weaponCsv.getRowCount();
         // Columns are read strictly in order: id, bundle path, prefab name, interval, speed, fire
         // sound, hit sound, crazy mode. The bundle path is read only to advance the column index.
-        for (int count = 0; count < csvRow; count++)
+        for (int row = 0; row < rowCount; row++)
         {
             int index = 0;
-            int _id = weaponCsv.getInt(count, index++);
-            string bundlePath = weaponCsv.getString(count, index++);
-            string prefabName = weaponCsv.getString(count, index++);
-            float _interval = weaponCsv.getFloat(count, index++);
-            float _speed = weaponCsv.getFloat(count, index++);
-            string fireSound = weaponCsv.getString(count, index++);
-            string hitSound = weaponCsv.getString(count, index++);
-            int _crazyMode = weaponCsv.getInt(count, index++);
+            int _id = weaponCsv.getInt(row, index++);
+            string bundlePath = weaponCsv.getString(row, index++);
+            string prefabName = weaponCsv.getString(row, index++);
+            float _interval = weaponCsv.getFloat(row, index++);
+            float _speed = weaponCsv.getFloat(row, index++);
+            string fireSound = weaponCsv.getString(row, index++);
+            string hitSound = weaponCsv.getString(row, index++);
+            int _crazyMode = weaponCsv.getInt(row, index++);
 
             GameObject gunObj = BYResourceManager.LoadAsset("Gun", prefabName, false) as GameObject;
             if (gunObj == null)
