@@ -90,8 +90,8 @@ public class Game_Piles : MonoBehaviour
         // Nothing is free in the pool, so a new pile is instantiated.
         if (nUseCoinPileCount >= listPiles.Count)
         {
-            GameObject coin = Instantiate(pilePrefab);
-            coinPileCache = coin.GetComponent<CoinPile>();
+            GameObject pileObj = Instantiate(pilePrefab);
+            coinPileCache = pileObj.GetComponent<CoinPile>();
             listPiles.Add(coinPileCache);
         }
         else
