@@ -48,9 +48,9 @@ public class Game_Packets : MonoBehaviour
 
             // Keeps spawns 100 units inside each bound. Example: bounds -640..1360 give x in
             // -540..1260.
-            float r = Random.Range(randomMin + 100, randomMax - 100);
+            float x = Random.Range(randomMin + 100, randomMax - 100);
             Packet packet = packetPrefab.Spawn(transform);
-            packet.transform.localPosition = new Vector3(r, kY, 0);
+            packet.transform.localPosition = new Vector3(x, kY, 0);
             packet.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, angle));
             packet.transform.localScale = Vector3.one * Random.Range(scaleMin, scaleMax);
             packet.speed = Random.Range(speedMin, speedMax);
