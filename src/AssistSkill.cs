@@ -86,8 +86,8 @@ public class AssistSkill : MonoBehaviour {
             while (i < iMax)
             {
                 //循环给每一个图片变幻
-                UISprite us = frontSprite[i];
-                us.fillAmount -= (1.0f / coldTime) * Time.deltaTime;
+                UISprite sprite = frontSprite[i];
+                sprite.fillAmount -= (1.0f / coldTime) * Time.deltaTime;
                 i++;
             }
             EffectObj.GetComponent<UISprite>().fillAmount -= (1.0f / coldTime) * Time.deltaTime;
