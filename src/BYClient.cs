@@ -208,10 +208,10 @@ public class BYClient : MonoBehaviour,SocketListener
             while (iter.MoveNext())
             {
                 int fishId = iter.Current.Key;
-                var fisher = iter.Current.Value;
+                var fishInfo = iter.Current.Value;
                 if (fishId != bombID)
                 {
-                    if (BYServer._fish_king_pair[index] == fisher.nFishType)
+                    if (BYServer._fish_king_pair[index] == fishInfo.nFishType)
                     {
                         hitFishIDs.Add(iter.Current.Key);
                     }
@@ -226,7 +226,7 @@ public class BYClient : MonoBehaviour,SocketListener
             while (iter.MoveNext())
             {
                 int id = iter.Current.Key;
-                var fisher = iter.Current.Value;
+                var fishInfo = iter.Current.Value;
                 if (id != bombID)
                 {
                     hitFishIDs.Add(iter.Current.Key);
