@@ -51,22 +51,22 @@ public class BaseAudioRecordLua : LuaBehaviour
         if (Microphone.IsRecording(null))
         {
             //使用的默认的声音输入设备
-            int i = 128 ;
-            float[] fs = new float[i];
+            int sampleCount = 128 ;
+            float[] samples = new float[sampleCount];
             // Reads the 128 samples that end just behind the microphone's current write position.
-            int all = Microphone.GetPosition(null) - (i  + 1); // null代表使用的默认的声音输入设备
-            AudioRecord.clip.GetData(fs, all);
-            float minvalue = 0;
-            for (int n = 0; n < i; n++)
+            int startPosition = Microphone.GetPosition(null) - (sampleCount  + 1); // null代表使用的默认的声音输入设备
+            AudioRecord.clip.GetData(samples, startPosition);
+            float peak = 0;
+            for (int n = 0; n < sampleCount; n++)
             {
-                float v = (float)fs[n];
-                if (minvalue < v)
+                float v = samples[n];
+                if (peak < v)
                 {
-                    minvalue = v;
+                    peak = v;
                 }
             }
             // Negative samples are ignored, so a peak of 0.5 gives a volume of 49.5.
-            Volume = minvalue * 99;
+            Volume = peak * 99;
         }
         else {
             Volume = 0;
