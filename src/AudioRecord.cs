@@ -60,20 +60,20 @@ public class AudioRecord {
     /// <returns> byte[] </returns>
     /// <param name="clip">Clip.</param>
     public static byte[] GetData(AudioClip clip) {
-        float[] f = new float[clip.samples * clip.channels];
-        clip.GetData(f, 0);
-        byte[] b = new byte[f.Length * 4];
-        Buffer.BlockCopy(f, 0, b, 0, b.Length);
-        return b;
+        float[] samples = new float[clip.samples * clip.channels];
+        clip.GetData(samples, 0);
+        byte[] bytes = new byte[samples.Length * 4];
+        Buffer.BlockCopy(samples, 0, bytes, 0, bytes.Length);
+        return bytes;
     }
 
     // 根据二进制数组生成AudioClip
     public static AudioClip GetAudioClip(string audioClipName, int samplingRate, int time, byte[] bytes) {
         // Each float sample is 4 bytes; trailing bytes past a multiple of 4 are ignored.
-        int intArrLen = bytes.Length / 4;
+        int sampleCount = bytes.Length / 4;
         // A mono clip of samplingRate * time samples. For example, 8000 * 3 gives 24000 samples.
         AudioClip clip = AudioClip.Create(audioClipName, samplingRate * time, 1, samplingRate, false);
-        float[] floatData = new float[intArrLen];
+        float[] floatData = new float[sampleCount];
         Buffer.BlockCopy(bytes, 0, floatData, 0, floatData.Length * 4);
         clip.SetData(floatData, 0);
         return clip;
