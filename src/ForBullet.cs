@@ -29,9 +29,9 @@ public class ForBullet : MonoBehaviour {
 			// its last velocity.
 			if (target.layer == LayerMask.NameToLayer("Fish2D")) 
 			{
-				Vector2 aa=new Vector2(target.transform.position.x,target.transform.position.y);
-				Vector2 bb=new Vector2(transform.position.x,transform.position.y);
-				Vector2 vVelocity=(aa-bb).normalized * speed;
+				Vector2 targetPos=new Vector2(target.transform.position.x,target.transform.position.y);
+				Vector2 selfPos=new Vector2(transform.position.x,transform.position.y);
+				Vector2 vVelocity=(targetPos-selfPos).normalized * speed;
 				myRigidbody.velocity = vVelocity;
 			} 
 			else
