@@ -59,19 +59,19 @@ public class ForLoadScene : MonoBehaviour {
 
 	IEnumerator WaitForLoadAssetBundleAsync()
 	{
-		string ass = gameScene +"/"+ toScene;
-		AssetBundle ab = LuaHelper.GetResManager ().LoadAssetBundle (ass.ToLower());
+		string bundleName = gameScene +"/"+ toScene;
+		AssetBundle bundle = LuaHelper.GetResManager ().LoadAssetBundle (bundleName.ToLower());
 
 		// The first half of the bar fills at 0.5 per second regardless of the bundle, taking at
 		// least 1s. The loop then asks for the bundle again each frame until it loads.
-		while (ab == null || progress < 0.5f)
+		while (bundle == null || progress < 0.5f)
 		{
 			if (progress < 0.5f) {
 				progress += 0.5f * Time.deltaTime;
 			}
 			yield return null;
-			if (ab == null) {
-				ab = LuaHelper.GetResManager ().LoadAssetBundle (ass.ToLower());
+			if (bundle == null) {
+				bundle = LuaHelper.GetResManager ().LoadAssetBundle (bundleName.ToLower());
 			}
 		}
 	}
