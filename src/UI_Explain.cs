@@ -99,28 +99,28 @@ public class UI_Explain : ModuleBase {
 	//加载武器数据
 	public void loadGunList(){
 		for(int i=1;i<gunList.Count+1;i++){
-			GunInfo fishInfo=gunList[i];
+			GunInfo gunInfo=gunList[i];
 			
-			GameObject Item_weapon = UnityEngine.Object.Instantiate (this.Item_weapon)as GameObject;
-			Item_weapon.transform.parent = vGun.transform;
-			Item_weapon.transform.localPosition = Vector3.zero;
-			Item_weapon.transform.localScale = Vector3.one;
+			GameObject item_weapon = UnityEngine.Object.Instantiate (this.Item_weapon)as GameObject;
+			item_weapon.transform.parent = vGun.transform;
+			item_weapon.transform.localPosition = Vector3.zero;
+			item_weapon.transform.localScale = Vector3.one;
 			
-			Expitem item = Item_weapon.GetComponent<Expitem>();
-			item.fishimg.spriteName = fishInfo.name;
-			item.name.text=fishInfo.name;
-			item.fishimg.width=int.Parse(fishInfo.width);
-			item.fishimg.height=int.Parse(fishInfo.height);
+			Expitem item = item_weapon.GetComponent<Expitem>();
+			item.fishimg.spriteName = gunInfo.name;
+			item.name.text=gunInfo.name;
+			item.fishimg.width=int.Parse(gunInfo.width);
+			item.fishimg.height=int.Parse(gunInfo.height);
 			item.fishimg.gameObject.transform.localScale = new Vector3(1,1,1);
 			
-			string desc=fishInfo.desc;
+			string desc=gunInfo.desc;
 			if(!desc.Equals("0")){
 				item.desc.text=desc;
 			}else{
 				item.desc.text=string.Empty;
 			}
 			
-			Item_weapon.SetActive(true);
+			item_weapon.SetActive(true);
 		}
 		vGun.repositionNow=true;
 	}
