@@ -37,14 +37,14 @@ public class UI_Select_Popup : MonoBehaviour {
 		for (int i = 0;i<btns.Length;i++)
 		{
 			// Gives each completion closure its own index instead of the shared loop variable.
-			int same = i; 
+			int index = i; 
 			// Delay grows by 0.1s per button; with 3 buttons, the last starts at 0.3s and finishes
 			// at 0.5s.
 			if (isPopup) 
 			{
 				//放大, 时间与延时时间成正比, 随着按钮数量增加而增加
 				btns [i].transform.DOScale (Vector3.one, 0.2f).SetEase (Ease.OutBack).SetDelay (0.1f + i * 0.1f).OnComplete (() => {
-					onFinished (same);
+					onFinished (index);
 				});
 				
 			} 
