@@ -22,14 +22,14 @@ public class UI_Select_ScrollView : MonoBehaviour {
 	void Update () {
 		//放大倍数
 		float scaleNum = 1.1f;
-		float fengzi = 2f;
+		float widthFactor = 2f;
 		int half_width=Screen.width/2;
 		for (int i = 0; i < pannel_list.Length; i++) {
 			//取得每个面板的世界坐标,然后转成屏幕坐标,一会用于计算距离
-			Vector3 SPosition=uiCamera.WorldToScreenPoint(pannel_list[i].transform.position);
+			Vector3 screenPosition=uiCamera.WorldToScreenPoint(pannel_list[i].transform.position);
 			// Scale falls from 1.1 by the distance from screen centre over the full width. On a
 			// 1280-wide screen, 320px off centre gives 1.1 - 320/1280 = 0.85.
-			float new_scale=scaleNum-(int)System.Math.Abs(SPosition.x-half_width)/(half_width*fengzi);
+			float new_scale=scaleNum-(int)System.Math.Abs(screenPosition.x-half_width)/(half_width*widthFactor);
 			//动态放大鱼缸
 			pannel_list[i].transform.localScale = new Vector3(new_scale, new_scale, new_scale);
 			//动态显示鱼
