@@ -48,12 +48,12 @@ public class GameControllerHall : BaseScene
 
 		for (int i=0; i< pUser.vipLevel; i++)
 		{
-			GameObject viptIcon = GameObject.Instantiate(kVipIconPrefab) as GameObject;
-			viptIcon.transform.parent = kVipIconContent;
+			GameObject vipIcon = GameObject.Instantiate(kVipIconPrefab) as GameObject;
+			vipIcon.transform.parent = kVipIconContent;
 			// One icon per VIP level, 70 apart from x=400. Level 3 puts icons at 400, 470 and 540.
 			// Level 0 adds none.
-			viptIcon.transform.localPosition = new Vector3(400 + i * 70, 0, 0);
-			viptIcon.transform.localScale = Vector3.one;
+			vipIcon.transform.localPosition = new Vector3(400 + i * 70, 0, 0);
+			vipIcon.transform.localScale = Vector3.one;
 		}
 
 		menuObjs.SetActive(true);
@@ -175,11 +175,11 @@ public class GameControllerHall : BaseScene
 		// page.
 		if (notices.Count == 0) {
 			//没有公告，显示默认公告
-			JSONObject defalutNotice = new JSONObject();
-			defalutNotice.AddField("title", ZPLocalization.Instance.Get("HallNotice"));
-			defalutNotice.AddField("time", string.Empty);
-			defalutNotice.AddField("url", ConnectDefine.HOME_URL);
-			notices.Add(defalutNotice);
+			JSONObject defaultNotice = new JSONObject();
+			defaultNotice.AddField("title", ZPLocalization.Instance.Get("HallNotice"));
+			defaultNotice.AddField("time", string.Empty);
+			defaultNotice.AddField("url", ConnectDefine.HOME_URL);
+			notices.Add(defaultNotice);
 		}
 		int i = 0;
 		foreach (JSONObject noticeInfo in notices) {
