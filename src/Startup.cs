@@ -73,13 +73,13 @@ public class Startup : MonoBehaviour
         }
 
         //创建UIFollow,解决开发Android无UICamera的问题
-        GameObject gUIFollow = BYResourceManager.LoadAsset("UICommon", "UI Follow.prefab", false) as GameObject;
-        if (gUIFollow != null)
+        GameObject uiFollowPrefab = BYResourceManager.LoadAsset("UICommon", "UI Follow.prefab", false) as GameObject;
+        if (uiFollowPrefab != null)
         {
-            GameObject UIFollow = Instantiate(gUIFollow) as GameObject;
-            UIFollow.name = "UI Follow";
-            Global.uiFollow = UIFollow;
-            Global.BYDontDestroyObj(UIFollow);
+            GameObject uiFollow = Instantiate(uiFollowPrefab) as GameObject;
+            uiFollow.name = "UI Follow";
+            Global.uiFollow = uiFollow;
+            Global.BYDontDestroyObj(uiFollow);
         }
 
         if (Global.platform != Global.PlatformType.PlatformPC && Global.platform != Global.PlatformType.PlatformMoble)
@@ -122,10 +122,10 @@ public class Startup : MonoBehaviour
         }
 
         Global.instance.StartMuisc("loading" + PlatformGameDefine.game.GameTypeIDs, 0.9f);
-        GameObject gloadingpanle = GameObject.Find("LoadingPanel");
-        if (gloadingpanle != null)
+        GameObject loadingPanel = GameObject.Find("LoadingPanel");
+        if (loadingPanel != null)
         {
-            DontDestroyOnLoad(gloadingpanle);
+            DontDestroyOnLoad(loadingPanel);
         }
 
     }
