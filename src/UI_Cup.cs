@@ -11,7 +11,7 @@ public class UI_Cup : MonoBehaviour {
 	public int count=3;
 	public float intervalTime=0.1f;
 
-	private int initIndex;
+	private int lightIndex;
 	private int childCount;
 	private Transform parent;
 	private TweenRotation pingpong;
@@ -123,19 +123,19 @@ public class UI_Cup : MonoBehaviour {
 			parent.GetChild (i).gameObject.SetActive (true);
 		}
 		// Starts the chase at the first light so each showing begins the same way.
-		initIndex = 0; 
+		lightIndex = 0; 
 		StartCoroutine("RunLightAni");
 	}
 
 	IEnumerator RunLightAni(){
 		while(true){
 			yield return new WaitForSeconds (intervalTime);
-			GameObject light = parent.GetChild (initIndex).gameObject;
+			GameObject light = parent.GetChild (lightIndex).gameObject;
 			if (light.activeSelf) {
 				// Each lit light passes its glow to the light count slots ahead, so a block of
 				// count lit lights moves round the ring one step per interval; 10 lights, count 3,
 				// index 8 turns on light 1.
-				int index = initIndex + count;
+				int nextIndex = lightIndex + count;
 				// One channel is forced to full so the random colour is never dark.
 				int rand = UnityEngine.Random.Range(0,3);
 				Color color = new Color(rand==0?1:UnityEngine.Random.value,
@@ -143,20 +143,20 @@ public class UI_Cup : MonoBehaviour {
 					rand==2?1:UnityEngine.Random.value);
 				// Wraps past the last child back to the start; this holds only while count is no
 				// larger than the number of lights.
-				if (index > childCount-1) {
-					GameObject _light = parent.GetChild (index-childCount).gameObject;
-					_light.SetActive (true);
-					_light.GetComponent<UISprite>().color = color;
+				if (nextIndex > childCount-1) {
+					GameObject nextLight = parent.GetChild (nextIndex-childCount).gameObject;
+					nextLight.SetActive (true);
+					nextLight.GetComponent<UISprite>().color = color;
 				} else {
-					GameObject _light = parent.GetChild (index).gameObject;
-					_light.SetActive (true);
-					_light.GetComponent<UISprite>().color = color;
+					GameObject nextLight = parent.GetChild (nextIndex).gameObject;
+					nextLight.SetActive (true);
+					nextLight.GetComponent<UISprite>().color = color;
 				}
 				light.SetActive (false);
 			}
-			initIndex++;
-			if (initIndex > childCount-1) {
-				initIndex = 0;
+			lightIndex++;
+			if (lightIndex > childCount-1) {
+				lightIndex = 0;
 			}
 		}
 	}
