@@ -154,7 +154,7 @@ public class Startup : MonoBehaviour
                     {
                         loading.text = displayProgress + "%";
                     }
-                    slider.value = (float)displayProgress * 0.01f;
+                    slider.value = displayProgress * 0.01f;
                 }
                 else if (displayProgress >= 100 && !isLoadConfig)
                 {
