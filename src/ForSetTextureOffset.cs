@@ -49,15 +49,15 @@ public class ForSetTextureOffset : MonoBehaviour {
 
 	void SetOffsetX ()
 	{
-		myMaterial.SetTextureOffset ("_MainTex", new Vector2 (SetOffse (), 0));
+		myMaterial.SetTextureOffset ("_MainTex", new Vector2 (NextOffset (), 0));
 	}
 
 	void SetOffsetY ()
 	{
-		myMaterial.SetTextureOffset ("_MainTex", new Vector2 (0, SetOffse ()));
+		myMaterial.SetTextureOffset ("_MainTex", new Vector2 (0, NextOffset ()));
 	}
 
-	float SetOffse()
+	float NextOffset()
 	{
 		offsetTime += 1;
 		// With offset 0.25, steps go 0.25, 0.5, 0.75, then 0 when looping. Without looping, the
