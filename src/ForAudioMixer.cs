@@ -167,8 +167,8 @@ public class ForAudioMixer : MonoBehaviour
 		AudioMixer mix = FindAudioMixer(mixerName);
 		if(mix)
 		{
-			AudioMixerGroup[] ag = mix.FindMatchingGroups(subPath);
-			if(ag != null && ag.Length > 0)
+			AudioMixerGroup[] groups = mix.FindMatchingGroups(subPath);
+			if(groups != null && groups.Length > 0)
 				return mix.FindMatchingGroups(subPath)[0];
 		}
 		return null;
@@ -183,12 +183,12 @@ public class ForAudioMixer : MonoBehaviour
 		}
 	}
 
-	public void SetLvl(string mixerName, string lName, float l)
+	public void SetLvl(string mixerName, string levelName, float level)
 	{
 		AudioMixer mix = FindAudioMixer (mixerName);
 		if (mix) {
-			// lName must be a parameter exposed on the mixer.
-			mix.SetFloat (lName, l);
+			// levelName must be a parameter exposed on the mixer.
+			mix.SetFloat (levelName, level);
 		}
 	}
 }
