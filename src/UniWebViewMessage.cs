@@ -10,20 +10,20 @@ public struct UniWebViewMessage
 	public UniWebViewMessage(string rawMessage) : this() {
 		this.rawMessage = rawMessage;
 		// Only the first "://" ends the scheme; a later one stays in the path or an argument.
-		string[] strs = rawMessage.Split(new [] {"://"}, 2, StringSplitOptions.None);
-		if (strs.Length >= 2) {
-			scheme = strs[0];
-			string temp = string.Empty;
-			for (int i = 1; i < strs.Length; i++) {
-				temp += strs[i];
+		string[] schemeParts = rawMessage.Split(new [] {"://"}, 2, StringSplitOptions.None);
+		if (schemeParts.Length >= 2) {
+			scheme = schemeParts[0];
+			string pathAndQuery = string.Empty;
+			for (int i = 1; i < schemeParts.Length; i++) {
+				pathAndQuery += schemeParts[i];
 			}
 			// Only the first "?" separates path from query; text after a second "?" is dropped.
-			string[] temp2 = temp.Split("?"[0]);
+			string[] pathAndQueryParts = pathAndQuery.Split("?"[0]);
 			// Trailing slashes are removed, so "comein/" and "comein" give the same path.
-			path = temp2[0].TrimEnd("/"[0]);
+			path = pathAndQueryParts[0].TrimEnd("/"[0]);
 			args = new Dictionary<string, string>();
-			if (temp2.Length > 1) {
-				string[] argsStrs = temp2[1].Split("&"[0]);
+			if (pathAndQueryParts.Length > 1) {
+				string[] argsStrs = pathAndQueryParts[1].Split("&"[0]);
 				foreach (string argStr in argsStrs) {
 					string[] argPair = argStr.Split ("="[0]);
 					// Pairs without "=" are skipped, "a=b=c" keeps value "b", and a repeated key
