@@ -86,13 +86,11 @@ public class WindowsProcess : MonoBehaviour
     /// </summary>
     public void AddListener(LuaInterface.LuaFunction luafunc)
     {
-        System.Action<string> func = (string str) =>
+        messageListener = (string str) =>
         {
             luafunc.Call(str);
 
         };
-
-        messageListener = func;
     }
 
 
