@@ -90,11 +90,9 @@ public class GameDebug
 
         List<JSONObject> fishObj = bodyObj["fishes"].list;
 
-        int listCount = 0;
         int index = 0;
 
         // fish
-        listCount = fishList.Count;
         for (int i = 0; i < fishObj.Count; i++)
         {
             JSONObject item = fishObj[i];
@@ -122,7 +120,6 @@ public class GameDebug
         }
 
         //bullet
-        listCount = bulletList.Count;
         index = 0;
         // A message with no bullets serializes as "[null]"; skipping it leaves index at 0, so
         // every bullet entry is hidden.
