@@ -10,7 +10,6 @@ public class iTweenPath : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		Hashtable ht = new Hashtable();
 	}
 
 	void OnDrawGizmos () {
