@@ -7,7 +7,7 @@ public class RenderToTexture : MonoBehaviour
 {
 	private RenderTexture m_fogRTT;
 	private Material m_fogMaterial;
-	private Material m_mMaskMaterial;
+	private Material m_maskMaterial;
 	private Camera m_camera;
 	private Camera mainUiCamera;
 	
@@ -36,7 +36,7 @@ public class RenderToTexture : MonoBehaviour
 		texMask = GetComponent<UITexture>();
 		if (texMask != null)
 		{
-			texMask.material = m_mMaskMaterial;
+			texMask.material = m_maskMaterial;
 			// The private camera matches the widget's pixel size, and its ortho half-height uses
 			// the same units, so viewport coordinates map onto the texture.
 			m_camera.pixelRect = new Rect(0, 0, texMask.width, texMask.height);
@@ -51,7 +51,7 @@ public class RenderToTexture : MonoBehaviour
 			scaleRatio = (float)mainUiCamera.pixelWidth / m_camera.pixelWidth;
 		}
 		
-		m_mMaskMaterial.SetTexture("_Mask", m_fogRTT);
+		m_maskMaterial.SetTexture("_Mask", m_fogRTT);
 	}
 
 	private void Update()
@@ -84,7 +84,7 @@ public class RenderToTexture : MonoBehaviour
 	{
 		Destroy(m_fogRTT);
 		Destroy(m_fogMaterial);
-		Destroy(m_mMaskMaterial);
+		Destroy(m_maskMaterial);
 	}
 
 	private void CreateCamera()
@@ -110,9 +110,9 @@ public class RenderToTexture : MonoBehaviour
 		{
 			m_fogMaterial = new Material(Shader.Find("Custom/FogMask"));
 		}
-		if (m_mMaskMaterial == null)
+		if (m_maskMaterial == null)
 		{
-			m_mMaskMaterial = new Material(Shader.Find("Custom/UIMask"));
+			m_maskMaterial = new Material(Shader.Find("Custom/UIMask"));
 		}
 	}
 
