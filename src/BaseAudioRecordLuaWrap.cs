@@ -42,11 +42,11 @@ public class BaseAudioRecordLuaWrap
 	private static int get_Volume(System.IntPtr L)
 	{
 		object o = LuaScriptMgr.GetLuaObject(L, 1);
-		BaseAudioRecordLua luaend_obj = (BaseAudioRecordLua)o;
+		BaseAudioRecordLua obj = (BaseAudioRecordLua)o;
 		// luaL_error raises a Lua error and does not return, so the push below runs only with a
 		// non-null object. A table here means the member name is not known; anything else is
 		// reported as indexing nil.
-		if (luaend_obj == null)
+		if (obj == null)
 		{
 			LuaInterface.LuaTypes types = LuaInterface.LuaDLL.lua_type(L, 1);
 			if (types == LuaInterface.LuaTypes.LUA_TTABLE)
@@ -58,15 +58,15 @@ public class BaseAudioRecordLuaWrap
 				LuaInterface.LuaDLL.luaL_error(L, "attempt to index Volume on a nil value");
 			}
 		}
-		LuaScriptMgr.Push(L, luaend_obj.Volume);
+		LuaScriptMgr.Push(L, obj.Volume);
 		return 1;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int set_Volume(System.IntPtr L)
 	{
 		object o = LuaScriptMgr.GetLuaObject(L, 1);
-		BaseAudioRecordLua luaend_obj = (BaseAudioRecordLua)o;
-		if (luaend_obj == null)
+		BaseAudioRecordLua obj = (BaseAudioRecordLua)o;
+		if (obj == null)
 		{
 			LuaInterface.LuaTypes types = LuaInterface.LuaDLL.lua_type(L, 1);
 			if (types == LuaInterface.LuaTypes.LUA_TTABLE)
@@ -80,7 +80,7 @@ public class BaseAudioRecordLuaWrap
 		}
 		// Lua's __newindex passes (object, key, value), so the new value sits at stack slot 3, not
 		// 2.
-		luaend_obj.Volume = (System.Single)LuaScriptMgr.GetNumber(L, 3);
+		obj.Volume = (System.Single)LuaScriptMgr.GetNumber(L, 3);
 		return 0;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
@@ -88,42 +88,42 @@ public class BaseAudioRecordLuaWrap
 	{
 		// Only self is accepted, so scripts must call this with a colon and no extra arguments.
 		LuaScriptMgr.CheckArgsCount(L, 1);
-		BaseAudioRecordLua luaend_obj = (BaseAudioRecordLua)LuaScriptMgr.GetUnityObjectSelf(L, 1, "BaseAudioRecordLua");
-		luaend_obj.Awake();
+		BaseAudioRecordLua obj = (BaseAudioRecordLua)LuaScriptMgr.GetUnityObjectSelf(L, 1, "BaseAudioRecordLua");
+		obj.Awake();
 		return 0;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int StartRecording(System.IntPtr L)
 	{
 		LuaScriptMgr.CheckArgsCount(L, 1);
-		BaseAudioRecordLua luaend_obj = (BaseAudioRecordLua)LuaScriptMgr.GetUnityObjectSelf(L, 1, "BaseAudioRecordLua");
-		System.Boolean luaend_o = luaend_obj.StartRecording();
-		LuaScriptMgr.Push(L, luaend_o);
+		BaseAudioRecordLua obj = (BaseAudioRecordLua)LuaScriptMgr.GetUnityObjectSelf(L, 1, "BaseAudioRecordLua");
+		System.Boolean o = obj.StartRecording();
+		LuaScriptMgr.Push(L, o);
 		return 1;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int EndRecording(System.IntPtr L)
 	{
 		LuaScriptMgr.CheckArgsCount(L, 1);
-		BaseAudioRecordLua luaend_obj = (BaseAudioRecordLua)LuaScriptMgr.GetUnityObjectSelf(L, 1, "BaseAudioRecordLua");
-		System.Int32 luaend_o = luaend_obj.EndRecording();
-		LuaScriptMgr.Push(L, luaend_o);
+		BaseAudioRecordLua obj = (BaseAudioRecordLua)LuaScriptMgr.GetUnityObjectSelf(L, 1, "BaseAudioRecordLua");
+		System.Int32 o = obj.EndRecording();
+		LuaScriptMgr.Push(L, o);
 		return 1;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int EndRecordingMaxTime(System.IntPtr L)
 	{
 		LuaScriptMgr.CheckArgsCount(L, 1);
-		BaseAudioRecordLua luaend_obj = (BaseAudioRecordLua)LuaScriptMgr.GetUnityObjectSelf(L, 1, "BaseAudioRecordLua");
-		luaend_obj.EndRecordingMaxTime();
+		BaseAudioRecordLua obj = (BaseAudioRecordLua)LuaScriptMgr.GetUnityObjectSelf(L, 1, "BaseAudioRecordLua");
+		obj.EndRecordingMaxTime();
 		return 0;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int UpVolume(System.IntPtr L)
 	{
 		LuaScriptMgr.CheckArgsCount(L, 1);
-		BaseAudioRecordLua luaend_obj = (BaseAudioRecordLua)LuaScriptMgr.GetUnityObjectSelf(L, 1, "BaseAudioRecordLua");
-		luaend_obj.UpVolume();
+		BaseAudioRecordLua obj = (BaseAudioRecordLua)LuaScriptMgr.GetUnityObjectSelf(L, 1, "BaseAudioRecordLua");
+		obj.UpVolume();
 		return 0;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
