@@ -130,10 +130,7 @@ public class CurveClipWrap
         object o = LuaScriptMgr.GetLuaObject(L, 1);
         CurveClip obj = (CurveClip)o;
 
-        // The cast to object forces a plain reference comparison. This skips UnityEngine.Object's
-        // overloaded equality, which matters only if CurveClip derives from it; other getters
-        // compare directly.
-        if ((object)obj == null)
+        if (obj == null)
         {
             LuaTypes types = LuaDLL.lua_type(L, 1);
 
@@ -152,7 +149,7 @@ public class CurveClipWrap
         object o = LuaScriptMgr.GetLuaObject(L, 1);
         CurveClip obj = (CurveClip)o;
 
-        if ((object)obj == null)
+        if (obj == null)
         {
             LuaTypes types = LuaDLL.lua_type(L, 1);
 
@@ -172,7 +169,7 @@ public class CurveClipWrap
         object o = LuaScriptMgr.GetLuaObject(L, 1);
         CurveClip obj = (CurveClip)o;
 
-        if ((object)obj == null)
+        if (obj == null)
         {
             LuaTypes types = LuaDLL.lua_type(L, 1);
 
@@ -191,7 +188,7 @@ public class CurveClipWrap
         object o = LuaScriptMgr.GetLuaObject(L, 1);
         CurveClip obj = (CurveClip)o;
 
-        if ((object)obj == null)
+        if (obj == null)
         {
             LuaTypes types = LuaDLL.lua_type(L, 1);
 
@@ -210,7 +207,7 @@ public class CurveClipWrap
         object o = LuaScriptMgr.GetLuaObject(L, 1);
         CurveClip obj = (CurveClip)o;
 
-        if ((object)obj == null)
+        if (obj == null)
         {
             LuaTypes types = LuaDLL.lua_type(L, 1);
 
