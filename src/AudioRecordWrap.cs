@@ -72,8 +72,7 @@ public class AudioRecordWrap
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	static int get_clip(IntPtr L)
 	{
-		// The cast to UnityEngine.Object picks the Unity object overload of Push.
-		LuaScriptMgr.Push(L, (UnityEngine.Object)AudioRecord.clip);
+		LuaScriptMgr.Push(L, AudioRecord.clip);
 		return 1;
 	}
 
@@ -199,7 +198,7 @@ public class AudioRecordWrap
 		int arg2 = (int)LuaScriptMgr.GetNumber(L, 3);
 		byte[] arg3 = LuaScriptMgr.GetArrayNumber<byte>(L, 4);
 		UnityEngine.AudioClip o = AudioRecord.GetAudioClip(arg0, arg1, arg2, arg3);
-		LuaScriptMgr.Push(L, (UnityEngine.Object)o);
+		LuaScriptMgr.Push(L, o);
 		return 1;
 	}
 
@@ -231,7 +230,7 @@ public class AudioRecordWrap
 		int arg2 = (int)LuaScriptMgr.GetNumber(L, 3);
 		byte[] arg3 = LuaScriptMgr.GetArrayNumber<byte>(L, 4);
 		UnityEngine.AudioClip o = AudioRecord.GetAudioClipZlib(arg0, arg1, arg2, arg3);
-		LuaScriptMgr.Push(L, (UnityEngine.Object)o);
+		LuaScriptMgr.Push(L, o);
 		return 1;
 	}
 }
