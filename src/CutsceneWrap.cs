@@ -907,8 +907,7 @@ public class CutsceneWrap
 		LuaScriptMgr.CheckArgsCount(L, 1);
 		string cutsceneName = LuaScriptMgr.GetLuaString(L, 1);
 		Cutscene cutscene = Cutscene.Find(cutsceneName);
-		// The cast picks the Push overload for Unity objects over the general one.
-		LuaScriptMgr.Push(L, (UnityEngine.Object)cutscene);
+		LuaScriptMgr.Push(L, cutscene);
 		return 1;
 	}
 
