@@ -172,8 +172,7 @@ public class TweenerCoreCoCoCOWrap
 			}
 		}
 
-		// The cast to Delegate picks the delegate overload of Push.
-		LuaScriptMgr.Push(L, (Delegate)obj.getter);
+		LuaScriptMgr.Push(L, obj.getter);
 		return 1;
 	}
 
@@ -197,7 +196,7 @@ public class TweenerCoreCoCoCOWrap
 			}
 		}
 
-		LuaScriptMgr.Push(L, (Delegate)obj.setter);
+		LuaScriptMgr.Push(L, obj.setter);
 		return 1;
 	}
 
