@@ -385,9 +385,7 @@ public class MtaServiceWrap
 	static int SetStatSendStrategy(IntPtr L)
 	{
 		LuaScriptMgr.CheckArgsCount(L, 1);
-		// The enum arrives as a boxed .NET object, so it is unboxed to int first and then cast;
-		// casting the object straight to the enum type would not match a boxed int.
-		MtaService.MTAStatReportStrategy arg0 = (MtaService.MTAStatReportStrategy)(int)LuaScriptMgr.GetNetObject(L, 1, typeof(MtaService.MTAStatReportStrategy));
+		MtaService.MTAStatReportStrategy arg0 = (MtaService.MTAStatReportStrategy)LuaScriptMgr.GetNetObject(L, 1, typeof(MtaService.MTAStatReportStrategy));
 		MtaService.SetStatSendStrategy(arg0);
 		return 0;
 	}
