@@ -721,9 +721,7 @@ public class UniWebViewWrap
 		LuaScriptMgr.CheckArgsCount(L, 5);
 		UniWebView obj = (UniWebView)LuaScriptMgr.GetUnityObjectSelf(L, 1, "UniWebView");
 		bool arg0 = LuaScriptMgr.GetBoolean(L, 2);
-		// The boxed edge value is unboxed as int and then converted, so this only works while
-		// UniWebViewTransitionEdge keeps int as its underlying type.
-		UniWebViewTransitionEdge arg1 = (UniWebViewTransitionEdge)(int)LuaScriptMgr.GetNetObject(L, 3, typeof(UniWebViewTransitionEdge));
+		UniWebViewTransitionEdge arg1 = (UniWebViewTransitionEdge)LuaScriptMgr.GetNetObject(L, 3, typeof(UniWebViewTransitionEdge));
 		float arg2 = (float)LuaScriptMgr.GetNumber(L, 4);
 		System.Action arg3 = null;
 		LuaTypes funcType4 = LuaDLL.lua_type(L, 5);
@@ -756,8 +754,7 @@ public class UniWebViewWrap
 		LuaScriptMgr.CheckArgsCount(L, 5);
 		UniWebView obj = (UniWebView)LuaScriptMgr.GetUnityObjectSelf(L, 1, "UniWebView");
 		bool arg0 = LuaScriptMgr.GetBoolean(L, 2);
-		// The edge is unboxed as int here too, so the same rule about the underlying type applies.
-		UniWebViewTransitionEdge arg1 = (UniWebViewTransitionEdge)(int)LuaScriptMgr.GetNetObject(L, 3, typeof(UniWebViewTransitionEdge));
+		UniWebViewTransitionEdge arg1 = (UniWebViewTransitionEdge)LuaScriptMgr.GetNetObject(L, 3, typeof(UniWebViewTransitionEdge));
 		float arg2 = (float)LuaScriptMgr.GetNumber(L, 4);
 		System.Action arg3 = null;
 		LuaTypes funcType4 = LuaDLL.lua_type(L, 5);
