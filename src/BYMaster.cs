@@ -1673,9 +1673,9 @@ public class BYMaster : Game {
     {
         JSONObject body = messageObj["body"];
         //uid,clientid,bullet.type,xxx,yyy,gunData.multiple,lockFishID,
-        int xxx = (int)body[0].n;
+        int bulletId = (int)body[0].n;
         int uid = (int)body[1].n;
-        int cid = (int)body[2].n;
+        int clientId = (int)body[2].n;
         // A crystal type of -1 means this shot changed no crystal count.
         int crystalType = (int)body[11].n;
         int crystalValue = (int)body[12].n;
@@ -1693,9 +1693,9 @@ public class BYMaster : Game {
         for (int i = 0; i < bulletList.Count; i++)
         {
             Server_Bullet bullet = bulletList[i];
-            if (bullet.ClientID == cid)
+            if (bullet.ClientID == clientId)
             {
-                bullet.ID = xxx;
+                bullet.ID = bulletId;
                 break;
             }
         }
@@ -1752,9 +1752,9 @@ public class BYMaster : Game {
             }
             JSONObject body = bulletCache[0];
             //uid,clientid,bullet.type,xxx,yyy,gunData.multiple,lockFishID,
-            int xxx = (int)body[0].n;
+            int bulletId = (int)body[0].n;
             int uid = (int)body[1].n;
-            int cid = (int)body[2].n;
+            int clientId = (int)body[2].n;
             int crystalType = (int)body[11].n;
             int crystalValue = (int)body[12].n;
 
@@ -1765,9 +1765,9 @@ public class BYMaster : Game {
             for (int i = 0; i < bulletList.Count; i++)
             {
                 Server_Bullet bullet = bulletList[i];
-                if (bullet.ClientID == cid)
+                if (bullet.ClientID == clientId)
                 {
-                    bullet.ID = xxx;
+                    bullet.ID = bulletId;
                     break;
                 }
             }
