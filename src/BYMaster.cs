@@ -495,25 +495,25 @@ public class BYMaster : Game {
 
             for (int i = 0, iMax = mPlayers.Length; i < iMax; i++)
             {
-                GameObject Static_player = mPlayers[i];
+                GameObject seat = mPlayers[i];
                 // Seats still named "player" were never taken, so there is nothing to reset.
-                if (Static_player.name == "player")
+                if (seat.name == "player")
                     continue;
 
-                Player t_player = Static_player.GetComponent<Player>();
-                if (t_player == null)
+                Player player = seat.GetComponent<Player>();
+                if (player == null)
                     continue;
 
-                t_player.OnSetActive(false);
-                t_player.ReSet();
+                player.OnSetActive(false);
+                player.ReSet();
 
                 // Rage count is kept in step with players who leave while in rage.
-                if (t_player.kCannon.isCrazy)
+                if (player.kCannon.isCrazy)
                 {
                     _crazyCount--;
                 }
 
-                t_player.kCannon.Reset();
+                player.kCannon.Reset();
             }
         }
 
@@ -523,18 +523,18 @@ public class BYMaster : Game {
             Global.SetSpecialGunId(int.Parse(SocketConnectInfo.Instance.roomType));
         }
         #endregion
-        int temp2 = 0;
+        int gunIndex = 0;
         //游戏ID 
         if (PlatformGameDefine.game.GameName == "DNTG_Game")
         {
-            temp2 = 4;
+            gunIndex = 4;
         }
         // gunArray is a list split by ':'. DNTG_Game reads entry 4 and other games read entry 0.
-        int _id = int.Parse(Global.gunArray.Split(':')[temp2]);
+        int gunId = int.Parse(Global.gunArray.Split(':')[gunIndex]);
         for (int i = 0, iMax = mPlayers.Length; i < iMax; i++)
         {
             GameObject perPlayer = mPlayers[i];
-            perPlayer.GetComponent<Player>().kCannon.Init(_id);
+            perPlayer.GetComponent<Player>().kCannon.Init(gunId);
         }
 
         JSONObject body = messageObj["body"];
@@ -632,16 +632,16 @@ public class BYMaster : Game {
         if(Global.gameTest)
         {
             sceneNo = 1;
-            int[] array = new int[] { 18, 20, 21 };
-            themeIndex = array[UnityEngine.Random.Range(0, array.Length)];
+            int[] themes = new int[] { 18, 20, 21 };
+            themeIndex = themes[UnityEngine.Random.Range(0, themes.Length)];
         }
 
         // For DNTG_Game the scene is picked at random between 20 and 21, but only on the first
         // enter, so the map does not change when the table is entered again.
         if(PlatformGameDefine.game.GameName == "DNTG_Game" && enterTimes <= 1)
         {
-            int[] array = new int[] { 20, 21 };
-            sceneNo = array[UnityEngine.Random.Range(0, array.Length)];
+            int[] scenes = new int[] { 20, 21 };
+            sceneNo = scenes[UnityEngine.Random.Range(0, scenes.Length)];
             
         }
 
