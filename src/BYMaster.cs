@@ -870,7 +870,7 @@ public class BYMaster : Game {
         int remainTime = countDownTime;
         // The end time is fixed once, so the label follows real time even when the 0.2 s waits
         // drift.
-        float totalTime = remainTime + Time.time;
+        float endTime = remainTime + Time.time;
 
         UILabel lb = go.transform.FindChild("time").GetComponent<UILabel>();
 
@@ -887,7 +887,7 @@ public class BYMaster : Game {
                 yield break;
             }
             yield return new WaitForSeconds(0.2f);
-            remainTime = (int)(totalTime - Time.time);
+            remainTime = (int)(endTime - Time.time);
 
             // Stops quietly if the widget was recycled somewhere else.
             if (lb == null)
