@@ -905,20 +905,20 @@ public class BYMaster : Game {
         go.transform.localPosition = Vector3.zero;
         go.transform.localScale = Vector3.one;
         UISprite sp = go.transform.FindChild("boss").GetComponent<UISprite>();
-        string name = "boss";
+        string spriteName = "boss";
         if (type == Boss_dasheng.BossType.NONE)
         {
-            name = "boss";
+            spriteName = "boss";
         }
         else if (type == Boss_dasheng.BossType.NIUMOWANG)
         {
-            name = "boss_niu";
+            spriteName = "boss_niu";
         }
         else if (type == Boss_dasheng.BossType.NEZHA)
         {
-            name = "boss_nezha";
+            spriteName = "boss_nezha";
         }
-        sp.spriteName = name;
+        sp.spriteName = spriteName;
         bossGrid.repositionNow = true;
         StartCoroutine(BossComingCountDown(go, time));
     }
