@@ -936,8 +936,8 @@ public class BYMaster : Game {
         int npcBossTime = (int)body[5].n;
         SpwanCountDown(time);
         
-        GameObject go = FishDefine.getFish(fishId);
-        zyBoss = Instantiate<GameObject>(go).GetComponent<Boss_zhangyu>();
+        GameObject fishPrefab = FishDefine.getFish(fishId);
+        zyBoss = Instantiate<GameObject>(fishPrefab).GetComponent<Boss_zhangyu>();
         zyBoss.fishId = fishId;
         zyBoss.ID = id;
         zyBoss.name = id.ToString();
