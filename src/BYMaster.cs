@@ -965,12 +965,11 @@ public class BYMaster : Game {
         BossReward(uid.ToString(), rewardId, rewardNum, zyBoss.GetFishPos());
     }
 
-    public void BossReward(string uid, int id, int num, Vector3 vec)
+    public void BossReward(string uid, int id, int num, Vector3 worldPos)
     {
         Player player = PlayerWithId(uid);
         if(player != null)
         {
-            Vector3 worldPos = vec;
             Vector3 uiPos = UIHelper.WorldToUI(worldPos);
             GameObject rewardObj = rewardPrefab.Spawn(vCoin);
             UILabel lb = rewardObj.transform.FindChild("num").GetComponent<UILabel>();
@@ -994,12 +993,11 @@ public class BYMaster : Game {
     }
 
 
-    public void DSReward(string uid, int id, int num, Vector3 vec)
+    public void DSReward(string uid, int id, int num, Vector3 worldPos)
     {
         Player player = PlayerWithId(uid);
         if (player == null)
             return;
-        Vector3 worldPos = vec;
         Vector3 uiPos = UIHelper.WorldToUI(worldPos);
         GameObject rewardObj = dsRewardPrefab.Spawn(vCoin);
         UILabel lb = rewardObj.transform.FindChild("num").GetComponent<UILabel>();
