@@ -1037,12 +1037,12 @@ public class BYMaster : Game {
             JSONObject obj = info[i];
             string step = obj["step"].ToString();
             string level = obj["level"].ToString();
-            string bullteNumber = obj["bullet_num"].ToString();
+            string bulletNumber = obj["bullet_num"].ToString();
             string cost = obj["cost_money"].ToString();
             string win = obj["win_money"].ToString();
             string reward = obj["reward_value"].ToString();
             string realReward = obj["real_reward"].ToString();
-            string bullet_r = obj["bullet_score"].ToString();
+            string bulletScore = obj["bullet_score"].ToString();
             string bomb = obj["bomb_pool"].ToString();
             string newbee = obj["newbee"].ToString();
             string deskStateBonus = obj["desk_state_bonus"].ToString();
@@ -1055,7 +1055,7 @@ public class BYMaster : Game {
 
             // Values are placed by their position in the arguments, not in the order they are read
             // above.
-            contentInfo += String.Format("总玩手数:{0},当前阶段:{1},当前控制等级:{2},当前返奖率:{3},实际返奖率:{4},桌子状态命中率增加:{5},个人玩分:{6},个人赢分:{7},个人状态命中率增加:{8},随机命中率:{9},初始命中率:{10},新人命中率:{11},当前有效命中率增加:{12},桌子状态:{13},上次射击倍率:{14},炸弹彩金:{15},新手点数:{16}", bullteNumber, step, level, reward, realReward, deskStateBonus, cost, win, controlLevelBonus, deskMemberBonus, beginBonus, newbeeBonus, rateBonus, deskState, bullet_r, bomb, newbee);
+            contentInfo += String.Format("总玩手数:{0},当前阶段:{1},当前控制等级:{2},当前返奖率:{3},实际返奖率:{4},桌子状态命中率增加:{5},个人玩分:{6},个人赢分:{7},个人状态命中率增加:{8},随机命中率:{9},初始命中率:{10},新人命中率:{11},当前有效命中率增加:{12},桌子状态:{13},上次射击倍率:{14},炸弹彩金:{15},新手点数:{16}", bulletNumber, step, level, reward, realReward, deskStateBonus, cost, win, controlLevelBonus, deskMemberBonus, beginBonus, newbeeBonus, rateBonus, deskState, bulletScore, bomb, newbee);
             contentInfo += "\r\n\r\n";
         }
 
