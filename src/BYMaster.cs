@@ -1304,20 +1304,20 @@ public class BYMaster : Game {
 
     private IEnumerator Reconnect()
     {
-        var go = SocketManager.Instance;
-        yield return go;
-        go.Connect(SocketConnectInfo.Instance, null , true);
+        var manager = SocketManager.Instance;
+        yield return manager;
+        manager.Connect(SocketConnectInfo.Instance, null , true);
         BYResourceManager.StartGame();
     }
 
     private void CheckEnterMessage()
     {
-        GameObject load = GameObject.Find("LoadingPanel");
-        if (load != null)
+        GameObject loadPanel = GameObject.Find("LoadingPanel");
+        if (loadPanel != null)
         {
             // A UICamera is added so the loading screen's error button can take clicks.
-            load.GetComponentInChildren<Camera>().gameObject.AddComponent<UICamera>();
-            GameObject errorObj = load.transform.FindChild("Panel_error").gameObject;
+            loadPanel.GetComponentInChildren<Camera>().gameObject.AddComponent<UICamera>();
+            GameObject errorObj = loadPanel.transform.FindChild("Panel_error").gameObject;
             errorObj.SetActive(true);
             isDisconnect = true;
 
