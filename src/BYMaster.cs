@@ -1421,55 +1421,55 @@ public class BYMaster : Game {
         }
         else
         {
-            GameObject go = player.transform.Find("kuanghuan").gameObject;
-            go.SetActive(true);
+            GameObject rageEffect = player.transform.Find("kuanghuan").gameObject;
+            rageEffect.SetActive(true);
             string objname = "fkzzd";
-            WeaponInfo temp = WeaponDefine.getWeaponInfo(bulletType);
+            WeaponInfo weapon = WeaponDefine.getWeaponInfo(bulletType);
             // The weapon's crazyMode picks which effect child to show. Unknown modes use "fkzzd".
-            if (temp.crazyMode == 1)
+            if (weapon.crazyMode == 1)
             {
                 objname = "fkzzd";
             }
-            else if (temp.crazyMode == 2)
+            else if (weapon.crazyMode == 2)
             {
                 objname = "sry";
             }
-            else if (temp.crazyMode == 3)
+            else if (weapon.crazyMode == 3)
             {
                 objname = "ltwj";
             }
 
-            Transform content = go.transform.FindChild("content");
-            Transform t = content.FindChild(objname);
+            Transform content = rageEffect.transform.FindChild("content");
+            Transform effect = content.FindChild(objname);
             // The effect object is made on first use and named after objname, so the loop below
             // can find it next time.
-            if(t == null)
+            if(effect == null)
             {
-                GameObject temp2 = BYResourceManager.LoadAsset("Pool", objname, false) as GameObject;
-                if(temp2 != null)
+                GameObject effectPrefab = BYResourceManager.LoadAsset("Pool", objname, false) as GameObject;
+                if(effectPrefab != null)
                 {
-                    t = temp2.Spawn(content).transform;
-                    t.name = objname;
-                    t.parent = content;
-                    t.localPosition = Vector3.zero;
-                    t.localEulerAngles = Vector3.zero;
-                    t.localScale = Vector3.one;
+                    effect = effectPrefab.Spawn(content).transform;
+                    effect.name = objname;
+                    effect.parent = content;
+                    effect.localPosition = Vector3.zero;
+                    effect.localEulerAngles = Vector3.zero;
+                    effect.localScale = Vector3.one;
                 }
             }
             for(int i = 0, imax = content.childCount; i < imax; i++)
             {
-                Transform t2 = content.GetChild(i);
-                if (t2.name.Equals(objname))
+                Transform child = content.GetChild(i);
+                if (child.name.Equals(objname))
                 {
-                    t2.gameObject.SetActive(true);
+                    child.gameObject.SetActive(true);
                 }
                 else
                 {
-                    t2.gameObject.SetActive(false);
+                    child.gameObject.SetActive(false);
                 }
             }
 
-            StartCoroutine(waitDisable(go));
+            StartCoroutine(waitDisable(rageEffect));
         }
         _crazyCount++;
         Debuger.LogWarning("crazyStart");
