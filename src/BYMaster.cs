@@ -1477,18 +1477,18 @@ public class BYMaster : Game {
 
     private IEnumerator waitDisable(GameObject go)
     {
-        List<float> fTime = new List<float>();
+        List<float> lifetimes = new List<float>();
 
         ParticleSystem[] pss = go.GetComponentsInChildren<ParticleSystem>();
         for (int i = 0, iMax = pss.Length; i < iMax; i++)
         {
             ParticleSystem ps = pss[i];
-            fTime.Add(ps.startLifetime);
+            lifetimes.Add(ps.startLifetime);
         }
 
         // The overlay is hidden after the longest particle start lifetime among its particle
         // systems.
-        yield return new WaitForSeconds(fTime.Max());
+        yield return new WaitForSeconds(lifetimes.Max());
 
         go.SetActive(false);
     }
