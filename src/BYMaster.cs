@@ -1502,7 +1502,7 @@ public class BYMaster : Game {
             crazyCountDown.transform.localScale = Vector3.one;
             crazyCountDown.transform.localPosition = Vector3.zero;
         }
-        float _value = 1;
+        float fill = 1;
         UISprite sp_countDown = crazyCountDown.transform.Find("countDown/fill").GetComponent<UISprite>();
         crazyCountDown.SetActive(true);
 
@@ -1539,7 +1539,7 @@ public class BYMaster : Game {
         {
 
             yield return new WaitForEndOfFrame();
-            if (_value <= 0)
+            if (fill <= 0)
             {
                 crazyCountDown.SetActive(false);
                 sp_countDown.fillAmount = 1;
@@ -1548,15 +1548,15 @@ public class BYMaster : Game {
             }
             else
             {
-                if (_value <= 0.25f)
+                if (fill <= 0.25f)
                 {
                     sp_countDown.color = Color.red;
                 }
-                sp_countDown.fillAmount = _value;
+                sp_countDown.fillAmount = fill;
             }
             // The fill goes from 1 to 0 over _crazyDuration seconds. For a 10-second rage it loses
             // 0.1 every second, and turns red below 0.25.
-            _value -= Time.deltaTime / _crazyDuration;
+            fill -= Time.deltaTime / _crazyDuration;
         }
     }
 
@@ -3139,14 +3139,14 @@ public class BYMaster : Game {
 
     private IEnumerator _iceCountDown()
     {
-        float _value = 1;
+        float fill = 1;
         GameObject iceCountDown = panel_Ice.transform.FindChild("countDown").gameObject;
         UISprite sp_countDown = iceCountDown.transform.FindChild("fill").GetComponent<UISprite>();
         iceCountDown.SetActive(true);
         while (true)
         {
             yield return new WaitForEndOfFrame();
-            if (_value <= 0)
+            if (fill <= 0)
             {
                 StopCoroutine("_iceCountDown");
                 iceCountDown.SetActive(false);
@@ -3155,14 +3155,14 @@ public class BYMaster : Game {
             }
             else
             {
-                if (_value <= 0.25f)
+                if (fill <= 0.25f)
                 {
                     sp_countDown.color = Color.red;
                 }
-                sp_countDown.fillAmount = _value;
+                sp_countDown.fillAmount = fill;
             }
             // The freeze bar empties in 8 seconds (0.125 per second).
-            _value -= Time.deltaTime * 0.125f;
+            fill -= Time.deltaTime * 0.125f;
         }
     }
 
