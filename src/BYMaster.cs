@@ -767,22 +767,20 @@ public class BYMaster : Game {
 
     public void SendBuyScore(long score)
     {
-        JSONObject jSONObject = new JSONObject();
-        jSONObject.AddField("type", "fish");
-        jSONObject.AddField("tag", "buy");
+        JSONObject message = new JSONObject();
+        message.AddField("type", "fish");
+        message.AddField("tag", "buy");
         // JSONObject stores the number as a float, so very large scores lose precision.
-        jSONObject.AddField("body", (float)score);
-        string content = jSONObject.ToString();
-        DoSendPackage(content);
+        message.AddField("body", (float)score);
+        DoSendPackage(message.ToString());
     }
 
     public void SendSellScore()
     {
-        JSONObject jSONObject = new JSONObject();
-        jSONObject.AddField("type", "fish");
-        jSONObject.AddField("tag", "sell");
-        string content = jSONObject.ToString();
-        DoSendPackage(content);
+        JSONObject message = new JSONObject();
+        message.AddField("type", "fish");
+        message.AddField("tag", "sell");
+        DoSendPackage(message.ToString());
     }
 
     private void ProcessBuyScore(JSONObject message)
