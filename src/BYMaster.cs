@@ -1806,13 +1806,12 @@ public class BYMaster : Game {
             bulletCache.RemoveAt(0);
         });
     }
-    private void ProcessShoot_X(JSONObject jSONObject)
+    private void ProcessShoot_X(JSONObject messageObj)
     {
-        var lists = jSONObject["body"].list;
-        for (int i = 0, imax = lists.Count; i < imax; i++)
+        var shots = messageObj["body"].list;
+        for (int i = 0, imax = shots.Count; i < imax; i++)
         {
-            JSONObject temp = lists[i];
-            bulletCache.Add(temp);
+            bulletCache.Add(shots[i]);
         }
         // Every shoot_x message starts the same named timer again. The queue is shared, so all
         // batches drain in the order they arrived.
