@@ -815,7 +815,7 @@ public class BYMaster : Game {
     {
         JSONObject body = messageObj["body"];
         // Any value other than "0" counts as a fish group.
-        bool isfishgroup = body[0].ToString().Equals("0") ? false : true;
+        bool isfishgroup = !body[0].ToString().Equals("0");
         float time = body[1].f;
         if (isfishgroup)
         {
@@ -827,7 +827,7 @@ public class BYMaster : Game {
         JSONObject body = messageObj["body"];
         string uid = body[0].ToString();
         string fishid = body[1].ToString();
-        bool isLock = body[2].ToString().Equals("1") ? true : false;
+        bool isLock = body[2].ToString().Equals("1");
         Player player = PlayerWithId(uid);
         // Lock changes from the server are applied only when this client is not running NPC
         // control.
@@ -1852,7 +1852,7 @@ public class BYMaster : Game {
 
     private void ProcessNpcControl(JSONObject messageObj)
     {
-        NpcControl = messageObj["body"].ToString().Equals("0") ? false : true;
+        NpcControl = !messageObj["body"].ToString().Equals("0");
     }
 
     private void ProcessHit(JSONObject messageObj)
