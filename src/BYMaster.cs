@@ -1993,10 +1993,10 @@ public class BYMaster : Game {
             GameObject go = mFishes[i];
             if (go != null)
             {
-                CutsceneController cuslist = go.GetComponent<CutsceneController>();
-                if (cuslist)
+                CutsceneController controller = go.GetComponent<CutsceneController>();
+                if (controller)
                 {
-                    cuslist.CutsceneContinue();
+                    controller.CutsceneContinue();
                 }
             }
         }
@@ -2082,11 +2082,11 @@ public class BYMaster : Game {
                 GameObject go = mFishes[i];
                 if (go != null)
                 {
-                    CutsceneController cutScenelist = go.GetComponent<CutsceneController>();
-                    if (cutScenelist)
+                    CutsceneController controller = go.GetComponent<CutsceneController>();
+                    if (controller)
                     {
                         // Fish already on screen speed up so they leave before the group arrives.
-                        cutScenelist.CutseneSpeedUp(5f, 0.2f);
+                        controller.CutseneSpeedUp(5f, 0.2f);
                     } 
                 }
             }
@@ -2165,13 +2165,13 @@ public class BYMaster : Game {
                 continue;
             }
 
-            CutsceneController cutScenelist = go.GetComponent<CutsceneController>();
-            if(cutScenelist == null)
+            CutsceneController controller = go.GetComponent<CutsceneController>();
+            if(controller == null)
             {
                 continue;
             }
 
-            cutScenelist.CutseneSpeedUp(speed,time);
+            controller.CutseneSpeedUp(speed,time);
         }
     }
 
@@ -3101,10 +3101,10 @@ public class BYMaster : Game {
             GameObject go = mFishes[i];
             if (go != null)
             {
-                CutsceneController cuslist = go.GetComponent<CutsceneController>();
-                if (cuslist)
+                CutsceneController controller = go.GetComponent<CutsceneController>();
+                if (controller)
                 {
-                    cuslist.CutscenePause();
+                    controller.CutscenePause();
                 } 
             }
         }
