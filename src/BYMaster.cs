@@ -1238,7 +1238,7 @@ public class BYMaster : Game {
 
     private void ProcessNewFish(JSONObject messageObj)
     {
-        AddFishToScren(messageObj["body"], true);
+        AddFishToScreen(messageObj["body"], true);
     }
 
     private void Processlevelbegin(JSONObject messageObj)
@@ -2030,7 +2030,7 @@ public class BYMaster : Game {
         } 
     }
 
-    private void AddFishToScren(JSONObject fishInfo, bool isBirth = true)
+    private void AddFishToScreen(JSONObject fishInfo, bool isBirth = true)
     {
         // A new fish wave ends an active freeze first, so the fish that were stopped move again.
         if(panel_Ice != null && panel_Ice.activeSelf)
