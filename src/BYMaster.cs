@@ -2093,10 +2093,10 @@ public class BYMaster : Game {
 
             if(Global.gameTest)
             {
-                int[] array = new int[] { 18, 20, 21 };
-                List<int> list = new List<int>(array);
-                list.Remove(themeIndex);
-                themeIndex = list[UnityEngine.Random.Range(0, list.Count)];
+                int[] themes = new int[] { 18, 20, 21 };
+                List<int> otherThemes = new List<int>(themes);
+                otherThemes.Remove(themeIndex);
+                themeIndex = otherThemes[UnityEngine.Random.Range(0, otherThemes.Count)];
             }
 
             if (PlatformGameDefine.game.GameName == "DNTG_Game" )
