@@ -2245,11 +2245,11 @@ public class BYMaster : Game {
         noticeLabel.text = noticeList[0];
         // The text scrolls from just off the right edge to just off the left. A 400-pixel label
         // runs from x 415 to x -415.
-        float to = noticeLabel.width * 0.5f + 215;
-        float from = -to;
+        float right = noticeLabel.width * 0.5f + 215;
+        float left = -right;
         noticeTweenP.ResetToBeginning();
-        noticeTweenP.from = new Vector3(to, 0, 0);
-        noticeTweenP.to = new Vector3(from, 0, 0);
+        noticeTweenP.from = new Vector3(right, 0, 0);
+        noticeTweenP.to = new Vector3(left, 0, 0);
         noticeTweenP.duration = 12;
         noticeTweenP.PlayForward();
     }
