@@ -2301,16 +2301,16 @@ public class BYMaster : Game {
         JSONObject body = messageObj["body"];
         List<JSONObject> ranks = body["ranks"].list;
 
-        int col = 5;
+        int shownCount = 5;
         // Only the top five ranks are shown. The list is still read to the end to find the local
         // user's own rank.
         if (ranks.Count < 5)
-            col = ranks.Count;
+            shownCount = ranks.Count;
 
         for (int i = 0 ; i < ranks.Count; i++)
         {
             JSONObject rank = ranks[i];
-            if (i < col)
+            if (i < shownCount)
             {
                 string nickname = rank[0].str;
                 int level = (int)rank[1].n;
