@@ -2411,8 +2411,7 @@ public class BYMaster : Game {
             bullet.Multiple = self.max_bullet_multiple_.ToString();
 
         }
-        string message;
-       message = "{\"type\":\"fish\", \"tag\":\"shoot\", \"body\":[" + bullet.uid + "," + bullet.ClientID + "," + bullet.Type + "," + anglex + "," + angley + "," + bullet.Multiple + "," + lockFishID + ",0]}";
+        string message = "{\"type\":\"fish\", \"tag\":\"shoot\", \"body\":[" + bullet.uid + "," + bullet.ClientID + "," + bullet.Type + "," + anglex + "," + angley + "," + bullet.Multiple + "," + lockFishID + ",0]}";
         
         DoSendPackage(message);
     }
@@ -2746,8 +2745,7 @@ public class BYMaster : Game {
         {
             return;
         }
-        string message;
-        message = "{\"type\":\"fish\", \"tag\":\"shoot_x\", \"body\":[";
+        string message = "{\"type\":\"fish\", \"tag\":\"shoot_x\", \"body\":[";
         for (int i = 0, imax = shootMessageCache.Count; i < imax; i++)
         {
             shootMsg msg =shootMessageCache[i];
