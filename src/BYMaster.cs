@@ -2391,7 +2391,7 @@ public class BYMaster : Game {
     /// <summary>
     /// 发射子弹  
     /// </summary>
-    public void SendFire(Vector3 FishVecctor, int lockFishID, Server_Bullet bullet)
+    public void SendFire(Vector3 fishVector, int lockFishID, Server_Bullet bullet)
     {
         string anglex = string.Empty;
         string angley = "0";
@@ -2702,7 +2702,7 @@ public class BYMaster : Game {
         DoSendPackage(body);
     }
 
-    private void CollectFireMsg(Vector3 FishVecctor, int lockFishID, Server_Bullet bullet)
+    private void CollectFireMsg(Vector3 fishVector, int lockFishID, Server_Bullet bullet)
     {
         string anglex = string.Empty;
         string angley = "0";
