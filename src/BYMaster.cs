@@ -2462,7 +2462,7 @@ public class BYMaster : Game {
     class shootMsg
     {
         public string uid;
-        public int clienId;
+        public int clientId;
         public int type;
         public string anglex;
         public string angley;
@@ -2729,7 +2729,7 @@ public class BYMaster : Game {
         }
         shootMsg msg = new shootMsg();
         msg.uid = bullet.uid;
-        msg.clienId = bullet.ClientID;
+        msg.clientId = bullet.ClientID;
         msg.type = bullet.Type;
         msg.anglex = anglex;
         msg.angley = angley;
@@ -2751,7 +2751,7 @@ public class BYMaster : Game {
             shootMsg msg =shootMessageCache[i];
             // Each entry has the same layout as a single shoot body: uid, client id, type, x, y,
             // multiple, lock fish id, and a trailing 0.
-            string content = "[" + msg.uid + "," + msg.clienId + "," + msg.type + "," + msg.anglex + "," + msg.angley + "," + msg.multiple + "," + msg.lockFishID + ",0]";
+            string content = "[" + msg.uid + "," + msg.clientId + "," + msg.type + "," + msg.anglex + "," + msg.angley + "," + msg.multiple + "," + msg.lockFishID + ",0]";
             if (i != imax - 1)
             {
                 content += ",";
