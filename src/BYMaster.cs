@@ -2587,7 +2587,7 @@ public class BYMaster : Game {
     /// <summary>
     /// This turns a client angle into the server's angle convention. π/6 in gives 5π/6 out.
     /// </summary>
-    private float ConvertToRedForServer(float clientRad)
+    private float ConvertToRadForServer(float clientRad)
     {
         // Converts radians to degrees, mirrors the angle about 180 degrees, and converts back. An
         // input of 30 degrees in radians comes out as 150 degrees in radians.
