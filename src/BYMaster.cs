@@ -2894,10 +2894,10 @@ public class BYMaster : Game {
     {
         for (int i = 0, iMax = mPlayers.Length; i < iMax; i++)
         {
-            GameObject tempGo = mPlayers[i];
-            if (uid.Equals(tempGo.name))
+            GameObject seat = mPlayers[i];
+            if (uid.Equals(seat.name))
             {
-                return tempGo.GetComponent<Player>();
+                return seat.GetComponent<Player>();
             }
         }
         return null;
