@@ -3016,7 +3016,7 @@ public class BYMaster : Game {
                 continue;
             }
             click = hit.transform;
-            Game_Fish fish = GetRootCompont<Game_Fish>(click);
+            Game_Fish fish = GetRootComponent<Game_Fish>(click);
             if (fish != null && fish.isViewInCam())
             {
                 return fish;
@@ -3031,7 +3031,7 @@ public class BYMaster : Game {
         return currentFish;
     }
 
-    public T GetRootCompont<T>(Transform current) where T : Component
+    public T GetRootComponent<T>(Transform current) where T : Component
     {
         if (current == null)
         {
