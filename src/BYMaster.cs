@@ -3114,8 +3114,8 @@ public class BYMaster : Game {
         {
             return;
         }
-        GameObject bullet = ObjectPool.Spawn(effectIce, Vector3.zero);
-        StartCoroutine(SetIcePanel(bullet, 0.1f));
+        GameObject effect = ObjectPool.Spawn(effectIce, Vector3.zero);
+        StartCoroutine(SetIcePanel(effect, 0.1f));
     }
 
     private IEnumerator SetIcePanel(GameObject effect, float time)
