@@ -2000,7 +2000,7 @@ public class BYMaster : Game {
                 }
             }
         }
-        HidenIcePanel();
+        HideIcePanel();
     }
 
     private void ProcessHitlk(JSONObject messageObj)
@@ -3161,7 +3161,7 @@ public class BYMaster : Game {
         }
     }
 
-    private void HidenIcePanel()
+    private void HideIcePanel()
     {
         if (panel_Ice != null)
         {
@@ -3339,7 +3339,7 @@ public class BYMaster : Game {
             FishListStop();
             GameObject dingshen =PoolDefine.getPrefab("dingshen");
             // The hold effect takes the panel_Ice slot, so the checks for an open panel and
-            // HidenIcePanel treat it like the freeze panel.
+            // HideIcePanel treat it like the freeze panel.
             panel_Ice = Instantiate(dingshen) as GameObject;
             panel_Ice.transform.parent = uiMatch.transform.parent;
             Vector3 uiItemPos = UIHelper.WorldToUI(fishGame.transform.position);
