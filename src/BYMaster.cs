@@ -3209,11 +3209,11 @@ public class BYMaster : Game {
                 {
                     uiName = "cupPrefab1";
                 }
-                GameObject UIItem = PoolDefine.getPrefab(uiName);
+                GameObject cupPrefab = PoolDefine.getPrefab(uiName);
                 Player player = PlayerWithId(uid);
 
-                Vector3 vitualPosition = player.transform.position;
-                vitualPosition.y += 0.4f * player.transform.localScale.y;
+                Vector3 endPos = player.transform.position;
+                endPos.y += 0.4f * player.transform.localScale.y;
 
                 Vector3 normalPos = UIHelper.WorldToUI(fishPos);
 
@@ -3233,18 +3233,18 @@ public class BYMaster : Game {
                     });
                 }
 
-                GameObject temp = ObjectPool.Spawn(UIItem, parent);
-                UI_Cup cupBezier = temp.GetComponent<UI_Cup>();
-                cupBezier.transform.position = normalPos;
-                cupBezier.transform.localScale = Vector3.one;
-                cupBezier.ShowWinning(uid, winType, fish, fishMoney, vitualPosition);
+                GameObject cupObj = ObjectPool.Spawn(cupPrefab, parent);
+                UI_Cup cup = cupObj.GetComponent<UI_Cup>();
+                cup.transform.position = normalPos;
+                cup.transform.localScale = Vector3.one;
+                cup.ShowWinning(uid, winType, fish, fishMoney, endPos);
 
                 if(winType == 2)
                 {
-                    Vector3 worldPos = mCamera.WorldToScreenPoint(fishPos);
+                    Vector3 screenPos = mCamera.WorldToScreenPoint(fishPos);
                     // The explosion is placed BulletTimeOut (10) units in front of the camera.
-                    worldPos.z = BulletTimeOut;
-                    Vector3 pos = mCamera.ScreenToWorldPoint(worldPos);
+                    screenPos.z = BulletTimeOut;
+                    Vector3 pos = mCamera.ScreenToWorldPoint(screenPos);
                     GameObject effect = EffectMananger.SpwanEffect(mDieExplode, pos);
                 }
             }
