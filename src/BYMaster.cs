@@ -3245,7 +3245,7 @@ public class BYMaster : Game {
                     // The explosion is placed BulletTimeOut (10) units in front of the camera.
                     screenPos.z = BulletTimeOut;
                     Vector3 pos = mCamera.ScreenToWorldPoint(screenPos);
-                    GameObject effect = EffectMananger.SpwanEffect(mDieExplode, pos);
+                    EffectMananger.SpwanEffect(mDieExplode, pos);
                 }
             }
         }
@@ -3393,7 +3393,7 @@ public class BYMaster : Game {
     private List<Game_Fish> boomEffect(string uid,string eff, Game_Fish fish, int num)
     {
         GameObject prefab = PoolDefine.getPrefab(eff);
-        GameObject eff_bomb = EffectMananger.SpwanEffect(prefab, fish.GetFishPos());
+        EffectMananger.SpwanEffect(prefab, fish.GetFishPos());
         List<Game_Fish> list = GetRandomFishList(num);
         if (list == null || list.Count == 0)
         {
