@@ -3340,7 +3340,7 @@ public class BYMaster : Game {
             GameObject dingshen =PoolDefine.getPrefab("dingshen");
             // The hold effect takes the panel_Ice slot, so the checks for an open panel and
             // HideIcePanel treat it like the freeze panel.
-            panel_Ice = Instantiate(dingshen) as GameObject;
+            panel_Ice = Instantiate(dingshen);
             panel_Ice.transform.parent = uiMatch.transform.parent;
             Vector3 uiItemPos = UIHelper.WorldToUI(fishGame.transform.position);
             panel_Ice.transform.position = uiItemPos;
