@@ -3366,7 +3366,7 @@ public class BYMaster : Game {
         special.Flash_Ani(list, time, flashname, fishnetname);
         fish.specialSound(sound);
         SendHitBomb(uid, fish.name, list);
-        #region Cheyk sanvarity
+        #region Fish king record
         // With outKingFishDate set, every fish-king sweep adds one line to a text file in
         // StreamingAssets.
         if (outKingFishDate && fish.fishType == Game_Fish.FishType.King)
