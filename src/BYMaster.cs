@@ -3381,10 +3381,10 @@ public class BYMaster : Game {
             }
 
             string path = Application.streamingAssetsPath + "/捕捉鱼王数据.txt";
-            System.IO.StreamWriter sw = new System.IO.StreamWriter(path, true, Encoding.UTF8);
-            sw.WriteLine(content);
-            sw.WriteLine();
-            sw.Close();
+            System.IO.StreamWriter writer = new System.IO.StreamWriter(path, true, Encoding.UTF8);
+            writer.WriteLine(content);
+            writer.WriteLine();
+            writer.Close();
         } 
         #endregion
         return list;
