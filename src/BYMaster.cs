@@ -165,7 +165,7 @@ public class BYMaster : Game {
     private float totalTime;
     private List<hitMsg> hitMessageCache = new List<hitMsg>();
     private List<shootMsg> shootMessageCache = new List<shootMsg>();
-    private bool outKingFishDate;
+    private bool outKingFishData;
     private Rect changeRect = new Rect(0, 0, 1, 1);
     private long addScore = 200000;
     private int addStep = 200000;
@@ -3367,9 +3367,9 @@ public class BYMaster : Game {
         fish.specialSound(sound);
         SendHitBomb(uid, fish.name, list);
         #region Fish king record
-        // With outKingFishDate set, every fish-king sweep adds one line to a text file in
+        // With outKingFishData set, every fish-king sweep adds one line to a text file in
         // StreamingAssets.
-        if (outKingFishDate && fish.fishType == Game_Fish.FishType.King)
+        if (outKingFishData && fish.fishType == Game_Fish.FishType.King)
         {
             string content = System.String.Concat("UID:", uid, ",鱼王ID:", fish.ID, "(", fish.fishId, "),同类鱼:");
             for (int i = 0, iMax = list.Count; i < iMax; i++)
