@@ -3405,18 +3405,18 @@ public class BYMaster : Game {
 
     public List<Game_Fish> GetRandomFishList(int num)
     {
-        List<Game_Fish> temp = GetFullScreenFishList();
-        if (temp == null || temp.Count == 0 || num <= 0)
+        List<Game_Fish> visible = GetFullScreenFishList();
+        if (visible == null || visible.Count == 0 || num <= 0)
             return null;
-        int count = temp.Count;
+        int count = visible.Count;
         // Asks for at most as many fish as are visible. Asking for 6 with 4 on screen gives 4.
         if (num > count)
             num = count;
-        int[] ran = GetRandoms.getRandoms(num, num - 1, 0);
+        int[] indices = GetRandoms.getRandoms(num, num - 1, 0);
         List<Game_Fish> result = new List<Game_Fish>();
         for (int i = 0; i < num; i++)
         {
-            result.Add(temp[ran[i]]);
+            result.Add(visible[indices[i]]);
         }
         if (result.Count <= 0)
             return null;
