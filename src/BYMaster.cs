@@ -3450,8 +3450,7 @@ public class BYMaster : Game {
         string color = "5";
         Vector3 pos = new Vector3(0.9f, -0.4f, - 20f);
 
-        Vector3 coinPos = pos;
-        GameObject coinObj = EffectMananger.SpwanEffect(scorePrefab, coinPos);
+        GameObject coinObj = EffectMananger.SpwanEffect(scorePrefab, pos);
         TweenAlpha ta = coinObj.GetComponentInChildren<TweenAlpha>();
         ta.duration = 0.2f;
         ta.delay = 0.2f;
@@ -3489,12 +3488,10 @@ public class BYMaster : Game {
         }
         Vector3 normalPos = UIHelper.WorldToUI(fish.transform.position);
 
-        Vector3 coinPos = normalPos;
-
-        Vector3 temp = coinPos;
-        temp.y += 0.2f;
+        Vector3 popupPos = normalPos;
+        popupPos.y += 0.2f;
         GameObject coinObj = ObjectPool.Spawn(scorePrefab, vCoin);
-        coinObj.transform.position = temp;
+        coinObj.transform.position = popupPos;
         coinObj.transform.localScale = Vector3.one;
 
         Game_FishNet netwatch = coinObj.GetComponent<Game_FishNet>();
