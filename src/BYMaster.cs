@@ -3642,12 +3642,11 @@ public class BYMaster : Game {
 
     private Vector3 ClampVector(Vector3 position)
     {
-        Vector3 tempVector = UICamera.mainCamera.WorldToViewportPoint(position);
+        Vector3 viewportPos = UICamera.mainCamera.WorldToViewportPoint(position);
         // These bounds keep a margin of 20% at the sides and 10% at the top and bottom.
-        tempVector.x = Mathf.Clamp(tempVector.x, 0.2f, 0.8f);
-        tempVector.y = Mathf.Clamp(tempVector.y, 0.1f, 0.9f);
-        Vector3 ss = UICamera.mainCamera.ViewportToWorldPoint(tempVector);
-        return ss;
+        viewportPos.x = Mathf.Clamp(viewportPos.x, 0.2f, 0.8f);
+        viewportPos.y = Mathf.Clamp(viewportPos.y, 0.1f, 0.9f);
+        return UICamera.mainCamera.ViewportToWorldPoint(viewportPos);
     }
 
     private IEnumerator coinAni(CoinInfo info, Vector3 fishPos, Transform player, string uid)
