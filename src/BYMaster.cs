@@ -3651,7 +3651,7 @@ public class BYMaster : Game {
 
     private IEnumerator coinAni(CoinInfo info, Vector3 fishPos, Transform player, string uid)
     {
-        int coinNumer = info.coinNumber;
+        int coinCount = info.coinNumber;
         float diameter = info.coinSpawnDiameter;
         float coinSize = info.coinSize;
 
@@ -3659,7 +3659,7 @@ public class BYMaster : Game {
         // The start point is clamped into the middle of the viewport (x 0.2–0.8, y 0.1–0.9), so
         // coins from a fish near the edge still start on screen.
         fishPos = ClampVector(fishPos);
-        Vector3[] initPos = new Vector3[coinNumer];
+        Vector3[] initPos = new Vector3[coinCount];
 
         Vector3 nearestPos = Vector3.zero;
         float lastDistance = 0;
@@ -3667,7 +3667,7 @@ public class BYMaster : Game {
         int totalRow = info.coinSortType; 
 
         int row = -1;
-        for (int i = 0; i < coinNumer; i++)
+        for (int i = 0; i < coinCount; i++)
             {
                 Vector3 randomPos = Vector3.zero;
 
@@ -3680,15 +3680,15 @@ public class BYMaster : Game {
                     case 2:
                         // Integer division drops extra coins. With 7 coins in 2 rows, rowCount is
                         // 3 and only 6 positions are laid out in the grid.
-                        int rowCount = coinNumer / totalRow;
-                        int count = (i % rowCount);
-                        if(count == 0)
+                        int rowCount = coinCount / totalRow;
+                        int column = (i % rowCount);
+                        if(column == 0)
                         {
                             row++;
                         }
                         // Coins in a row are centred on the fish. For rowCount 4 and diameter 1, x
                         // runs -1.5, -0.5, 0.5, 1.5.
-                        float x = count * diameter - ((rowCount - 1) / 2f) * diameter;
+                        float x = column * diameter - ((rowCount - 1) / 2f) * diameter;
                         // Rows are stacked around the centre. For totalRow 2 and diameter 1, row 0
                         // sits at y 0.5 and row 1 at y -0.5.
                         float y = ((totalRow - 1) / 2f) * diameter - (row * diameter);
@@ -3719,19 +3719,19 @@ public class BYMaster : Game {
 
             }
 
-            Vector3 point3 = Vector3.zero;
+            Vector3 controlPoint = Vector3.zero;
             // The curve control point lies one third of the way from the player to the fish, then
             // is pushed sideways by a fifth of that gap. This makes the coins fly on an arc
             // instead of a straight line.
             Vector3 center = playerPos * 2 / 3 + fishPos / 3;
-            Vector3 temp = playerPos - fishPos;
-            temp /= 5;
+            Vector3 offset = playerPos - fishPos;
+            offset /= 5;
             // (y, -x) turns the vector by 90 degrees in the XY plane and keeps z as it is.
-            point3 = center + new Vector3(temp.y, -temp.x, temp.z);  
+            controlPoint = center + new Vector3(offset.y, -offset.x, offset.z);  
         
         if(totalRow != 0)
         {
-            int rowCount = coinNumer / totalRow;
+            int rowCount = coinCount / totalRow;
 
             for (int i = 0; i < rowCount; i++)
             {
@@ -3740,13 +3740,13 @@ public class BYMaster : Game {
                     // Coins are spawned one column per frame, top row first. Index j * rowCount +
                     // i reads the grid position laid out for that row and column.
                     int index = j * rowCount + i;
-                    Game_Coin coinObj = ObjectPoolExtensions.Spawn(kCoinPrefab, vCoin).GetComponent<Game_Coin>();
-                    coinObj.enabled = true;
-                    coinObj.gameObject.SetActive(true);
-                    coinObj.transform.position = initPos[index];
-                    coinObj.transform.localScale = Vector3.one;
-                    coinObj.SetUid(uid);
-                    coinObj.Init(player, coinSize * 0.7f, nearestPos, point3);
+                    Game_Coin coin = ObjectPoolExtensions.Spawn(kCoinPrefab, vCoin).GetComponent<Game_Coin>();
+                    coin.enabled = true;
+                    coin.gameObject.SetActive(true);
+                    coin.transform.position = initPos[index];
+                    coin.transform.localScale = Vector3.one;
+                    coin.SetUid(uid);
+                    coin.Init(player, coinSize * 0.7f, nearestPos, controlPoint);
                 }
                 // One frame passes between columns, so a column of coins leaves together.
                 yield return null;
@@ -3755,18 +3755,18 @@ public class BYMaster : Game {
 
         // This loop runs only for the scattered layout (coinSortType 0). Only in this layout is
         // the last coin marked with SetLastOne.
-        for (int i = 0; i < coinNumer && totalRow == 0; i++)
+        for (int i = 0; i < coinCount && totalRow == 0; i++)
         {
-            Game_Coin coinObj =  ObjectPoolExtensions.Spawn(kCoinPrefab, vCoin).GetComponent<Game_Coin>();
-            coinObj.enabled = true;
-            coinObj.gameObject.SetActive(true);
-            coinObj.transform.position = initPos[i];
-            coinObj.transform.localScale = Vector3.one;
-            coinObj.SetUid(uid);      
-            coinObj.Init(player, coinSize * 0.7f, nearestPos, point3);
-            if(coinNumer - 1 == i)
+            Game_Coin coin =  ObjectPoolExtensions.Spawn(kCoinPrefab, vCoin).GetComponent<Game_Coin>();
+            coin.enabled = true;
+            coin.gameObject.SetActive(true);
+            coin.transform.position = initPos[i];
+            coin.transform.localScale = Vector3.one;
+            coin.SetUid(uid);      
+            coin.Init(player, coinSize * 0.7f, nearestPos, controlPoint);
+            if(coinCount - 1 == i)
             {
-                coinObj.SetLastOne();
+                coin.SetLastOne();
             }
         }
 
