@@ -67,7 +67,7 @@ public class BYMaster : Game {
     private Camera uCamera;
     private int pauseCount;
     public GameObject[] mPlayers;
-    private Vector3 mWordPosition;
+    private Vector3 mWorldPosition;
     public Transform vCoin;
     private GameObject kCoinPrefab;
     public GameObject kAlertEnter;
@@ -569,7 +569,7 @@ public class BYMaster : Game {
             if (ZentezaUser.Instance.uid.Equals(player.uid))
             {
 
-                mWordPosition = mPlayer.transform.position;
+                mWorldPosition = mPlayer.transform.position;
                 // self player
                 player.kCannon.coinEnd = mPlayer;
                 player.kCannon.self = self;
