@@ -75,7 +75,7 @@ public class BYMaster : Game {
     public GameObject kAlertMoney;
     private float LClientAtomicTime;
     private float lClientTime;
-    private float lFireSucessInterval;
+    private float lFireSuccessInterval;
     private float lDontReceiveTime;
     [HideInInspector]
     public int exchange_count;
@@ -347,10 +347,10 @@ public class BYMaster : Game {
         lClientTime += Time.deltaTime;
         if(!Global.IsClient)
         {
-            lFireSucessInterval += Time.deltaTime;
+            lFireSuccessInterval += Time.deltaTime;
             // The idle warning starts only in FOOTBALL mode, after 60 seconds with no shot the
             // server confirmed for the local user.
-            if(!kAlertTime.activeSelf && lFireSucessInterval > 60 && Global.gameMode == Global.GameMode.FOOTBALL)
+            if(!kAlertTime.activeSelf && lFireSuccessInterval > 60 && Global.gameMode == Global.GameMode.FOOTBALL)
             {
                 StartCoroutine("ShowTimeAlert");
             }
@@ -1703,7 +1703,7 @@ public class BYMaster : Game {
             {
                 self.SetScore(cannonScore);
             }
-            lFireSucessInterval = 0;
+            lFireSuccessInterval = 0;
             if (kAlertTime.activeSelf)
             {
                 StopCoroutine("ShowTimeAlert");
@@ -1771,7 +1771,7 @@ public class BYMaster : Game {
 
             if (ZentezaUser.Instance.uid.Equals(uid.ToString()))
             {
-                lFireSucessInterval = 0;
+                lFireSuccessInterval = 0;
                 if (kAlertTime.activeSelf)
                 {
                     StopCoroutine("ShowTimeAlert");
