@@ -275,9 +275,9 @@ public class BYMaster : Game {
         font2 = (BYResourceManager.LoadAsset("Atlas_Module_Font", "Number_fishScore2", true) as GameObject).GetComponent<UIFont>();
         font3 = (BYResourceManager.LoadAsset("Atlas_Module_Font", "Number_fishScore3", true) as GameObject).GetComponent<UIFont>();
 
-        GameObject soundNod = new GameObject("soundNode");
-        soundNod.transform.parent = transform;
-        SoundNode = soundNod.transform;
+        GameObject soundNode = new GameObject("soundNode");
+        soundNode.transform.parent = transform;
+        SoundNode = soundNode.transform;
     }
 
     public void ProcesserRegister()
