@@ -287,7 +287,7 @@ public class BYMaster : Game {
         ProcesserMap.Add("come", ProcessCome);
         ProcesserMap.Add("leave", ProcessLeave);
         ProcesserMap.Add("newfish", ProcessNewFish);
-        ProcesserMap.Add("levelbegin", Processlevelbegin);
+        ProcesserMap.Add("levelbegin", ProcessLevelBegin);
         ProcesserMap.Add("shoot", ProcessShoot);
         ProcesserMap.Add("shoot_x", ProcessShoot_X);
         ProcesserMap.Add("switch_cannon", ProcessSwitchCannon);        
@@ -315,7 +315,7 @@ public class BYMaster : Game {
         ProcesserMap.Add("control_info", ProcessGameDebug);
         ProcesserMap.Add("debugresult", ProcessDebugResult);
 
-        ProcesserMap.Add("itemdrop", ProcessItemDorp);
+        ProcesserMap.Add("itemdrop", ProcessItemDrop);
         ProcesserMap.Add("npc_control", ProcessNpcControl);
 
         ProcesserMap.Add("fish_group", ProcessFishGroup);
@@ -1241,7 +1241,7 @@ public class BYMaster : Game {
         AddFishToScreen(messageObj["body"], true);
     }
 
-    private void Processlevelbegin(JSONObject messageObj)
+    private void ProcessLevelBegin(JSONObject messageObj)
     {
     }
 
@@ -1645,7 +1645,7 @@ public class BYMaster : Game {
         uiMatch.UpdateTotalPool(money);
     }
 
-    private void ProcessItemDorp(JSONObject messageObj)
+    private void ProcessItemDrop(JSONObject messageObj)
     {
         // for test
         if (!Global.Test)
