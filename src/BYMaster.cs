@@ -3809,13 +3809,13 @@ public class BYMaster : Game {
             {
                 dropPrefab = BYResourceManager.LoadAsset("Pool", "dropStone", false) as GameObject;
             }
-            var obj = ObjectPool.Spawn(dropPrefab, vCoin);
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localScale = Vector3.one;
-            obj.transform.position = uiItemPos;
+            var drop = ObjectPool.Spawn(dropPrefab, vCoin);
+            drop.transform.localPosition = Vector3.zero;
+            drop.transform.localScale = Vector3.one;
+            drop.transform.position = uiItemPos;
             // The local z is set to 0 after positioning, so the drop stays on the UI plane.
-            obj.transform.localPosition = new Vector3(obj.transform.localPosition.x, obj.transform.localPosition.y, 0);
-            obj.GetComponent<Game_Drop>().Init(itemId, itemNum);
+            drop.transform.localPosition = new Vector3(drop.transform.localPosition.x, drop.transform.localPosition.y, 0);
+            drop.GetComponent<Game_Drop>().Init(itemId, itemNum);
         }
     }
 
