@@ -1159,17 +1159,17 @@ public class BYMaster : Game {
             string win_m = fish[2].ToString();
             string cost_m = fish[3].ToString();
 
-            Transform t_obj = Instantiate<GameObject>(prefab).transform;
-            t_obj.FindChild("1").GetComponent<UILabel>().text = string.Concat(id, FishDefine.getFishInfo(id).name);
-            t_obj.FindChild("2").GetComponent<UILabel>().text = killed.ToString();
-            t_obj.FindChild("3").GetComponent<UILabel>().text = win_m;
-            t_obj.FindChild("4").GetComponent<UILabel>().text = cost_m;
+            Transform row = Instantiate<GameObject>(prefab).transform;
+            row.FindChild("1").GetComponent<UILabel>().text = string.Concat(id, FishDefine.getFishInfo(id).name);
+            row.FindChild("2").GetComponent<UILabel>().text = killed.ToString();
+            row.FindChild("3").GetComponent<UILabel>().text = win_m;
+            row.FindChild("4").GetComponent<UILabel>().text = cost_m;
             // The ratio column shows cost divided by win for each fish.
-            t_obj.FindChild("5").GetComponent<UILabel>().text = ((float.Parse(cost_m) / float.Parse(win_m))).ToString();
-            t_obj.SetParent(grid.transform);
-            t_obj.localScale = Vector3.one;
-            t_obj.localPosition = Vector3.zero;
-            t_obj.gameObject.SetActive(true);
+            row.FindChild("5").GetComponent<UILabel>().text = ((float.Parse(cost_m) / float.Parse(win_m))).ToString();
+            row.SetParent(grid.transform);
+            row.localScale = Vector3.one;
+            row.localPosition = Vector3.zero;
+            row.gameObject.SetActive(true);
 
         }
         grid.repositionNow = true;
