@@ -1101,13 +1101,10 @@ public class BYMaster : Game {
         // Each score reaches the file as it is written; the writer is never closed.
         sw.AutoFlush = true;
 
-        string msg = string.Empty;
         while (true)
         {
             // The score is written every 5 seconds for as long as this object lives.
-            msg = self.player.Score.ToString();
-
-            sw.WriteLine(msg);
+            sw.WriteLine(self.player.Score.ToString());
             yield return new WaitForSeconds(5);
         }
     }
