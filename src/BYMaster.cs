@@ -3173,7 +3173,7 @@ public class BYMaster : Game {
         {
             return null;
         }
-        List<Game_Fish> exploreList = new List<Game_Fish>();
+        List<Game_Fish> similarList = new List<Game_Fish>();
         for (int i = 0, iMax = fullList.Count; i < iMax; i++)
         {
             Game_Fish perFish = fullList[i];
@@ -3181,15 +3181,15 @@ public class BYMaster : Game {
             FishInfo info = FishDefine.getFishInfo(id);
             if (info.type == type)
             {
-                exploreList.Add(perFish);
+                similarList.Add(perFish);
             }
         }
-        if(exploreList.Count == 0)
+        if(similarList.Count == 0)
         {
             return null;
         }else
         {
-            return exploreList;
+            return similarList;
         }
     }
 
