@@ -3491,16 +3491,16 @@ public class BYMaster : Game {
         coinObj.transform.position = popupPos;
         coinObj.transform.localScale = Vector3.one;
 
-        Game_FishNet netwatch = coinObj.GetComponent<Game_FishNet>();
+        Game_FishNet fishNet = coinObj.GetComponent<Game_FishNet>();
 
         float stayTime = coininfo.coinStayTime;
         float delay = coininfo.coinDelayTime;
 
-        if(netwatch != null)
+        if(fishNet != null)
         {
             // The score popup stays for the coin stay time plus the coin delay.
-            netwatch.mTime = stayTime + delay;
-            netwatch.enabled = true;
+            fishNet.mTime = stayTime + delay;
+            fishNet.enabled = true;
         }
 
         TweenPosition tp = coinObj.GetComponentInChildren<TweenPosition>();
