@@ -2182,12 +2182,12 @@ public class BYMaster : Game {
     private IEnumerator waitFishArray(GameObject go)
     {
 
-        Cutscene[] _cutscene = go.GetComponentsInChildren<Cutscene>(true);
+        Cutscene[] cutscenes = go.GetComponentsInChildren<Cutscene>(true);
         List<float> inactiveCutsceneTimes = new List<float>();
         List<float> enabledCutsceneTimes = new List<float>();
-        for (int i = 0, iMax = _cutscene.Length; i < iMax; i++)
+        for (int i = 0, iMax = cutscenes.Length; i < iMax; i++)
         {
-            Cutscene cutscene = _cutscene[i];
+            Cutscene cutscene = cutscenes[i];
             if (cutscene.transform.childCount < 1)
                 continue;
             // Active cutscenes play together, and inactive ones are counted as running afterwards.
