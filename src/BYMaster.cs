@@ -3269,52 +3269,52 @@ public class BYMaster : Game {
         // other fish were swept.
         if (isBomb)
         {
-            List<Game_Fish> specific = null;
+            List<Game_Fish> swept = null;
             if (fishGame.fishType == Game_Fish.FishType.King)
             {
                 string type = fish.type;
                 // A fish king of type "0" has no group of similar fish to sweep.
                 if (!type.Equals("0"))
                 {
-                    specific = boomEffect(uid, fishGame, getSimilarFish(type), "yuwangzha1", "9hit", "die_king");
+                    swept = boomEffect(uid, fishGame, getSimilarFish(type), "yuwangzha1", "9hit", "die_king");
                 }
             }
             if (fishId == 10)
             {
                 int rd = Random.Range(4, 7);
-                specific = boomEffect(uid, fishGame, GetRandomFishList(rd), "9bullet1", "9hit", "die_dianman");
+                swept = boomEffect(uid, fishGame, GetRandomFishList(rd), "9bullet1", "9hit", "die_dianman");
             }else if (fishId == 30)
             {
-                specific = (fishGame as Boss_hetun).explode(uid, this);
+                swept = (fishGame as Boss_hetun).explode(uid, this);
             }else if (fishId == 31)
             {
-                specific = (fishGame as Boss_dianman).explode(uid, this);
+                swept = (fishGame as Boss_dianman).explode(uid, this);
             }else if (fishId == 32)
             {
-                specific = (fishGame as Boss_pangxie).explode(uid, this);
+                swept = (fishGame as Boss_pangxie).explode(uid, this);
             }else if (fishId == 33)
             {
-                specific = (fishGame as Boss_jianyu).explode(uid, this);
+                swept = (fishGame as Boss_jianyu).explode(uid, this);
             }else if (fishId == 34)
             {
-                specific = (fishGame as Boss_shuimu).explode(uid, this);
+                swept = (fishGame as Boss_shuimu).explode(uid, this);
             }else if (fishId == 48)
             {
                 int rd = Random.Range(4, 7);
-                specific = boomEffect(uid, fishGame, GetRandomFishList(rd), "9bullet1", "9hit", "die_dianman");
+                swept = boomEffect(uid, fishGame, GetRandomFishList(rd), "9bullet1", "9hit", "die_dianman");
             }else if (fishId == 49)
             {
-                specific = boomEffect(uid, fishGame, GetFullScreenFishList(), "yuwangzha1", "9hit", "die_dianman");
+                swept = boomEffect(uid, fishGame, GetFullScreenFishList(), "yuwangzha1", "9hit", "die_dianman");
             }
             else if (fishId == 53)
             {
-                specific = boomEffect(uid, "jinguzhou_bao", fishGame, Random.Range(3, 5));
+                swept = boomEffect(uid, "jinguzhou_bao", fishGame, Random.Range(3, 5));
             }
             else if (fishId == 54)
             {
-                specific = boomEffect(uid, "guichengxiang_bao", fishGame, Random.Range(4, 7));
+                swept = boomEffect(uid, "guichengxiang_bao", fishGame, Random.Range(4, 7));
             }
-            if (specific == null || specific.Count == 0)
+            if (swept == null || swept.Count == 0)
                 ShowSpecialFishUI(fishId, uid, fishMoney, fishGame.transform.position);
         }
         else if(fishId == 43)
