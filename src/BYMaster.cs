@@ -2172,10 +2172,10 @@ public class BYMaster : Game {
         }
     }
 
-    public void SpawnArray(int _pathid, List<JSONObject> _soles)
+    public void SpawnArray(int _pathid, List<JSONObject> _fishes)
     {
         eyecatchEnd();
-        GameObject go = FishPathManager.getFishArrayWithID("Array", _pathid, _soles);
+        GameObject go = FishPathManager.getFishArrayWithID("Array", _pathid, _fishes);
         StartCoroutine(waitFishArray(go));
     }
 
@@ -3239,8 +3239,8 @@ public class BYMaster : Game {
                 if(winType == 2)
                 {
                     Vector3 screenPos = mCamera.WorldToScreenPoint(fishPos);
-                    // The explosion is placed BulletTimeOut (10) units in front of the camera.
-                    screenPos.z = BulletTimeOut;
+                    // The explosion is placed 10 units in front of the camera.
+                    screenPos.z = 10;
                     Vector3 pos = mCamera.ScreenToWorldPoint(screenPos);
                     EffectMananger.SpwanEffect(mDieExplode, pos);
                 }
